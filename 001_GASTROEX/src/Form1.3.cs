@@ -147,7 +147,7 @@ namespace GASTROEX
                     Komenda.Parameters["@IndeksZewnetrzny"].Value = KonwCha(dstTabela.Tables[0].Rows[i]["IndeksZewnetrzny"]);
                     Komenda.Parameters["@KontoBankowe"].Value = KonwCha(dstTabela.Tables[0].Rows[i]["KontoBankowe"]);
                     Komenda.Parameters["@OrganWydajacyDowod"].Value = KonwCha(dstTabela.Tables[0].Rows[i]["OrganWydajacyDowod"]);
-                    Komenda.Parameters["@NrLokalu"].Value = this.NumerLokalu;
+                    Komenda.Parameters["@NrLokalu"].Value = Form1.NumerLokalu;
                     try
                     {
                         Komenda.ExecuteNonQuery();
@@ -1668,7 +1668,7 @@ namespace GASTROEX
                             Komenda2.Parameters.AddWithValue("@DokumentuID", l1);
                             Komenda2.Parameters.AddWithValue("@Pozycja", l2);
                             Komenda2.CommandType = System.Data.CommandType.Text;
-                            Komenda2.Connection = this.Polaczenie;
+                            Komenda2.Connection = Form1.Polaczenie;
                             try
                             {
                                 Komenda2.ExecuteNonQuery();

@@ -73,8 +73,6 @@ namespace GASTROEX
 		
 		private static System.Diagnostics.EventLog log;
 
-		public static string NazwaPliku;
-		public static string NazwaPlikuSzczegoly;
 
 		public void Zlog(string tekst, bool blad)
 			{

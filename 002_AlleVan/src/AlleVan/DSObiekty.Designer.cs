@@ -879,7 +879,6 @@ namespace AlleVan {
         /// <summary>
         ///Represents strongly named DataRow class.
         ///</summary>
-        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "2.0.0.0")]
         public partial class KluczeObceRow : global::System.Data.DataRow {
             
             private KluczeObceDataTable tableKluczeObce;
