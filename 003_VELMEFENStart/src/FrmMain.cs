@@ -335,7 +335,7 @@ namespace VELMEFENStart
                     m_config = VELMEFENConfig.GetConfig(ERodzajBazy.ChartSQL);
                     break;
                 default:
-                    m_config = VELMEFENConfig.GetConfig(ERodzajBazy.ChartCD);
+                    m_config = VELMEFENConfig.GetConfig(ERodzajBazy.GSzefSQL);
                     break;
             }
 
