@@ -1058,7 +1058,8 @@ namespace CNNET
 
             try
             {
-                wynik = IC.TransformFinalBlock(System.Text.Encoding.ASCII.GetBytes(baWejscie), 0, baWejscie.Length);
+                byte[] dane = System.Text.Encoding.UTF8.GetBytes(baWejscie); // odszyfruj reads the text back as UTF-8
+                wynik = IC.TransformFinalBlock(dane, 0, dane.Length);
             }
             catch
             {
