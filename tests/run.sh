@@ -5,7 +5,9 @@ cd "$(dirname "$0")/.."
 dotnet build Backend.sln -nologo -v q -clp:ErrorsOnly || { echo "0 passed, 1 failed"; exit 1; }
 packages=$(dotnet nuget locals global-packages -l | sed 's/^[^:]*: *//')
 results=$(mktemp -d)/results.xml
-MONO_IOMAP=all xvfb-run -a mono "$packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe" \
+# The runner sits beside the programs, so that Application.StartupPath is their folder, as shipped.
+cp "$packages/xunit.runner.console/2.9.3/tools/net48/"xunit.* bin/
+MONO_IOMAP=all xvfb-run -a mono bin/xunit.console.exe \
   bin/BackendTests.dll -noappdomain -parallel none -xml "$results" "$@"
 code=$?
 total=$(grep -o 'total="[0-9]*"' "$results" 2>/dev/null | head -1 | tr -dc 0-9)

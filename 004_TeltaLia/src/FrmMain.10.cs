@@ -408,9 +408,7 @@ namespace TeltaLia
 
 				// After a successful drop, the status flags that describe the database are
 				// cleared.
-				m_VELMEFENStatus.Del( EnumVELMEFENStatus.bitNieZnam | EnumVELMEFENStatus.bitBaza | 
-									EnumVELMEFENStatus.bitBaza_STRUKTURA_NIEAKTUALNA |
-									EnumVELMEFENStatus.bitBaza_DANE_NIEAKTUALNE);
+				m_VELMEFENStatus.Del( EnumVELMEFENStatus.DB_exists | EnumVELMEFENStatus.DB_singleMode);
 
 				LogMessage(String.Format(AlleVan.VELMEFENStrings.GetString(416), m_strNazwaBazy));
 				ScreenMessage( String.Format(AlleVan.VELMEFENStrings.GetString(417), m_strNazwaBazy), 
@@ -496,9 +494,7 @@ namespace TeltaLia
 
 				if (ireturn == 0)
 				{
-					m_VELMEFENStatus.Del( EnumVELMEFENStatus.bitNieZnam | EnumVELMEFENStatus.bitBaza | 
-										EnumVELMEFENStatus.bitBaza_STRUKTURA_NIEAKTUALNA |
-										EnumVELMEFENStatus.bitBaza_DANE_NIEAKTUALNE);
+					m_VELMEFENStatus.Del( EnumVELMEFENStatus.DB_exists | EnumVELMEFENStatus.DB_singleMode);
 
 					LogMessage( String.Format( AlleVan.VELMEFENStrings.GetString(424) , m_strNazwaBazy));
 
@@ -563,13 +559,13 @@ namespace TeltaLia
 
 				// The database is checked again only when the flag says it does not exist.
 				// SprawdzBaze may return null, and then the flag stays unset.
-				if (!m_VELMEFENStatus.IsSet(EnumVELMEFENStatus.bitBaza_ISTNIEJE))
+				if (!m_VELMEFENStatus.IsSet(EnumVELMEFENStatus.DB_exists))
 				{
 					sTest = SprawdzBaze(cnSerwer, m_strNazwaBazy);
 					if (sTest != null)
 						m_VELMEFENStatus.Add(sTest);
 
-					if (!m_VELMEFENStatus.IsSet(EnumVELMEFENStatus.bitBaza_ISTNIEJE))
+					if (!m_VELMEFENStatus.IsSet(EnumVELMEFENStatus.DB_exists))
 					{
 						MessageBox.Show("Baza " + m_strNazwaBazy + " nie istnieje");
 						return;

@@ -113,10 +113,10 @@ namespace TeltaLia
 
 					// The existence flag is cleared before the check so a stale value from an
 					// earlier action cannot decide whether the user is asked to overwrite.
-					m_VELMEFENStatus.Del(EnumVELMEFENStatus.DatabaseExists);
+					m_VELMEFENStatus.Del(EnumVELMEFENStatus.DB_exists);
 					velmefenStatus = SprawdzBaze(SerwerConnection, m_strNazwaBazy);
 					if (velmefenStatus != null) m_VELMEFENStatus.Add(velmefenStatus);
-					if (m_VELMEFENStatus.IsSet(EnumVELMEFENStatus.DatabaseExists))
+					if (m_VELMEFENStatus.IsSet(EnumVELMEFENStatus.DB_exists))
 					{
 						if (!m_bTrybWsadowy) 
 						{
@@ -170,18 +170,18 @@ namespace TeltaLia
 					commandRestore.ExecuteNonQuery();
 					// After a successful restore the database is known to exist, so the flag is
 					// set without asking the server again.
-					m_VELMEFENStatus.Add(EnumVELMEFENStatus.DatabaseExists);
+					m_VELMEFENStatus.Add(EnumVELMEFENStatus.DB_exists);
 					// The user setup runs only when a user name is configured; the steps keep this
 					// order because the login must exist before database access is granted, and
 					// access must exist before the role and default database are set.
 					if (m_strUzytkownik.Length != 0) 
 					{
 						velmefenStatus = new VELMEFENStatus();
-						velmefenStatus.Add(EnumVELMEFENStatus.DatabaseUserDontExists);
+						velmefenStatus.Add(EnumVELMEFENStatus.User_exists | EnumVELMEFENStatus.User_db_owner | EnumVELMEFENStatus.User_default_db);
 						m_VELMEFENStatus.Del(velmefenStatus);
 						velmefenStatus = SprawdzPrawaUzytkownika(SerwerConnection, m_strUzytkownik, m_strNazwaBazy);
 						if (velmefenStatus != null) m_VELMEFENStatus.Add(velmefenStatus);
-						if (!m_VELMEFENStatus.IsSet(EnumVELMEFENStatus.LoginExists))
+						if (!m_VELMEFENStatus.IsSet(EnumVELMEFENStatus.Login_exists))
 						{
 							velmefenStatus = AddLogin(SerwerConnection, m_strUzytkownik, m_strUzytkownikPWD);
 							if (velmefenStatus != null) m_VELMEFENStatus.Add(velmefenStatus);
@@ -189,22 +189,22 @@ namespace TeltaLia
 						// The restored database may bring an old user entry with it, so an
 						// existing user with access is first removed and then granted again for
 						// the current login.
-						if (m_VELMEFENStatus.IsSet(EnumVELMEFENStatus.UserInDatabase) && m_VELMEFENStatus.IsSet(EnumVELMEFENStatus.HasDBAccess))
+						if (m_VELMEFENStatus.IsSet(EnumVELMEFENStatus.User_exists))
 						{
 							velmefenStatus = RevokeDBAccess(SerwerConnection, m_strUzytkownik, m_strNazwaBazy);
 							if (velmefenStatus != null) m_VELMEFENStatus.Del(velmefenStatus);
 						}
-						if (!m_VELMEFENStatus.IsSet(EnumVELMEFENStatus.DatabaseUserExists))
+						if (!m_VELMEFENStatus.IsSet(EnumVELMEFENStatus.User_exists))
 						{
 							velmefenStatus = GrantDBAccess(SerwerConnection, m_strUzytkownik, m_strNazwaBazy);
 							if (velmefenStatus != null) m_VELMEFENStatus.Add(velmefenStatus);
 						}
-						if (!m_VELMEFENStatus.IsSet(EnumVELMEFENStatus.HasDBOwnerRights))
+						if (!m_VELMEFENStatus.IsSet(EnumVELMEFENStatus.User_db_owner))
 						{
 							velmefenStatus = AddUserToRoleMemberDBOwner(SerwerConnection, m_strUzytkownik, m_strNazwaBazy);
 							if (velmefenStatus != null) m_VELMEFENStatus.Add(velmefenStatus);
 						}
-						if (!m_VELMEFENStatus.IsSet(EnumVELMEFENStatus.DefaultDatabase))
+						if (!m_VELMEFENStatus.IsSet(EnumVELMEFENStatus.User_default_db))
 						{
 							velmefenStatus = SetDefaultDB(SerwerConnection, m_strUzytkownik, m_strNazwaBazy);
 							if (velmefenStatus != null) m_VELMEFENStatus.Add(velmefenStatus);
@@ -288,12 +288,12 @@ namespace TeltaLia
 
 				// The status is checked again when the database is not known to exist, but the
 				// loop still runs; with no database DB_ID gives NULL and no session matches.
-				if (!m_VELMEFENStatus.IsSet(EnumVELMEFENStatus.DatabaseExists)) 
+				if (!m_VELMEFENStatus.IsSet(EnumVELMEFENStatus.DB_exists)) 
 				{
-					m_VELMEFENStatus.Del(EnumVELMEFENStatus.DatabaseExists);
+					m_VELMEFENStatus.Del(EnumVELMEFENStatus.DB_exists);
 					velmefenStatus = SprawdzBaze(SerwerConnection, m_strNazwaBazy);
 					if (velmefenStatus != null) m_VELMEFENStatus.Add(velmefenStatus);
-					if (!m_VELMEFENStatus.IsSet(EnumVELMEFENStatus.DatabaseExists))
+					if (!m_VELMEFENStatus.IsSet(EnumVELMEFENStatus.DB_exists))
 					{
 						strMessage =String.Format(VELMEFENStrings.GetString(460), m_strNazwaBazy);
 						LogMessage(strMessage);
@@ -374,7 +374,7 @@ namespace TeltaLia
 				}
 				velmefenStatus = new VELMEFENStatus();
 				velmefenStatus.Add(
-				EnumVELMEFENStatus.DatabaseDontExists);
+				EnumVELMEFENStatus.DB_exists);
 				// The database status is cleared before the check so it reflects the server now,
 				// not an earlier action.
 				m_VELMEFENStatus.Del(velmefenStatus);
@@ -384,7 +384,7 @@ namespace TeltaLia
 				velmefenStatus = SprawdzPrawaUzytkownika(SerwerConnection, m_strUzytkownik, m_strNazwaBazy);
 				if (velmefenStatus != null) m_VELMEFENStatus.Add(velmefenStatus);
 
-				if (!m_VELMEFENStatus.IsSet(EnumVELMEFENStatus.DatabaseExists))
+				if (!m_VELMEFENStatus.IsSet(EnumVELMEFENStatus.DB_exists))
 				{
 					strMessage = String.Format(VELMEFENStrings.GetString(466), m_strNazwaBazy, m_strUzytkownik);
 					LogMessage(strMessage);
@@ -392,7 +392,7 @@ namespace TeltaLia
 					ScreenMessage(strMessage, strMessageTitle, MessageBoxIcon.Information);
 					return;
 				}
-				if (!m_VELMEFENStatus.IsSet(EnumVELMEFENStatus.UserInDatabase))
+				if (!m_VELMEFENStatus.IsSet(EnumVELMEFENStatus.User_exists))
 				{
 					strMessage = String.Format(VELMEFENStrings.GetString(467), m_strNazwaBazy, m_strUzytkownik);
 					LogMessage(strMessage);
@@ -404,7 +404,7 @@ namespace TeltaLia
 				if (velmefenStatus != null) m_VELMEFENStatus.Del(velmefenStatus);
 				// Whether the user entry is still present after the revoke decides which result
 				// message is shown.
-				if (!m_VELMEFENStatus.IsSet(EnumVELMEFENStatus.DatabaseUserExists))
+				if (!m_VELMEFENStatus.IsSet(EnumVELMEFENStatus.User_exists))
 				{
 					strMessage = String.Format(VELMEFENStrings.GetString(468), m_strUzytkownik, m_strNazwaBazy);
 					MessageBox.Show(strMessage, strMessageTitle, MessageBoxButtons.OK, MessageBoxIcon.Information);

@@ -204,7 +204,7 @@ namespace TeltaLia
 					SetDefaults(m_Config);
 					switch (m_Config.RodzajBazy)
 					{
-						case AlleVan.ERodzajBazy.rbGaskoweStandard:
+						case AlleVan.ERodzajBazy.ChartSQL:
 							btnAktualizujProgram.Enabled=true;
 							break;
 						default:
@@ -282,7 +282,7 @@ namespace TeltaLia
 				}
 
 				cnSerwer = ConnectAs(m_strSerwer, m_strSA, m_strSAPWD, "master");
-				m_VELMEFENStatus.Add(AlleVan.EnumVELMEFENStatus.gsAttached|AlleVan.EnumVELMEFENStatus.gsAuto);
+				m_VELMEFENStatus.Add(AlleVan.EnumVELMEFENStatus.ServerFound|AlleVan.EnumVELMEFENStatus.SA_OK);
 				if (cnSerwer==null)
 				{
 					strInfo =  AlleVan.VELMEFENStrings.GetString(232)+endl+AlleVan.VELMEFENStrings.GetString(261);
@@ -290,11 +290,11 @@ namespace TeltaLia
 					return;
 				}
 
-				m_VELMEFENStatus.Del(AlleVan.EnumVELMEFENStatus.gsDB);
+				m_VELMEFENStatus.Del(AlleVan.EnumVELMEFENStatus.DB_exists);
 				mydbVELMEFENStatus = SprawdzBaze(cnSerwer, m_strNazwaBazy);
 				if (mydbVELMEFENStatus!=null) m_VELMEFENStatus.Add(mydbVELMEFENStatus);
 
-				if (!m_VELMEFENStatus.IsSet(AlleVan.EnumVELMEFENStatus.gsDB))
+				if (!m_VELMEFENStatus.IsSet(AlleVan.EnumVELMEFENStatus.DB_exists))
 				{
 					strInfo =  string.Format(AlleVan.VELMEFENStrings.GetString(262), m_strNazwaBazy);
 					LogMessage(strInfo);
@@ -356,7 +356,7 @@ namespace TeltaLia
 				}
 
 				// Sprawdzam licencję w SQL Serverze
-				if (m_VELMEFENStatus.IsSet(AlleVan.EnumVELMEFENStatus.gsDB)) cnSerwer.ChangeDatabase(m_strNazwaBazy);
+				if (m_VELMEFENStatus.IsSet(AlleVan.EnumVELMEFENStatus.DB_exists)) cnSerwer.ChangeDatabase(m_strNazwaBazy);
 				strInfo = string.Format(AlleVan.VELMEFENStrings.GetString(2010));
 				LogMessage(strInfo);
 				ShortScreenLineMessage(strInfo);
@@ -422,7 +422,7 @@ namespace TeltaLia
 				ShortScreenLineMessage(strInfo);
 
 				// Nie będę sprawdzał wersji. Jeżeli serwer VELMEFENPoBaza istnieje i baza także to wykonuję aktualizację.
-				if (m_VELMEFENStatus.IsSet(AlleVan.EnumVELMEFENStatus.gsAttached)&&m_VELMEFENStatus.IsSet(AlleVan.EnumVELMEFENStatus.gsAuto)&&m_VELMEFENStatus.IsSet(AlleVan.EnumVELMEFENStatus.gsDB))
+				if (m_VELMEFENStatus.IsSet(AlleVan.EnumVELMEFENStatus.ServerFound)&&m_VELMEFENStatus.IsSet(AlleVan.EnumVELMEFENStatus.SA_OK)&&m_VELMEFENStatus.IsSet(AlleVan.EnumVELMEFENStatus.DB_exists))
 					bAktualizacja = Aktualizacja(cnSerwer);
 
 				if (bAktualizacja)
@@ -430,41 +430,41 @@ namespace TeltaLia
 					if (m_strUzytkownik.Length!=0)
 					{
 						mydbVELMEFENStatus=new AlleVan.VELMEFENStatus();
-						mydbVELMEFENStatus.Add(AlleVan.EnumVELMEFENStatus.gsDBUser|AlleVan.EnumVELMEFENStatus.gsDBAccess|AlleVan.EnumVELMEFENStatus.gsDBOwner|AlleVan.EnumVELMEFENStatus.gsDefaultDB);
+						mydbVELMEFENStatus.Add(AlleVan.EnumVELMEFENStatus.User_exists|AlleVan.EnumVELMEFENStatus.User_db_owner|AlleVan.EnumVELMEFENStatus.User_default_db);
 						m_VELMEFENStatus.Del(mydbVELMEFENStatus);
 
 						mydbVELMEFENStatus = SprawdzPrawaUzytkownika(cnSerwer, m_strUzytkownik, m_strNazwaBazy);
 						if (mydbVELMEFENStatus!=null) m_VELMEFENStatus.Add(mydbVELMEFENStatus);
 
 						// Użytkownik nie istnieje
-						if (!m_VELMEFENStatus.IsSet(AlleVan.EnumVELMEFENStatus.gsLogin))
+						if (!m_VELMEFENStatus.IsSet(AlleVan.EnumVELMEFENStatus.Login_exists))
 						{
 							mydbVELMEFENStatus = AddLogin(cnSerwer, m_strUzytkownik, m_strUzytkownikPWD);
 							if (mydbVELMEFENStatus!=null) m_VELMEFENStatus.Add(mydbVELMEFENStatus);
 						}
 
-						if (m_VELMEFENStatus.IsSet(AlleVan.EnumVELMEFENStatus.gsDBUser)&&m_VELMEFENStatus.IsSet(AlleVan.EnumVELMEFENStatus.gsDBAlias))
+						if (m_VELMEFENStatus.IsSet(AlleVan.EnumVELMEFENStatus.User_exists)&&m_VELMEFENStatus.IsSet(AlleVan.EnumVELMEFENStatus.User_dropuser))
 						{
 							mydbVELMEFENStatus = RevokeDBAccess(cnSerwer, m_strUzytkownik, m_strNazwaBazy);
 							if (mydbVELMEFENStatus!=null) m_VELMEFENStatus.Del(mydbVELMEFENStatus);
 						}
 
 						// Nadaję dostęp do bazy użytkownikowi
-						if (!m_VELMEFENStatus.IsSet(AlleVan.EnumVELMEFENStatus.gsDBAccess))
+						if (!m_VELMEFENStatus.IsSet(AlleVan.EnumVELMEFENStatus.User_exists))
 						{
 							mydbVELMEFENStatus = GrantDBAccess(cnSerwer, m_strUzytkownik, m_strNazwaBazy);
 							if (mydbVELMEFENStatus!=null) m_VELMEFENStatus.Add(mydbVELMEFENStatus);
 						}
 
 						// Użytkownik jest właścicielem bazy
-						if (!m_VELMEFENStatus.IsSet(AlleVan.EnumVELMEFENStatus.gsDBOwner))
+						if (!m_VELMEFENStatus.IsSet(AlleVan.EnumVELMEFENStatus.User_db_owner))
 						{
 							mydbVELMEFENStatus = AddUserToRoleMemberDBOwner(cnSerwer, m_strUzytkownik, m_strNazwaBazy);
 							if (mydbVELMEFENStatus!=null) m_VELMEFENStatus.Add(mydbVELMEFENStatus);
 						}
 
 						// Ustawiam domyślną bazę użytkownika
-						if (!m_VELMEFENStatus.IsSet(AlleVan.EnumVELMEFENStatus.gsDefaultDB))
+						if (!m_VELMEFENStatus.IsSet(AlleVan.EnumVELMEFENStatus.User_default_db))
 						{
 							mydbVELMEFENStatus = SetDefaultDB(cnSerwer, m_strUzytkownik, m_strNazwaBazy);
 							if (mydbVELMEFENStatus!=null) m_VELMEFENStatus.Add(mydbVELMEFENStatus);
@@ -472,7 +472,7 @@ namespace TeltaLia
 					}
 					
 					// Wykonuję aktualizację plików exe w bazie danych
-					if (m_VELMEFENStatus.IsSet(AlleVan.EnumVELMEFENStatus.gsDB)&&m_VELMEFENStatus.IsSet(AlleVan.EnumVELMEFENStatus.gsDBOwner)&&File.Exists(strKatalogTMP+m_Config.PlikListaPlikow))
+					if (m_VELMEFENStatus.IsSet(AlleVan.EnumVELMEFENStatus.DB_exists)&&m_VELMEFENStatus.IsSet(AlleVan.EnumVELMEFENStatus.User_db_owner)&&File.Exists(strKatalogTMP+m_Config.PlikListaPlikow))
 					{
 						cnSerwer.ChangeDatabase(m_strNazwaBazy);
 
@@ -619,10 +619,10 @@ namespace TeltaLia
 					if (bDane.Length>0) czytnik.CzytajLicencje(bDane);
 					switch (config.RodzajBazy)
 					{
-						case AlleVan.ERodzajBazy.rbGaskoweKrajowePrawo:
+						case AlleVan.ERodzajBazy.GSzefSQL:
 							if ((int)(czytnik.m_dNumerLicencji/10000000)!=1 || czytnik.m_dtUpgrade<dtDataAktualizacji) czytnik=null;
 							break;
-						case AlleVan.ERodzajBazy.rbGaskoweStandard:
+						case AlleVan.ERodzajBazy.ChartSQL:
 							if ((int)(czytnik.m_dNumerLicencji/10000000)!=4 || czytnik.m_dtUpgrade<dtDataAktualizacji) czytnik=null;
 							break;
 					}
@@ -640,10 +640,10 @@ namespace TeltaLia
 
 			switch (config.RodzajBazy)
 			{
-				case AlleVan.ERodzajBazy.rbGaskoweStandard:
+				case AlleVan.ERodzajBazy.ChartSQL:
 					strWzorzec = "4*.lic";
 					break;
-				case AlleVan.ERodzajBazy.rbGaskoweKrajowePrawo:
+				case AlleVan.ERodzajBazy.GSzefSQL:
 					strWzorzec = "1*.lic";
 					break;
 			}

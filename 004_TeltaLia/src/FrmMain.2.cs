@@ -711,14 +711,14 @@ namespace TeltaLia
 						switch (m_strParams[0].ToUpper().Trim())
 						{
 							case "/CHARTSQL":
-								m_Config = VELMEFENConfig.GetConfig(ERodzajBazy.CHARTSQL);
+								m_Config = VELMEFENConfig.GetConfig(ERodzajBazy.ChartSQL);
 								btnAktualizujProgram.Enabled = true;
 								SetDefaults(m_Config);
 								CzytajKonfiguracje();
 								break;
 
 							case "/GSZEFSQL":
-								m_Config = VELMEFENConfig.GetConfig(ERodzajBazy.GSZEFSQL);
+								m_Config = VELMEFENConfig.GetConfig(ERodzajBazy.GSzefSQL);
 								btnAktualizujProgram.Enabled = false;
 								SetDefaults(m_Config);
 								CzytajKonfiguracje();

@@ -113,19 +113,19 @@ namespace TeltaLia
 					switch( m_strParams[i].ToUpper().Trim() )
 					{
 						case "/CHARTSQL":
-							m_Config = VELMEFENConfig.GetConfig(ERodzajBazy.CHARTSQL);
+							m_Config = VELMEFENConfig.GetConfig(ERodzajBazy.ChartSQL);
 							SetDefaults(m_Config);
 							bKonfiguracjaPlikuOpcji = true;
 							break;
 
 						case "/GSZEFSQL":
-							m_Config = VELMEFENConfig.GetConfig(ERodzajBazy.GESSQL);
+							m_Config = VELMEFENConfig.GetConfig(ERodzajBazy.GSzefSQL);
 							SetDefaults(m_Config);
 							bKonfiguracjaPlikuOpcji = true;
 							break;
 
 						case "/CHARTNETSQL":
-							m_Config = VELMEFENConfig.GetConfig(ERodzajBazy.CHARTNETSQL);
+							m_Config = VELMEFENConfig.GetConfig(ERodzajBazy.ChartnetSQL);
 							SetDefaults(m_Config);
 							bKonfiguracjaPlikuOpcji = true;
 							break;
@@ -140,10 +140,10 @@ namespace TeltaLia
 					}
 				}
 	
-				// With no profile switch, the GESSQL profile is used.
+				// With no profile switch, the GSzefSQL profile is used.
 				if ( ! bKonfiguracjaPlikuOpcji )
 				{
-					m_Config = VELMEFENConfig.GetConfig(ERodzajBazy.GESSQL);
+					m_Config = VELMEFENConfig.GetConfig(ERodzajBazy.GSzefSQL);
 					SetDefaults(m_Config);
 				}
 
@@ -670,14 +670,14 @@ namespace TeltaLia
 				if ( conn == null )
 					return;
 
-				m_VELMEFENStatus.Add(EnumVELMEFENStatus.Connected);
+				m_VELMEFENStatus.Add(EnumVELMEFENStatus.ServerFound | EnumVELMEFENStatus.SA_OK);
 
 				gsTmp = SprawdzPrawaUzytkownika(conn, m_strUzytkownik, m_strNazwaBazy);
 				if ( gsTmp != null )
 					m_VELMEFENStatus.Add(gsTmp);
 
-				// AddLogin runs only while the UserNotLoggedIn flag is clear in the status.
-				if ( ! m_VELMEFENStatus.IsSet(EnumVELMEFENStatus.UserNotLoggedIn) )
+				// AddLogin runs only while the Login_exists flag is clear in the status.
+				if ( ! m_VELMEFENStatus.IsSet(EnumVELMEFENStatus.Login_exists) )
 				{
 					gsTmp = AddLogin(conn, m_strUzytkownik, m_strUzytkownikPWD);
 					if ( gsTmp != null )
@@ -687,25 +687,25 @@ namespace TeltaLia
 				conn.Close();
 
 				// The order matters. Creation runs first, so the actions below can see
-				// DatabaseIsInitialised set by it.
-				if ( m_bUtworzBaze && ! m_VELMEFENStatus.IsSet(EnumVELMEFENStatus.DatabaseIsInitialised) )
+				// DB_exists set by it.
+				if ( m_bUtworzBaze && ! m_VELMEFENStatus.IsSet(EnumVELMEFENStatus.DB_exists) )
 					btnInstalacja_Click(null, EventArgs.Empty);
 
-				if ( m_bArchiwizujBaze && m_VELMEFENStatus.IsSet(EnumVELMEFENStatus.DatabaseIsInitialised) )
+				if ( m_bArchiwizujBaze && m_VELMEFENStatus.IsSet(EnumVELMEFENStatus.DB_exists) )
 					btnBackup_Click(null, EventArgs.Empty);
 
 				// Restore is the only action that runs whether or not the database is initialised.
 				if ( m_bOdtworzBaze )
 					btnRestore_Click(null, EventArgs.Empty);
 				
-				if ( m_bAktualizujBaze && m_VELMEFENStatus.IsSet(EnumVELMEFENStatus.DatabaseIsInitialised) )
+				if ( m_bAktualizujBaze && m_VELMEFENStatus.IsSet(EnumVELMEFENStatus.DB_exists) )
 					btnUpgrade_Click(null, EventArgs.Empty);
 
-				if ( m_bAktualizujProgram && m_VELMEFENStatus.IsSet(EnumVELMEFENStatus.DatabaseIsInitialised) )
+				if ( m_bAktualizujProgram && m_VELMEFENStatus.IsSet(EnumVELMEFENStatus.DB_exists) )
 					btnAktualizujProgram_Click(null, EventArgs.Empty);
 
 				// A script runs only when a file name was parsed and the database is initialised.
-				if ( m_bWykonajSkrypt && m_strSkryptDoWykonania != "" && m_VELMEFENStatus.IsSet(EnumVELMEFENStatus.DatabaseIsInitialised) )
+				if ( m_bWykonajSkrypt && m_strSkryptDoWykonania != "" && m_VELMEFENStatus.IsSet(EnumVELMEFENStatus.DB_exists) )
 					WykonajSkrypt(m_strSkryptDoWykonania);
 			}
 			catch ( VELMEFENGeneralException gle )
@@ -770,14 +770,14 @@ namespace TeltaLia
 				Application.DoEvents();
 
 				// The flag is cleared so that the check below reflects only the chosen database.
-				m_VELMEFENStatus.Del(EnumVELMEFENStatus.DatabaseIsInitialised);
+				m_VELMEFENStatus.Del(EnumVELMEFENStatus.DB_exists);
 				gs = SprawdzBaze(conn, frm.NazwaBazy);
 				if ( gs != null )
 					m_VELMEFENStatus.Add(gs);
 
 				// A database that is already initialised under this name is refused rather than
 				// attached over.
-				if ( m_VELMEFENStatus.IsSet(EnumVELMEFENStatus.DatabaseIsInitialised) )
+				if ( m_VELMEFENStatus.IsSet(EnumVELMEFENStatus.DB_exists) )
 				{
 					strMsg = string.Format(AlleVan.VELMEFENStrings.GetString(131) /*"Nie można załadować wybranej bazy danych."*/ + endl + AlleVan.VELMEFENStrings.GetString(132)/*"Baza "{0}" jest już zainicjowana."*/, frm.NazwaBazy);
 					MessageBox.Show(strMsg, strCaption, MessageBoxButtons.OK, MessageBoxIcon.Error);
@@ -814,49 +814,49 @@ namespace TeltaLia
 				// A return value of 0 from the procedure means the attach succeeded.
 				if ( resp == 0 )
 				{
-					m_VELMEFENStatus.Add(EnumVELMEFENStatus.DatabaseIsInitialised);
+					m_VELMEFENStatus.Add(EnumVELMEFENStatus.DB_exists);
 					if ( m_strUzytkownik.Length > 0 )
 					{
-						// EnoughRightsToAttachDB is cleared before the user's rights are checked
+						// The user rights flags are cleared before the user's rights are checked
 						// again against the newly attached database.
 						gs = new VELMEFENStatus();
-						gs.Add(EnumVELMEFENStatus.EnoughRightsToAttachDB);
+						gs.Add(EnumVELMEFENStatus.User_exists | EnumVELMEFENStatus.User_db_owner | EnumVELMEFENStatus.User_default_db);
 						m_VELMEFENStatus.Del(gs);
 						gs = SprawdzPrawaUzytkownika(conn, m_strUzytkownik, m_strNazwaBazy);
 						if ( gs != null )
 							m_VELMEFENStatus.Add(gs);
 
-						if ( ! m_VELMEFENStatus.IsSet(EnumVELMEFENStatus.UserNotLoggedIn) )
+						if ( ! m_VELMEFENStatus.IsSet(EnumVELMEFENStatus.Login_exists) )
 						{
 							gs = AddLogin(conn, m_strUzytkownik, m_strUzytkownikPWD);
 							if ( gs != null )
 								m_VELMEFENStatus.Add(gs);
 						}
 
-						// Access is revoked when the status holds both UserDBAccess and DBOwner,
+						// Access is revoked when the status holds both User_exists and User_db_owner,
 						// before it is granted again below.
-						if ( m_VELMEFENStatus.IsSet(EnumVELMEFENStatus.UserDBAccess) && m_VELMEFENStatus.IsSet(EnumVELMEFENStatus.DBOwner) ) 
+						if ( m_VELMEFENStatus.IsSet(EnumVELMEFENStatus.User_exists) && m_VELMEFENStatus.IsSet(EnumVELMEFENStatus.User_db_owner) ) 
 						{
 							gs = RevokeDBAccess(conn, m_strUzytkownik, m_strNazwaBazy);
 							if ( gs != null ) 
 								m_VELMEFENStatus.Del(gs);
 						}
 						
-						if ( ! m_VELMEFENStatus.IsSet(EnumVELMEFENStatus.DBAccessGranted) ) 
+						if ( ! m_VELMEFENStatus.IsSet(EnumVELMEFENStatus.User_exists) ) 
 						{
 							gs = GrantDBAccess(conn, m_strUzytkownik, m_strNazwaBazy);
 							if ( gs != null )
 								m_VELMEFENStatus.Add(gs);
 						}
 
-						if ( ! m_VELMEFENStatus.IsSet(EnumVELMEFENStatus.UserAddedToRoleMemberDBOwner) )
+						if ( ! m_VELMEFENStatus.IsSet(EnumVELMEFENStatus.User_db_owner) )
 						{
 							gs = AddUserToRoleMemberDBOwner(conn, m_strUzytkownik, m_strNazwaBazy);
 							if ( gs != null )
 								m_VELMEFENStatus.Add(gs);
 						}
 
-						if ( ! m_VELMEFENStatus.IsSet(EnumVELMEFENStatus.DefaultDBSet) )
+						if ( ! m_VELMEFENStatus.IsSet(EnumVELMEFENStatus.User_default_db) )
 						{
 							gs = SetDefaultDB(conn, m_strUzytkownik, m_strNazwaBazy);
 							if ( gs != null )
@@ -922,7 +922,7 @@ namespace TeltaLia
 			frm.NazwaBazy = m_strNazwaBazy;
 			frm.DomyslnaNazwaBazy = m_Config.DomyslnaBaza;
 
-			frm.ShowDialog(m_VELMEFENStatus.IsSet(EnumVELMEFENStatus.DatabaseIsInitialised));
+			frm.ShowDialog(m_VELMEFENStatus.IsSet(EnumVELMEFENStatus.DB_exists));
 						
 			frm.Closing -= new CancelEventHandler(frmKonfiguracja_Closing);
 			frm.Dispose();

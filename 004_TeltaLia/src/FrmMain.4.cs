@@ -29,10 +29,10 @@ namespace TeltaLia
 					gs = SprawdzIstniejacegoUzytkownika(dialog.Serwer, dialog.NazwaBazy, dialog.SA, dialog.SAPWD, dialog.IstniejacyUzytkownik, dialog.IstniejacyHaslo);
 				}
 
-				if (gs.IsSet(EnumVELMEFENStatus.SERVER_CONNECTION_OK) && gs.IsSet(EnumVELMEFENStatus.SERVER_LOGIN_OK) && gs.IsSet(EnumVELMEFENStatus.USER_LOGIN_EXISTS) && gs.IsSet(EnumVELMEFENStatus.CONNECTION_WITH_USER_LOGIN_OK) &&
-					(!gs.IsSet(EnumVELMEFENStatus.SERVER_DB_EXISTS) || (gs.IsSet(EnumVELMEFENStatus.SERVER_DB_EXISTS) && gs.IsSet(EnumVELMEFENStatus.DB_OWNER) && gs.IsSet(EnumVELMEFENStatus.DB_DEFAULT) && gs.IsSet(EnumVELMEFENStatus.DB_ACCESS_OK)))) {
+				if (gs.IsSet(EnumVELMEFENStatus.ServerFound) && gs.IsSet(EnumVELMEFENStatus.SA_OK) && gs.IsSet(EnumVELMEFENStatus.Login_exists) && gs.IsSet(EnumVELMEFENStatus.User_OK) &&
+					(!gs.IsSet(EnumVELMEFENStatus.DB_exists) || (gs.IsSet(EnumVELMEFENStatus.DB_exists) && gs.IsSet(EnumVELMEFENStatus.User_db_owner) && gs.IsSet(EnumVELMEFENStatus.User_default_db) && gs.IsSet(EnumVELMEFENStatus.User_exists)))) {
 				
-					m_VELMEFENStatus.Del(EnumVELMEFENStatus.NONCONFIGURED_SERVER_DB);
+					m_VELMEFENStatus.Del(EnumVELMEFENStatus.Unknown);
 					m_VELMEFENStatus.Add(gs);
 					m_strSerwer = dialog.Serwer;
 					m_strSA = dialog.SA;
@@ -84,13 +84,13 @@ namespace TeltaLia
 				cnSerwer = ConnectAs(strSerwer, strSA, strSAPWD, "master");
 				if (cnSerwer == null)	// Nie można połączyć się z serwerem
 					return gsRetVal;
-				gsRetVal.Add(EnumVELMEFENStatus.SERVER_CONNECTION_OK | EnumVELMEFENStatus.SERVER_LOGIN_OK);
+				gsRetVal.Add(EnumVELMEFENStatus.ServerFound | EnumVELMEFENStatus.SA_OK);
 				// Sprawdzamy czy istnieje baza danych
 				gsTemp = SprawdzBaze(cnSerwer, strNazwaBazy);
 				if (gsTemp != null)
 					gsRetVal.Add(gsTemp);
 				// Jeżeli baza istnieje przełączamy kontekst na daną bazę
-				if (gsRetVal.IsSet(EnumVELMEFENStatus.SERVER_DB_EXISTS))
+				if (gsRetVal.IsSet(EnumVELMEFENStatus.DB_exists))
 					cnSerwer.ChangeDatabase(strNazwaBazy);
 				// Sprawdzamy istnienie loginu i usera w bazie 'strNazwaBazy'
 				gsTemp = SprawdzPrawaUzytkownika(cnSerwer, strUser, strNazwaBazy);
@@ -98,14 +98,14 @@ namespace TeltaLia
 					gsRetVal.Add(gsTemp);
 				// Jeżeli użytkownik nie istnieje w bazie dojdzie do dodania loginu i utworzenia użytkownika (zakładam,
 				// że jeżeli login istnieje to i user też).
-				bDodajLogin = !gsRetVal.IsSet(EnumVELMEFENStatus.USER_LOGIN_EXISTS);
+				bDodajLogin = !gsRetVal.IsSet(EnumVELMEFENStatus.Login_exists);
 				// Uzyskanie pozwolenia na ew. modyfikację uprawnień
-				if (gsRetVal.IsSet(EnumVELMEFENStatus.USER_LOGIN_EXISTS) &&
-					(gsRetVal.IsSet(EnumVELMEFENStatus.SERVER_DB_EXISTS) &&
-					 (gsRetVal.IsSet(EnumVELMEFENStatus.DB_READ_OK) && gsRetVal.IsSet(EnumVELMEFENStatus.DB_WRITE_OK) ||
-					  !gsRetVal.IsSet(EnumVELMEFENStatus.DB_READ_OK) || !gsRetVal.IsSet(EnumVELMEFENStatus.DB_DEFAULT) || !gsRetVal.IsSet(EnumVELMEFENStatus.DB_ACCESS_OK)
+				if (gsRetVal.IsSet(EnumVELMEFENStatus.Login_exists) &&
+					(gsRetVal.IsSet(EnumVELMEFENStatus.DB_exists) &&
+					 (gsRetVal.IsSet(EnumVELMEFENStatus.User_db_datareader) && gsRetVal.IsSet(EnumVELMEFENStatus.User_db_datawriter) ||
+					  !gsRetVal.IsSet(EnumVELMEFENStatus.User_db_datareader) || !gsRetVal.IsSet(EnumVELMEFENStatus.User_default_db) || !gsRetVal.IsSet(EnumVELMEFENStatus.User_exists)
 						||
-						!gsRetVal.IsSet(EnumVELMEFENStatus.DB_OWNER)))) {
+						!gsRetVal.IsSet(EnumVELMEFENStatus.User_db_owner)))) {
 						strMessage = VELMEFENStrings.GetString(142);
 						drRetVal = MessageBox.Show(strMessage, strCaption, MessageBoxButtons.YesNo, MessageBoxIcon.Question);
 					}
@@ -117,23 +117,23 @@ namespace TeltaLia
 							gsRetVal.Add(gsTemp);
 					}
 					// Automatyczne uaktuwalnienie uprawnień użytkownika - stary DB_READ i DB_WRITE są usuwane
-					if (gsRetVal.IsSet(EnumVELMEFENStatus.USER_LOGIN_EXISTS) && gsRetVal.IsSet(EnumVELMEFENStatus.SERVER_DB_EXISTS))	{
-						if (gsRetVal.IsSet(EnumVELMEFENStatus.DB_READ_OK) && gsRetVal.IsSet(EnumVELMEFENStatus.DB_WRITE_OK)) {
+					if (gsRetVal.IsSet(EnumVELMEFENStatus.Login_exists) && gsRetVal.IsSet(EnumVELMEFENStatus.DB_exists))	{
+						if (gsRetVal.IsSet(EnumVELMEFENStatus.User_db_datareader) && gsRetVal.IsSet(EnumVELMEFENStatus.User_db_datawriter)) {
 							gsTemp = RevokeDBAccess(cnSerwer, strUser, strNazwaBazy);
 							if (gsTemp != null)
 								gsRetVal.Del(gsTemp);
 						}
-						if (!gsRetVal.IsSet(EnumVELMEFENStatus.DB_DEFAULT)) {
+						if (!gsRetVal.IsSet(EnumVELMEFENStatus.User_default_db)) {
 							gsTemp = SetDefaultDB(cnSerwer, strUser, strNazwaBazy);
 							if (gsTemp != null)
 								gsRetVal.Add(gsTemp);
 						}
-						if (!gsRetVal.IsSet(EnumVELMEFENStatus.DB_ACCESS_OK)) {
+						if (!gsRetVal.IsSet(EnumVELMEFENStatus.User_exists)) {
 							gsTemp = GrantDBAccess(cnSerwer, strUser, strNazwaBazy);
 							if (gsTemp != null)
 								gsRetVal.Add(gsTemp);
 						}
-						if (gsRetVal.IsSet(EnumVELMEFENStatus.DB_ACCESS_OK) && !gsRetVal.IsSet(EnumVELMEFENStatus.DB_OWNER)) {
+						if (gsRetVal.IsSet(EnumVELMEFENStatus.User_exists) && !gsRetVal.IsSet(EnumVELMEFENStatus.User_db_owner)) {
 							gsTemp = AddUserToRoleMemberDBOwner(cnSerwer, strUser, strNazwaBazy);
 							if (gsTemp != null)
 								gsRetVal.Add(gsTemp);
@@ -143,13 +143,13 @@ namespace TeltaLia
 							strMessage = VELMEFENStrings.GetString(143) + endl;
 					}
 				}
-				if (gsRetVal.IsSet(EnumVELMEFENStatus.USER_LOGIN_EXISTS) && !bDodajLogin) {
+				if (gsRetVal.IsSet(EnumVELMEFENStatus.Login_exists) && !bDodajLogin) {
 					strMessage += VELMEFENStrings.GetString(144);
 					drRetVal = MessageBox.Show(strMessage, strCaption, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2);
 					bNadajUprawnienia = drRetVal == DialogResult.Yes;
 				}
 				// Próba ustawienia hasła użytkownikowi
-				if (gsRetVal.IsSet(EnumVELMEFENStatus.USER_LOGIN_EXISTS) && !bDodajLogin && bNadajUprawnienia) {
+				if (gsRetVal.IsSet(EnumVELMEFENStatus.Login_exists) && !bDodajLogin && bNadajUprawnienia) {
 					if (ChangePwd(cnSerwer, strUser, strUserPWD))
 						ScreenMessage(VELMEFENStrings.GetString(145), strCaption, MessageBoxIcon.Asterisk);
 					else
@@ -166,11 +166,11 @@ namespace TeltaLia
 				}
 
 				// Testujemy połączenie z kontem użytkownika (docelowo)
-				if (gsRetVal.IsSet(EnumVELMEFENStatus.USER_LOGIN_EXISTS)) {
-					cnSerwer = ConnectAs(strSerwer, strUser, strUserPWD, gsRetVal.IsSet(EnumVELMEFENStatus.SERVER_DB_EXISTS) ? strNazwaBazy : "master");
+				if (gsRetVal.IsSet(EnumVELMEFENStatus.Login_exists)) {
+					cnSerwer = ConnectAs(strSerwer, strUser, strUserPWD, gsRetVal.IsSet(EnumVELMEFENStatus.DB_exists) ? strNazwaBazy : "master");
 					if (cnSerwer == null)	// Nie można połączyć się z serwerem
 						return gsRetVal;
-					gsRetVal.Add(EnumVELMEFENStatus.CONNECTION_WITH_USER_LOGIN_OK);
+					gsRetVal.Add(EnumVELMEFENStatus.User_OK);
 					strMessage = VELMEFENStrings.GetString(148);
 					LogMessage(strMessage);
 					ScreenMessage(strMessage, strCaption, MessageBoxIcon.Asterisk);
@@ -214,61 +214,61 @@ namespace TeltaLia
 				cnSerwer = ConnectAs(strSerwer, strSA, strSAPWD, "master");
 				if (cnSerwer == null)	// Nie można połączyć się z serwerem
 					return gsRetVal;
-				gsRetVal.Add(EnumVELMEFENStatus.SERVER_CONNECTION_OK | EnumVELMEFENStatus.SERVER_LOGIN_OK);
+				gsRetVal.Add(EnumVELMEFENStatus.ServerFound | EnumVELMEFENStatus.SA_OK);
 				// Sprawdzamy czy istnieje baza danych
 				gsTemp = SprawdzBaze(cnSerwer, strNazwaBazy);
 				if (gsTemp != null)
 					gsRetVal.Add(gsTemp);
 				// Jeżeli baza istnieje przełączamy kontekst na daną bazę
-				if (gsRetVal.IsSet(EnumVELMEFENStatus.SERVER_DB_EXISTS))
+				if (gsRetVal.IsSet(EnumVELMEFENStatus.DB_exists))
 					cnSerwer.ChangeDatabase(strNazwaBazy);
 				// Sprawdzamy istnienie loginu i usera w bazie 'strNazwaBazy'
 				gsTemp = SprawdzPrawaUzytkownika(cnSerwer, strUser, strNazwaBazy);
 				if (gsTemp != null)
 					gsRetVal.Add(gsTemp);
 				// Informacja o nieprawidłowo wprowadzonym użytkowniku
-				if (!gsRetVal.IsSet(EnumVELMEFENStatus.USER_LOGIN_EXISTS)) {
+				if (!gsRetVal.IsSet(EnumVELMEFENStatus.Login_exists)) {
 					strMessage = VELMEFENStrings.GetString(151);
 					ScreenMessage(strMessage, strCaption, MessageBoxIcon.Information);
 					return gsRetVal;
 				}
 
 				// Uzyskanie pozwolenia na ew. modyfikację uprawnień
-				if (gsRetVal.IsSet(EnumVELMEFENStatus.USER_LOGIN_EXISTS) &&
-					(gsRetVal.IsSet(EnumVELMEFENStatus.SERVER_DB_EXISTS) &&
-					 (gsRetVal.IsSet(EnumVELMEFENStatus.DB_READ_OK) && gsRetVal.IsSet(EnumVELMEFENStatus.DB_WRITE_OK) ||
-					  !gsRetVal.IsSet(EnumVELMEFENStatus.DB_READ_OK) || !gsRetVal.IsSet(EnumVELMEFENStatus.DB_DEFAULT) || !gsRetVal.IsSet(EnumVELMEFENStatus.DB_ACCESS_OK)
+				if (gsRetVal.IsSet(EnumVELMEFENStatus.Login_exists) &&
+					(gsRetVal.IsSet(EnumVELMEFENStatus.DB_exists) &&
+					 (gsRetVal.IsSet(EnumVELMEFENStatus.User_db_datareader) && gsRetVal.IsSet(EnumVELMEFENStatus.User_db_datawriter) ||
+					  !gsRetVal.IsSet(EnumVELMEFENStatus.User_db_datareader) || !gsRetVal.IsSet(EnumVELMEFENStatus.User_default_db) || !gsRetVal.IsSet(EnumVELMEFENStatus.User_exists)
 						||
-						!gsRetVal.IsSet(EnumVELMEFENStatus.DB_OWNER)))) {
+						!gsRetVal.IsSet(EnumVELMEFENStatus.User_db_owner)))) {
 					strMessage = VELMEFENStrings.GetString(152);
 					drRetVal = MessageBox.Show(strMessage, strCaption, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);
 					// Wykonanie konfiguracji
 					if (drRetVal == DialogResult.Yes) {
 						// Automatyczne uaktuwalnienie uprawnień użytkownika - stary DB_READ i DB_WRITE są usuwane
-						if (gsRetVal.IsSet(EnumVELMEFENStatus.USER_LOGIN_EXISTS) && gsRetVal.IsSet(EnumVELMEFENStatus.SERVER_DB_EXISTS))	{
-							if (!gsRetVal.IsSet(EnumVELMEFENStatus.DB_DEFAULT)) {
+						if (gsRetVal.IsSet(EnumVELMEFENStatus.Login_exists) && gsRetVal.IsSet(EnumVELMEFENStatus.DB_exists))	{
+							if (!gsRetVal.IsSet(EnumVELMEFENStatus.User_default_db)) {
 								gsTemp = SetDefaultDB(cnSerwer, strUser, strNazwaBazy);
 								if (gsTemp != null)
 									gsRetVal.Add(gsTemp);
 							}
-							if (gsRetVal.IsSet(EnumVELMEFENStatus.DB_WRITE_OK)) {
+							if (gsRetVal.IsSet(EnumVELMEFENStatus.User_db_datawriter)) {
 								gsTemp = RevokeDBAccess(cnSerwer, strUser, strNazwaBazy);
 								if (gsTemp != null)
 									gsRetVal.Del(gsTemp);
 							}
-							if (!gsRetVal.IsSet(EnumVELMEFENStatus.DB_ACCESS_OK)) {
+							if (!gsRetVal.IsSet(EnumVELMEFENStatus.User_exists)) {
 								gsTemp = GrantDBAccess(cnSerwer, strUser, strNazwaBazy);
 								if (gsTemp != null)
 									gsRetVal.Add(gsTemp);
 							}
-							if (gsRetVal.IsSet(EnumVELMEFENStatus.DB_ACCESS_OK) && !gsRetVal.IsSet(EnumVELMEFENStatus.DB_OWNER)) {
+							if (gsRetVal.IsSet(EnumVELMEFENStatus.User_exists) && !gsRetVal.IsSet(EnumVELMEFENStatus.User_db_owner)) {
 								gsTemp = AddUserToRoleMemberDBOwner(cnSerwer, strUser, strNazwaBazy);
 								if (gsTemp != null)
 									gsRetVal.Add(gsTemp);
 							}
-							if (gsRetVal.IsSet(EnumVELMEFENStatus.DB_DEFAULT) &&
-								(!gsRetVal.IsSet(EnumVELMEFENStatus.SERVER_DB_EXISTS) ||
-								gsRetVal.IsSet(EnumVELMEFENStatus.SERVER_DB_EXISTS) && gsRetVal.IsSet(EnumVELMEFENStatus.DB_READ_OK) && gsRetVal.IsSet(EnumVELMEFENStatus.DB_OWNER) && gsRetVal.IsSet(EnumVELMEFENStatus.DB_DEFAULT) && gsRetVal.IsSet(EnumVELMEFENStatus.DB_ACCESS_OK))) {
+							if (gsRetVal.IsSet(EnumVELMEFENStatus.User_default_db) &&
+								(!gsRetVal.IsSet(EnumVELMEFENStatus.DB_exists) ||
+								gsRetVal.IsSet(EnumVELMEFENStatus.DB_exists) && gsRetVal.IsSet(EnumVELMEFENStatus.User_db_datareader) && gsRetVal.IsSet(EnumVELMEFENStatus.User_db_owner) && gsRetVal.IsSet(EnumVELMEFENStatus.User_default_db) && gsRetVal.IsSet(EnumVELMEFENStatus.User_exists))) {
 								strMessage = string.Format(VELMEFENStrings.GetString(153), strUser);
 								LogMessage(strMessage);
 								ScreenMessage(strMessage, strCaption, MessageBoxIcon.Asterisk);
@@ -286,11 +286,11 @@ namespace TeltaLia
 				cnSerwer.Close();
 
 				// Testujemy połączenie z kontem użytkownika (docelowo)
-				if (gsRetVal.IsSet(EnumVELMEFENStatus.USER_LOGIN_EXISTS)) {
-					cnSerwer = ConnectAs(strSerwer, strUser, strUserPWD, gsRetVal.IsSet(EnumVELMEFENStatus.SERVER_DB_EXISTS) ? strNazwaBazy : "master");
+				if (gsRetVal.IsSet(EnumVELMEFENStatus.Login_exists)) {
+					cnSerwer = ConnectAs(strSerwer, strUser, strUserPWD, gsRetVal.IsSet(EnumVELMEFENStatus.DB_exists) ? strNazwaBazy : "master");
 					if (cnSerwer == null)	// Nie można połączyć się z serwerem
 						return gsRetVal;
-					gsRetVal.Add(EnumVELMEFENStatus.CONNECTION_WITH_USER_LOGIN_OK);
+					gsRetVal.Add(EnumVELMEFENStatus.User_OK);
 					strMessage = VELMEFENStrings.GetString(148);
 					LogMessage(strMessage);
 					ScreenMessage(strMessage, strCaption, MessageBoxIcon.Asterisk);
@@ -327,7 +327,7 @@ namespace TeltaLia
 			System.Security.Cryptography.CryptoStream cs = null;
 			StreamReader tr = null;
 			String strMessage = "";
-			ERodzajBazy rb = ERodzajBazy.RODZAJ_BAZY_VELMEFEN;
+			ERodzajBazy rb = ERodzajBazy.ChartSQL;
 			String strRodzajBazy = "";
 			Boolean bRetVal = true;
 
@@ -457,7 +457,7 @@ namespace TeltaLia
 			StreamReader tr = null;
 			String strMessage = "";
 			String strRodzajBazy = "";
-			ERodzajBazy rb = ERodzajBazy.RODZAJ_BAZY_VELMEFEN;
+			ERodzajBazy rb = ERodzajBazy.ChartSQL;
 			Boolean bRetVal = true;
 
 			try {
@@ -471,10 +471,10 @@ namespace TeltaLia
 					strRodzajBazy = tr.ReadLine();
 					rb = (ERodzajBazy)Enum.Parse(typeof(ERodzajBazy), strRodzajBazy, true);
 					m_Config = VELMEFENConfig.GetConfig(rb);
-					if (rb == ERodzajBazy.RODZAJ_BAZY_GMA) {
+					if (rb == ERodzajBazy.GSzefSQL) {
 						btnAktualizujProgram.Enabled = true;
 					}
-					else if (rb == ERodzajBazy.RODZAJ_BAZY_VELMEFEN) {
+					else if (rb == ERodzajBazy.ChartSQL) {
 						btnAktualizujProgram.Enabled = true;
 					}
 					else {
@@ -641,7 +641,7 @@ namespace TeltaLia
 				while (drReader.Read()) {
 					strCompareName = drReader.GetString(0).Trim().ToUpper();
 					if (strCompareName == strNazwaBazy.ToUpper()) {
-						gsRetVal.Add(EnumVELMEFENStatus.SERVER_DB_EXISTS);
+						gsRetVal.Add(EnumVELMEFENStatus.DB_exists);
 						LogMessage(String.Format(VELMEFENStrings.GetString(180), strNazwaBazy));
 						break;
 					}

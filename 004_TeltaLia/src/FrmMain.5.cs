@@ -51,7 +51,7 @@ namespace TeltaLia
 					// the scan.
 					if(rdr.GetString(0).Trim().ToUpper() == strUser.ToUpper())
 					{
-						stat.Add(EnumVELMEFENStatus.CFG_USER_DEF);
+						stat.Add(EnumVELMEFENStatus.Login_exists);
 						LogMessage(string.Format(VELMEFENStrings.GetString(182), strUser));
 						if(rdr.IsDBNull(2) == false)
 						{
@@ -60,7 +60,7 @@ namespace TeltaLia
 							m_strUzytkownikBazaDomyslna = rdr.GetString(2);
 							if(rdr.GetString(2).Trim().ToUpper() == strNazwaBazy.Trim().ToUpper())
 							{
-								stat.Add(EnumVELMEFENStatus.CFG_DEFAULT_DB);
+								stat.Add(EnumVELMEFENStatus.User_default_db);
 								LogMessage(VELMEFENStrings.GetString(183));
 							}
 						}
@@ -75,7 +75,7 @@ namespace TeltaLia
 
 				// The per-database check runs only when SprawdzBaze reported the database valid.
 				// Otherwise ChangeDatabase would fail on a database that does not exist.
-				if(stat.IsSet(EnumVELMEFENStatus.CFG_DB_VALID) == true)
+				if(stat.IsSet(EnumVELMEFENStatus.DB_exists) == true)
 				{
 					// sp_helpuser reports users of the current database, so the connection is
 					// switched to the target database first. It is switched back to master
@@ -88,26 +88,26 @@ namespace TeltaLia
 						// marked as having no database role.
 						if(rdr.IsDBNull(2) == true)
 						{
-							stat.Add(EnumVELMEFENStatus.CFG_DB_ACCESS);
-							stat.Add(EnumVELMEFENStatus.CFG_NOT_DB_ROLE);
+							stat.Add(EnumVELMEFENStatus.User_exists);
+							stat.Add(EnumVELMEFENStatus.User_dropuser);
 						}
 						else
 						{
 							if(rdr.GetString(2).Trim().ToUpper() == strUser.Trim().ToUpper())
 							{
-								stat.Add(EnumVELMEFENStatus.CFG_DB_ACCESS);
+								stat.Add(EnumVELMEFENStatus.User_exists);
 
 								// Only the PUBLIC and DB_OWNER roles set flags. Any other role
-								// leaves just CFG_DB_ACCESS. A user listed once per role can set
+								// leaves just User_exists. A user listed once per role can set
 								// both role flags across several rows.
 								switch(rdr.GetString(1).Trim().ToUpper())
 								{
 									case "PUBLIC":
-										stat.Add(EnumVELMEFENStatus.CFG_DB_ROLE);
+										stat.Add(EnumVELMEFENStatus.User_public);
 										break;
 									case "DB_OWNER":
-										stat.Add(EnumVELMEFENStatus.CFG_DB_ROLE);
-										stat.Add(EnumVELMEFENStatus.CFG_DB_OWNER);
+										stat.Add(EnumVELMEFENStatus.User_public);
+										stat.Add(EnumVELMEFENStatus.User_db_owner);
 										break;
 								}
 							}
@@ -123,7 +123,7 @@ namespace TeltaLia
 
 				// The default database remembered above is kept only when the user actually has
 				// access to the target database.
-				if(stat.IsSet(EnumVELMEFENStatus.CFG_DB_ACCESS) == false)
+				if(stat.IsSet(EnumVELMEFENStatus.User_exists) == false)
 					m_strUzytkownikBazaDomyslna = "";
 
 
@@ -183,7 +183,7 @@ namespace TeltaLia
                         // Only SINGLE_USER sets a status flag. RESTRICTED_USER and MULTI_USER are
                         // only logged. Any other value logs an empty message.
                         case "SINGLE_USER":
-                            stat.Add(EnumVELMEFENStatus.DB_SINGLE_MODE);
+                            stat.Add(EnumVELMEFENStatus.DB_singleMode);
                             strMessage = string.Format(VELMEFENStrings.GetString(186), "SINGLE_USER");
                             break;
 
@@ -273,11 +273,11 @@ namespace TeltaLia
 				LogMessage(string.Format(VELMEFENStrings.GetString(188), strUser));
 				cmd.ExecuteNonQuery();
 				// A nonzero return value is logged but not thrown. The caller learns of the
-				// failure only through the missing CFG_USER_DEF flag.
+				// failure only through the missing Login_exists flag.
 				iRetVal = Convert.ToInt32(cmd.Parameters["@RETURN_VALUE"].Value);
 				if(iRetVal == 0)
 				{
-					stat.Add(EnumVELMEFENStatus.CFG_USER_DEF);
+					stat.Add(EnumVELMEFENStatus.Login_exists);
 					strMessage = string.Format(VELMEFENStrings.GetString(189), strUser);
 					LogMessage(strMessage);
 					ShortScreenLineMessage(strMessage);
@@ -322,11 +322,11 @@ namespace TeltaLia
 			{
 				LogMessage(string.Format(VELMEFENStrings.GetString(193), strUser));
 				cmd.ExecuteNonQuery();
-				// On success the returned status holds only CFG_DEFAULT_DB, and nothing else.
+				// On success the returned status holds only User_default_db, and nothing else.
 				iRetVal = Convert.ToInt32(cmd.Parameters["@RETURN_VALUE"].Value);
 				if(iRetVal == 0)
 				{
-					stat.Add(EnumVELMEFENStatus.CFG_DEFAULT_DB);
+					stat.Add(EnumVELMEFENStatus.User_default_db);
 					strMessage = string.Format(VELMEFENStrings.GetString(194), strUser);
 					LogMessage(strMessage);
 					ShortScreenLineMessage(strMessage);
@@ -375,10 +375,10 @@ namespace TeltaLia
 				iRetVal = Convert.ToInt32(cmd.Parameters["@RETURN_VALUE"].Value);
 				if(iRetVal == 0)
 				{
-					stat.Add(EnumVELMEFENStatus.CFG_DB_ACCESS);
+					stat.Add(EnumVELMEFENStatus.User_exists);
 					// A newly granted user belongs to public, so the role flag is set together
 					// with access.
-					stat.Add(EnumVELMEFENStatus.CFG_DB_ROLE);
+					stat.Add(EnumVELMEFENStatus.User_public);
 					strMessage = string.Format(VELMEFENStrings.GetString(199), strUser, strNazwaBazy);
 					LogMessage(strMessage);
 					ShortScreenLineMessage(strMessage);
@@ -426,12 +426,12 @@ namespace TeltaLia
 				if(iRetVal == 0)
 				{
 					// After a successful revoke these flags mark what was removed, with
-					// CFG_DB_REVOKED telling them apart from granted rights. Callers must check
-					// CFG_DB_REVOKED before reading the others.
-					stat.Add(EnumVELMEFENStatus.CFG_DB_ACCESS);
-					stat.Add(EnumVELMEFENStatus.CFG_DB_ROLE);
-					stat.Add(EnumVELMEFENStatus.CFG_DB_OWNER);
-					stat.Add(EnumVELMEFENStatus.CFG_DB_REVOKED);
+					// User_dropuser telling them apart from granted rights. Callers must check
+					// User_dropuser before reading the others.
+					stat.Add(EnumVELMEFENStatus.User_exists);
+					stat.Add(EnumVELMEFENStatus.User_public);
+					stat.Add(EnumVELMEFENStatus.User_db_owner);
+					stat.Add(EnumVELMEFENStatus.User_dropuser);
 					LogMessage(string.Format(VELMEFENStrings.GetString(204), strUser, strNazwaBazy));
 					strMessage = string.Format(VELMEFENStrings.GetString(205), strUser, strNazwaBazy);
 					LogMessage(strMessage);
@@ -483,7 +483,7 @@ namespace TeltaLia
 				iRetVal = Convert.ToInt32(cmd.Parameters["@RETURN_VALUE"].Value);
 				if(iRetVal == 0)
 				{
-					stat.Add(EnumVELMEFENStatus.CFG_DB_OWNER);
+					stat.Add(EnumVELMEFENStatus.User_db_owner);
 					strMessage = string.Format(VELMEFENStrings.GetString(210), strUser, strNazwaBazy);
 					LogMessage(strMessage);
 					ShortScreenLineMessage(strMessage);
@@ -576,9 +576,9 @@ namespace TeltaLia
 				// kwestionariusz konfiguracji
 				if(m_bTrybWsadowy == false)
 				{
-					if( (m_VELMEFENStatus.IsSet(EnumVELMEFENStatus.CFG_DB_USER) == false)
+					if( (m_VELMEFENStatus.IsSet(EnumVELMEFENStatus.Login_exists) == false)
 						||
-						(m_VELMEFENStatus.IsSet(EnumVELMEFENStatus.CFG_SA_LOGIN) == false) )
+						(m_VELMEFENStatus.IsSet(EnumVELMEFENStatus.SA_OK) == false) )
 					{
 						frmKonfiguracja = new FrmKonfiguracjaSerwera();
 						frmKonfiguracja.Closing += new CancelEventHandler(frmKonfiguracja_Closing);
@@ -701,7 +701,7 @@ namespace TeltaLia
 						// An existing database with this name also stops creation, before
 						// Create_DB is reached.
 						stat = SprawdzBaze(cnSerwer, m_strNazwaBazy);
-						if(stat.IsSet(EnumVELMEFENStatus.CFG_DB_VALID) == true)
+						if(stat.IsSet(EnumVELMEFENStatus.DB_exists) == true)
 						{
 							strCaption = string.Format(VELMEFENStrings.GetString(233), m_strNazwaBazy);
 							LogMessage(strCaption);
@@ -711,7 +711,7 @@ namespace TeltaLia
 
 						// Without both the user and the sa login configured, nothing happens here
 						// and no message is shown.
-						if((m_VELMEFENStatus.IsSet(EnumVELMEFENStatus.CFG_DB_USER) == true) && (m_VELMEFENStatus.IsSet(EnumVELMEFENStatus.CFG_SA_LOGIN) == true))
+						if((m_VELMEFENStatus.IsSet(EnumVELMEFENStatus.Login_exists) == true) && (m_VELMEFENStatus.IsSet(EnumVELMEFENStatus.SA_OK) == true))
 						{
 							if(Create_DB(cnSerwer, strDirColl, strDirCatalog) == true)
 							{

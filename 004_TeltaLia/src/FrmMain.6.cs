@@ -105,7 +105,7 @@ namespace TeltaLia
 			ScreenMessage(strMessage, strTitle, MessageBoxIcon.Asterisk);
 
 			// Marks the database as present so later checks treat it as an existing SQL object.
-			m_VELMEFENStatus.Add(EnumVELMEFENStatus.enmglcsSQLObjExists);
+			m_VELMEFENStatus.Add(EnumVELMEFENStatus.DB_exists);
 
 			LogMessage(string.Format(VELMEFENStrings.GetString(245), m_strNazwaBazy));
 			// The connection stays switched to the new database for the log table and for the
@@ -121,19 +121,18 @@ namespace TeltaLia
 				// Every rights flag is cleared first so that only what SprawdzPrawaUzytkownika
 				// reports for the new database counts.
 				statLocal = new VELMEFENStatus();
-				statLocal.Add(EnumVELMEFENStatus.enmglcsLoginExists |
-				              EnumVELMEFENStatus.enmglcsUserExistsInDB |
-				              EnumVELMEFENStatus.enmglcsUserHasDBAccess |
-				              EnumVELMEFENStatus.enmglcsUserIsDBOwner |
-				              EnumVELMEFENStatus.enmglcsUserDefaultDB |
-				              EnumVELMEFENStatus.enmglcsUserPwdCorrect);
+				statLocal.Add(EnumVELMEFENStatus.Login_exists |
+				              EnumVELMEFENStatus.User_exists |
+				              EnumVELMEFENStatus.User_db_owner |
+				              EnumVELMEFENStatus.User_default_db |
+				              EnumVELMEFENStatus.User_OK);
 				m_VELMEFENStatus.Del(statLocal);
 
 				statLocal = SprawdzPrawaUzytkownika(cnSerwer, m_strUzytkownik, m_strNazwaBazy);
 				if (statLocal != null)
 					m_VELMEFENStatus.Add(statLocal);
 
-				if (! m_VELMEFENStatus.IsSet(EnumVELMEFENStatus.enmglcsLoginExists))
+				if (! m_VELMEFENStatus.IsSet(EnumVELMEFENStatus.Login_exists))
 				{
 					statLocal = AddLogin(cnSerwer, m_strUzytkownik, m_strUzytkownikPWD);
 					if (statLocal != null)
@@ -142,29 +141,29 @@ namespace TeltaLia
 
 				// An orphaned database user has its access revoked first. Its flags are then
 				// removed, so the grant below runs again and binds the user to the login.
-				if (m_VELMEFENStatus.IsSet(EnumVELMEFENStatus.enmglcsUserExistsInDB) &&
-					m_VELMEFENStatus.IsSet(EnumVELMEFENStatus.enmglcsUserIsOrphaned))
+				if (m_VELMEFENStatus.IsSet(EnumVELMEFENStatus.User_exists) &&
+					m_VELMEFENStatus.IsSet(EnumVELMEFENStatus.User_dropuser))
 				{
 					statLocal = RevokeDBAccess(cnSerwer, m_strUzytkownik, m_strNazwaBazy);
 					if (statLocal != null)
 						m_VELMEFENStatus.Del(statLocal);
 				}
 
-				if (! m_VELMEFENStatus.IsSet(EnumVELMEFENStatus.enmglcsUserHasDBAccess))
+				if (! m_VELMEFENStatus.IsSet(EnumVELMEFENStatus.User_exists))
 				{
 					statLocal = GrantDBAccess(cnSerwer, m_strUzytkownik, m_strNazwaBazy);
 					if (statLocal != null)
 						m_VELMEFENStatus.Add(statLocal);
 				}
 
-				if (! m_VELMEFENStatus.IsSet(EnumVELMEFENStatus.enmglcsUserIsDBOwner))
+				if (! m_VELMEFENStatus.IsSet(EnumVELMEFENStatus.User_db_owner))
 				{
 					statLocal = AddUserToRoleMemberDBOwner(cnSerwer, m_strUzytkownik, m_strNazwaBazy);
 					if (statLocal != null)
 						m_VELMEFENStatus.Add(statLocal);
 				}
 
-				if (! m_VELMEFENStatus.IsSet(EnumVELMEFENStatus.enmglcsUserDefaultDB))
+				if (! m_VELMEFENStatus.IsSet(EnumVELMEFENStatus.User_default_db))
 				{
 					statLocal = SetDefaultDB(cnSerwer, m_strUzytkownik, m_strNazwaBazy);
 					if (statLocal != null)
@@ -363,7 +362,7 @@ namespace TeltaLia
 				cnSerwer = ConnectAs(m_strSerwer, m_strSA, m_strSAPWD, "master");
 				// The admin flags are set before the null check, so they stay set even when the
 				// connection failed.
-				m_VELMEFENStatus.Add(EnumVELMEFENStatus.enmglcsAdminPwdCorrect | EnumVELMEFENStatus.enmglcsConnectedToSA);
+				m_VELMEFENStatus.Add(EnumVELMEFENStatus.SA_OK | EnumVELMEFENStatus.ServerFound);
 				if (cnSerwer == null)
 				{
 					strMessage = VELMEFENStrings.GetString(232) + endl +
@@ -373,12 +372,12 @@ namespace TeltaLia
 				}
 
 				// The existence flag is cleared so that SprawdzBaze alone decides it for this run.
-				m_VELMEFENStatus.Del(EnumVELMEFENStatus.enmglcsSQLObjExists);
+				m_VELMEFENStatus.Del(EnumVELMEFENStatus.DB_exists);
 
 				statLokalny = SprawdzBaze(cnSerwer, m_strNazwaBazy);
 				if (statLokalny != null)
 					m_VELMEFENStatus.Add(statLokalny);
-				if (! m_VELMEFENStatus.IsSet(EnumVELMEFENStatus.enmglcsSQLObjExists))
+				if (! m_VELMEFENStatus.IsSet(EnumVELMEFENStatus.DB_exists))
 				{
 					strMessage = string.Format(VELMEFENStrings.GetString(262), m_strNazwaBazy);
 					LogMessage(strMessage);
@@ -388,9 +387,9 @@ namespace TeltaLia
 					return;
 				}
   
-				if (m_VELMEFENStatus.IsSet(EnumVELMEFENStatus.enmglcsAdminPwdCorrect) &&
-					m_VELMEFENStatus.IsSet(EnumVELMEFENStatus.enmglcsConnectedToSA) &&
-					m_VELMEFENStatus.IsSet(EnumVELMEFENStatus.enmglcsSQLObjExists))
+				if (m_VELMEFENStatus.IsSet(EnumVELMEFENStatus.SA_OK) &&
+					m_VELMEFENStatus.IsSet(EnumVELMEFENStatus.ServerFound) &&
+					m_VELMEFENStatus.IsSet(EnumVELMEFENStatus.DB_exists))
 					Aktualizacja(cnSerwer);
 			}
 			catch (VELMEFENGeneralException glcgeEx)
@@ -495,7 +494,7 @@ namespace TeltaLia
 			m_strWersjaAktualna = "00000000000000";
 			m_strWersjaInstalowana = dsObiekty.Wersje[0].Wersja.ToString();
 
-			if (m_Config.RodzajBazy == ERodzajBazy.enmRDTSA && dsObiekty.Wersje[0].Wersja < 20041116000000)
+			if (m_Config.RodzajBazy == ERodzajBazy.GSzefSQL && dsObiekty.Wersje[0].Wersja < 20041116000000)
 			{
 				strMessage = string.Format(VELMEFENStrings.GetString(555), m_Config.RodzajBazy);
 				LogMessage(strMessage);
@@ -615,7 +614,7 @@ namespace TeltaLia
 
 			// Database access is revoked before the rebuild whenever the user exists in the
 			// database, and it is granted again after the finished-install entry is written.
-			if (m_VELMEFENStatus.IsSet(EnumVELMEFENStatus.enmglcsUserExistsInDB))
+			if (m_VELMEFENStatus.IsSet(EnumVELMEFENStatus.User_exists))
 			{
 				statLocal = RevokeDBAccess(cnSerwer, m_strUzytkownik, m_strNazwaBazy);
 				if (statLocal != null)
@@ -748,46 +747,45 @@ namespace TeltaLia
 				// earlier in this run changed them. Stale flags would skip the grant and owner
 				// steps.
 				statLocal = new VELMEFENStatus();
-				statLocal.Add(EnumVELMEFENStatus.enmglcsUserExistsInDB |
-				              EnumVELMEFENStatus.enmglcsUserHasDBAccess |
-				              EnumVELMEFENStatus.enmglcsUserIsDBOwner |
-				              EnumVELMEFENStatus.enmglcsUserDefaultDB);
+				statLocal.Add(EnumVELMEFENStatus.User_exists |
+				              EnumVELMEFENStatus.User_db_owner |
+				              EnumVELMEFENStatus.User_default_db);
 				m_VELMEFENStatus.Del(statLocal);
 
 				statLocal = SprawdzPrawaUzytkownika(cnSerwer, m_strUzytkownik, m_strNazwaBazy);
 				if (statLocal != null)
 					m_VELMEFENStatus.Add(statLocal);
 
-				if (! m_VELMEFENStatus.IsSet(EnumVELMEFENStatus.enmglcsLoginExists))
+				if (! m_VELMEFENStatus.IsSet(EnumVELMEFENStatus.Login_exists))
 				{
 					statLocal = AddLogin(cnSerwer, m_strUzytkownik, m_strUzytkownikPWD);
 					if (statLocal != null)
 						m_VELMEFENStatus.Add(statLocal);
 				}
 
-				if (m_VELMEFENStatus.IsSet(EnumVELMEFENStatus.enmglcsUserExistsInDB) &&
-					m_VELMEFENStatus.IsSet(EnumVELMEFENStatus.enmglcsUserIsOrphaned))
+				if (m_VELMEFENStatus.IsSet(EnumVELMEFENStatus.User_exists) &&
+					m_VELMEFENStatus.IsSet(EnumVELMEFENStatus.User_dropuser))
 				{
 					statLocal = RevokeDBAccess(cnSerwer, m_strUzytkownik, m_strNazwaBazy);
 					if (statLocal != null)
 						m_VELMEFENStatus.Del(statLocal);
 				}
 
-				if (! m_VELMEFENStatus.IsSet(EnumVELMEFENStatus.enmglcsUserHasDBAccess))
+				if (! m_VELMEFENStatus.IsSet(EnumVELMEFENStatus.User_exists))
 				{
 					statLocal = GrantDBAccess(cnSerwer, m_strUzytkownik, m_strNazwaBazy);
 					if (statLocal != null)
 						m_VELMEFENStatus.Add(statLocal);
 				}
 
-				if (! m_VELMEFENStatus.IsSet(EnumVELMEFENStatus.enmglcsUserIsDBOwner))
+				if (! m_VELMEFENStatus.IsSet(EnumVELMEFENStatus.User_db_owner))
 				{
 					statLocal = AddUserToRoleMemberDBOwner(cnSerwer, m_strUzytkownik, m_strNazwaBazy);
 					if (statLocal != null)
 						m_VELMEFENStatus.Add(statLocal);
 				}
 
-				if (! m_VELMEFENStatus.IsSet(EnumVELMEFENStatus.enmglcsUserDefaultDB))
+				if (! m_VELMEFENStatus.IsSet(EnumVELMEFENStatus.User_default_db))
 				{
 					statLocal = SetDefaultDB(cnSerwer, m_strUzytkownik, m_strNazwaBazy);
 					if (statLocal != null)

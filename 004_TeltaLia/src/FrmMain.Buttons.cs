@@ -154,14 +154,14 @@ namespace TeltaLia
                 try
                 {
                     //----------------------------------------------------------------             
-                    m_VELMEFENStatus.Del(EnumVELMEFENStatus.GCODE_DB_OK | 
-                                    EnumVELMEFENStatus.GCODE_MASK_DB);
+                    m_VELMEFENStatus.Del(EnumVELMEFENStatus.DB_exists | 
+                                    EnumVELMEFENStatus.DB_singleMode);
                     //----------------------------------------------------------------
                     velmefenStatus = SprawdzBaze( msSQLConnection, m_strNazwaBazy );
                     if ( velmefenStatus != null ) 
                         m_VELMEFENStatus.Add(velmefenStatus);
                     //----------------------------------------------------------------
-                    if (m_VELMEFENStatus.IsSet( EnumVELMEFENStatus.GCODE_MSSQL_DBEXISTS ))
+                    if (m_VELMEFENStatus.IsSet( EnumVELMEFENStatus.DB_exists ))
                     {
                         frmStatusAplikacji.BazaNazwa = "'" + m_strNazwaBazy + "'";
                         //------------------------------------
@@ -461,9 +461,9 @@ namespace TeltaLia
                     try
                     {
                         //------------------------------------
-                        m_VELMEFENStatus.Del( EnumVELMEFENStatus.GCODE_USER_OK | 
-                                        EnumVELMEFENStatus.GCODE_MASK_USER | 
-                                        EnumVELMEFENStatus.GCODE_MASK_PERMIS );
+                        m_VELMEFENStatus.Del( EnumVELMEFENStatus.User_OK | 
+                                        EnumVELMEFENStatus.Login_exists | EnumVELMEFENStatus.User_exists | EnumVELMEFENStatus.User_dropuser | 
+                                        EnumVELMEFENStatus.User_public | EnumVELMEFENStatus.User_db_owner | EnumVELMEFENStatus.User_default_db );
                         //------------------------------------
                         velmefenStatus = SprawdzPrawaUzytkownika(msSQLConnection, 
                                         m_strUzytkownik, 
@@ -502,8 +502,8 @@ namespace TeltaLia
                         frmStatusAplikacji.UzytkownikBazaDomyslna = "---";
 
                     //-------
-                    frmStatusAplikacji.UzytkownikIstnieje = m_VELMEFENStatus.IsSet(EnumVELMEFENStatus.GCODE_MSSQL_ISLOGINNAME);
-                    frmStatusAplikacji.UzytkownikUprawnienia = m_VELMEFENStatus.IsSet(EnumVELMEFENStatus.GCODE_USER_PERMIS);
+                    frmStatusAplikacji.UzytkownikIstnieje = m_VELMEFENStatus.IsSet(EnumVELMEFENStatus.Login_exists);
+                    frmStatusAplikacji.UzytkownikUprawnienia = m_VELMEFENStatus.IsSet(EnumVELMEFENStatus.User_db_owner);
 
                 }
                 else
@@ -665,14 +665,14 @@ namespace TeltaLia
                     return;
                 }
                 //--------------------------------------
-                if (m_VELMEFENStatus.IsSet(EnumVELMEFENStatus.GCODE_MSSQL_DBEXISTS) == false)
+                if (m_VELMEFENStatus.IsSet(EnumVELMEFENStatus.DB_exists) == false)
                 {
                     velmefenStatus = SprawdzBaze(msSQLConnection, m_strNazwaBazy);
                     if (velmefenStatus != null)
                         m_VELMEFENStatus.Add(velmefenStatus);
                 }
                 //--------------------------------------------------------------------
-                if (m_VELMEFENStatus.IsSet(EnumVELMEFENStatus.GCODE_MSSQL_DBEXISTS) == true)
+                if (m_VELMEFENStatus.IsSet(EnumVELMEFENStatus.DB_exists) == true)
                 {
                     //--------------------------------------
                     strMessage = VELMEFENStrings.GetString(526);
@@ -683,7 +683,7 @@ namespace TeltaLia
                         //--------------------------------------
                         return;
                     }
-                }//-------if(GCODE_MSSQL_DBEXISTS)
+                }//-------if(DB_exists)
                 //--------------------------------------------------------------------
 				
 				Application.DoEvents();

@@ -46,7 +46,6 @@ namespace TeltaLia
 		private void InitializeComponent() 
 		{
 			this.components = new System.ComponentModel.Container ();
-			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager (typeof (FrmPrzegladajSerwer));
 			this.trvKatalogi = new System.Windows.Forms.TreeView ();
 			this.ilObrazki = new System.Windows.Forms.ImageList (this.components);
 			this.lPlik = new System.Windows.Forms.Label ();
@@ -72,7 +71,10 @@ namespace TeltaLia
 			// 
 			// ilObrazki
 			// 
-			this.ilObrazki.ImageStream = ((System.Windows.Forms.ImageListStreamer) (resources.GetObject ("ilObrazki.ImageStream")));
+			// Obrazki katalogu zamkniętego, otwartego i pliku: puste obrazki zastępcze.
+			this.ilObrazki.Images.Add (new System.Drawing.Bitmap (16, 16));
+			this.ilObrazki.Images.Add (new System.Drawing.Bitmap (16, 16));
+			this.ilObrazki.Images.Add (new System.Drawing.Bitmap (16, 16));
 			this.ilObrazki.TransparentColor = System.Drawing.Color.Transparent;
 			this.ilObrazki.Images.SetKeyName (0, "CLSDFOLD.ICO");
 			this.ilObrazki.Images.SetKeyName (1, "OPENFOLD.ICO");

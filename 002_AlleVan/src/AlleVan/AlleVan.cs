@@ -27,6 +27,8 @@ namespace AlleVan
         User_db_owner = 0x0080,
         User_default_db = 0x0100,
         User_OK = 0x0200,
+        User_db_datareader = 0x0400,
+        User_db_datawriter = 0x0800,
         DB_exists = 0x1000,
         DB_singleMode = 0x2000
     };
