@@ -10,6 +10,21 @@ namespace GASTROEX
 	public partial class Form1 : System.Windows.Forms.Form
 	{		
 
+		/// <summary>
+		/// The file as it lies on disk. The export writes its tables under their mixed-case names
+		/// (LinijkiUsuniete.XML) and the deletions ask for them in upper case, which Windows
+		/// finds under any case; elsewhere the folder is searched without regard to case.
+		/// </summary>
+		private static string NaDysku(string plik)
+		{
+			string lokalny = plik.Replace('\\', Path.DirectorySeparatorChar);
+			string katalog = Path.GetDirectoryName(lokalny);
+			if (File.Exists(plik) || !Directory.Exists(katalog)) return plik;
+			foreach (string naDysku in Directory.GetFiles(katalog))
+				if (string.Equals(Path.GetFileName(naDysku), Path.GetFileName(lokalny), StringComparison.OrdinalIgnoreCase)) return naDysku;
+			return plik;
+		}
+
 		#region Usuwanie dokumentów
 
 		/// <summary>
@@ -28,6 +43,7 @@ namespace GASTROEX
 			// directory. bXML picks the .XML or the .MAC variant of the same file.
 			if(bXML )wybrany_katalog=@".\" + NumerLokalu.ToString().Trim() + @"\LINIJKIUSUNIETE.XML";
 			else wybrany_katalog=@".\" + NumerLokalu.ToString().Trim() + @"\LINIJKIUSUNIETE.MAC";		
+			wybrany_katalog=NaDysku(wybrany_katalog);
 			// A missing file is not an error; the section is skipped.
 			if(File.Exists(wybrany_katalog))
 			{
@@ -140,9 +156,9 @@ namespace GASTROEX
 					}
 					if(KonwTin(ds.Tables[0].Rows[i]["CzySpisZNatury"])==1)
 					{
-						// Stocktake line IDs are used without the outlet offset, unlike the sales
-						// and warehouse lines above.
-						long idd =this.KonwBig(ds.Tables[0].Rows[i]["IDDokumentu"]);
+						// Stocktake lines are imported in the outlet's range (ILinijkiSpisowZNatury),
+						// so they are deleted there too, like the sales and warehouse lines above.
+						long idd =this.KonwBig(ds.Tables[0].Rows[i]["IDDokumentu"])+Przesuniecie*NumerLokalu;
 						string doIdd=idd.ToString();
 						int poz=this.KonwSma(ds.Tables[0].Rows[i]["Pozycja"]);
 						string doPoz=poz.ToString();
@@ -178,6 +194,7 @@ namespace GASTROEX
 			DataSet ds;
 			if(bXML )wybrany_katalog=@".\" + NumerLokalu.ToString().Trim() + @"\USUNIETEDOKUMENTYKASOWE.XML";
 			else wybrany_katalog=@".\" + NumerLokalu.ToString().Trim() + @"\USUNIETEDOKUMENTYKASOWE.MAC";		
+			wybrany_katalog=NaDysku(wybrany_katalog);
 			if(File.Exists(wybrany_katalog))
 			{	
 				try{
@@ -254,6 +271,7 @@ namespace GASTROEX
 			DataSet ds;
 			if(bXML )wybrany_katalog=@".\" + NumerLokalu.ToString().Trim() + @"\TRANUSUNIETE.XML";
 			else wybrany_katalog=@".\" + NumerLokalu.ToString().Trim() + @"\TRANUSUNIETE.MAC";		
+			wybrany_katalog=NaDysku(wybrany_katalog);
 			if(File.Exists(wybrany_katalog))
 			{
 				try{
@@ -360,6 +378,7 @@ namespace GASTROEX
 			DataSet ds;
 			if(bXML )wybrany_katalog=@".\" + NumerLokalu.ToString().Trim() + @"\USUNIETEDOKUMENTYSPRZEDAZY.XML";
 			else wybrany_katalog=@".\" + NumerLokalu.ToString().Trim() + @"\USUNIETEDOKUMENTYSPRZEDAZY.MAC";		
+			wybrany_katalog=NaDysku(wybrany_katalog);
 			if(File.Exists(wybrany_katalog))
 			{
 				try{
@@ -449,6 +468,7 @@ namespace GASTROEX
 			DataSet ds;
 			if(bXML )wybrany_katalog=@".\" + NumerLokalu.ToString().Trim() + @"\USUNIETESTANY.XML";
 			else wybrany_katalog=@".\" + NumerLokalu.ToString().Trim() + @"\USUNIETESTANY.MAC";		
+			wybrany_katalog=NaDysku(wybrany_katalog);
 			if(File.Exists(wybrany_katalog))
 			{
 				try{
