@@ -170,6 +170,7 @@ namespace SqlServerStandIn
                         col.Type = SqlType.Parse(decl);
                 }
                 if (col.Type == null && aligned) col.Type = rw.Hint(st.T, items[k].From, items[k].To);
+                if (col.Type == null) col.Type = CatalogType(rw, names[k]);
                 col.Type = FitType(col.Type, data, k);
                 columns.Add(col);
             }
@@ -179,6 +180,14 @@ namespace SqlServerStandIn
             if (Session.FmtOnly) data.Clear();
             R.ResultSet(columns, data, f.InProc);
             f.RowCount = data.Count;
+        }
+
+        /// <summary>The type of a catalog view's column (sysdatabases, sysprocesses), when the statement reads that view.</summary>
+        SqlType CatalogType(Rewriter rw, string column)
+        {
+            foreach (var (_, table) in rw.Tables)
+                if (Server.CatalogTypes.TryGetValue(table, out var cols) && cols.TryGetValue(column, out var type)) return SqlType.Parse(type);
+            return null;
         }
 
         /// <summary>The column's type: the declared or hinted one, widened to the values it holds; otherwise taken from the values.</summary>

@@ -56,6 +56,14 @@ namespace SqlServerStandIn
         public readonly Dictionary<string, Func<Session, List<string>, string>> FunctionRewrites = new Dictionary<string, Func<Session, List<string>, string>>(StringComparer.OrdinalIgnoreCase);
         public readonly List<Action<SqliteConnection, Session>> ConnectionSetup = new List<Action<SqliteConnection, Session>>();
         public readonly Dictionary<string, Func<Session, Frame, object>> SystemVariables = new Dictionary<string, Func<Session, Frame, object>>(StringComparer.OrdinalIgnoreCase);
+        /// <summary>Run on master at start, after its own tables: catalog views and the system databases.</summary>
+        public readonly List<Action<SqliteConnection>> CatalogSetup = new List<Action<SqliteConnection>>();
+        /// <summary>The SQL Server types of catalog views' columns (view, column, type name), which SQLite cannot keep for a view.</summary>
+        public readonly Dictionary<string, Dictionary<string, string>> CatalogTypes = new Dictionary<string, Dictionary<string, string>>(StringComparer.OrdinalIgnoreCase);
+        /// <summary>Whether a session's login may use a database (at login and USE); every check must agree.</summary>
+        public readonly List<Func<Session, DatabaseEntry, bool>> AccessChecks = new List<Func<Session, DatabaseEntry, bool>>();
+        /// <summary>The SQL Server result types of functions further files provide (OBJECT_NAME, IDENT_SEED, ...), by name.</summary>
+        public readonly Dictionary<string, string> FunctionTypes = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
 
         public Server(string dataDir, int port, string saPassword, string collation)
         {
@@ -88,6 +96,7 @@ namespace SqlServerStandIn
                     ("@f", MasterFile), ("@c", DefaultCollation.Name), ("@d", Now()));
                 Exec(c, "INSERT OR IGNORE INTO __logins(name, password, default_db, language, sysadmin, created) VALUES('sa', '', 'master', 'us_english', 1, @d)", ("@d", Now()));
                 Exec(c, "UPDATE __logins SET password = @p WHERE name = 'sa'", ("@p", HashPassword(SaPassword)));
+                foreach (var setup in CatalogSetup) setup(c);
             }
         }
 

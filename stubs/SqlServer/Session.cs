@@ -96,7 +96,7 @@ namespace SqlServerStandIn
                         Reply.Error(new TsqlException(50000, 16, "SQL Server stand-in internal error: " + e.Message));
                         Reply.Done(Token.Done, DoneStatus.Error, 0, 0);
                     }
-                    finally { Command = "AWAITING COMMAND"; }
+                    finally { Command = "AWAITING COMMAND"; ReleaseAttached(); }
                     Reply.Flush();
                 }
             }
@@ -194,6 +194,12 @@ namespace SqlServerStandIn
                 Reply.Error(new TsqlException(4060, 11, $"Cannot open database \"{dbName}\" requested by the login. The login failed."));
                 return LoginFailed(new TsqlException(18456, 14, $"Login failed for user '{Login}'."));
             }
+            if (!Server.AccessChecks.All(check => check(this, db)))
+            {
+                Reply.Error(new TsqlException(string.IsNullOrEmpty(database) ? 4064 : 4060, 11, string.IsNullOrEmpty(database)
+                    ? "Cannot open user default database. Login failed." : $"Cannot open database \"{dbName}\" requested by the login. The login failed."));
+                return LoginFailed(new TsqlException(18456, 14, $"Login failed for user '{Login}'."));
+            }
             OpenDatabase(db);
             LoginDatabase = Database;
 
@@ -266,6 +272,23 @@ namespace SqlServerStandIn
 
         public bool HasAttached(string name) => attached.Contains(name);
 
+        /// <summary>After each request: databases reached by three-part names are let go (outside a transaction), as SQL Server holds them only while a statement runs.</summary>
+        void ReleaseAttached()
+        {
+            if (tx != null || Conn == null) return;
+            foreach (var name in attached.Where(a => !a.Equals("master", StringComparison.OrdinalIgnoreCase)).ToList())
+            {
+                try
+                {
+                    using var cmd = Conn.CreateCommand();
+                    cmd.CommandText = $"DETACH DATABASE {Lexer.QuoteName(name)}";
+                    cmd.ExecuteNonQuery();
+                    attached.Remove(name);
+                }
+                catch (SqliteException) { }
+            }
+        }
+
         /// <summary>USE: the session moves to another database; the client is told by ENVCHANGE.</summary>
         public void UseDatabase(string name)
         {
@@ -273,6 +296,8 @@ namespace SqlServerStandIn
                 ?? throw new TsqlException(911, 16, $"Could not locate entry in sysdatabases for database '{name}'. No entry found with that name. Make sure that the name is entered correctly.");
             if (db.Name.Equals(Database, StringComparison.OrdinalIgnoreCase)) { Reply.W.EnvChange(1, db.Name, Database); return; }
             if (tx != null) throw TsqlException.NotSupported("Changing the database inside a transaction");
+            if (!Server.AccessChecks.All(check => check(this, db)))
+                throw new TsqlException(916, 14, $"The server principal \"{Login}\" is not able to access the database \"{db.Name}\" under the current security context.");
             string old = Database;
             var oldCollation = DatabaseCollation;
             OpenDatabase(db);
