@@ -470,6 +470,7 @@ namespace SqlServerStandIn
                     case "GETDATE": case "GETUTCDATE": return new SqlType(SqlKind.DateTime);
                     case "SCOPE_IDENTITY": return new SqlType(SqlKind.Decimal, 0, 38, 0);
                 }
+                if (ex.Server.FunctionTypes.TryGetValue(first.Value, out var declared)) return SqlType.Parse(declared);
             }
             return null;
         }
