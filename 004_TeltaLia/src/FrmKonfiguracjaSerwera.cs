@@ -411,7 +411,7 @@ namespace TeltaLia
             // btnOK
             // 
             this.btnOK.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-            this.btnOK.DialogResult = System.Windows.Forms.DialogResult.OK;
+            this.btnOK.DialogResult = System.Windows.Forms.DialogResult.None;
             this.btnOK.Location = new System.Drawing.Point(238, 352);
             this.btnOK.Name = "btnOK";
             this.btnOK.Size = new System.Drawing.Size(75, 23);
@@ -880,12 +880,9 @@ namespace TeltaLia
 				else
 					bOK = SprawdzDaneNowyUzytkownik();
 			}
-			if( !bOK ) 
-			{
-				// Setting DialogResult to No (not None) keeps the dialog from closing with OK
-				// after the button click; the caller sees No when any check failed.
-				this.DialogResult = DialogResult.No;
-			}
+			// OK only once the checks pass (the closing handler then sets the user up); None keeps
+			// the dialog open. The button sets no DialogResult itself: Mono closes on it before Click.
+			this.DialogResult = bOK ? DialogResult.OK : DialogResult.None;
 		}
 
 		private void rbUzytkownik_CheckedChanged(object sender, System.EventArgs e)

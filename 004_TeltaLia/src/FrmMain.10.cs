@@ -614,7 +614,6 @@ namespace TeltaLia
 			string strNag	= AlleVan.VELMEFENStrings.GetString(430);
 			string strOpis = "";
 			string strPlik = "";
-			FileInfo fiPlik = null;
 			DateTime tNow = DateTime.Now;
 			bool bNadpiszArchiwum = false;
 			bool bKompresujArchiwum = false;
@@ -677,8 +676,7 @@ namespace TeltaLia
 						}
 
 						// sprawdzanie czy plik o danej nazwie istnieje
-						fiPlik = new FileInfo(strPlik);
-						if (fiPlik.Exists)
+						if (CzyPlikIstnieje(cnSerwer, strPlik))
 						{
 							strOpis = AlleVan.VELMEFENStrings.GetString(435);
 							LogMessage(strOpis);

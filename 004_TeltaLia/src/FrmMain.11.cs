@@ -146,7 +146,7 @@ namespace TeltaLia
 					commandRestore.CommandText = "RESTORE DATABASE @NazwaBazy " + endl +
 						"FROM DISK = @ArchivePath " + endl +
 						"WITH " + endl +
-						(m_bNadpiszBaze ? "REPLACE, " + endl : "") +
+						(m_bNadpiszBaze || m_VELMEFENStatus.IsSet(EnumVELMEFENStatus.DB_exists) ? "REPLACE, " + endl : "") +
 						"  FILE = " + intArchiveFile + ", " +
 						endl;
 					commandRestore.Parameters.AddWithValue("@NazwaBazy", m_strNazwaBazy);

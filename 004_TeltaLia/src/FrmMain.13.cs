@@ -79,7 +79,7 @@ namespace TeltaLia
         }
 
         /// <summary>
-        /// Returns the names of the user databases on the server, or null when the connection or
+        /// Returns the names of the user databases on the server, or none when the connection or
         /// query fails or there are no user databases. Errors are only written to debug output.
         /// </summary>
         public static string[] CzytajListeBaz(string strSerwer, string strUser, string strPwd)
@@ -88,7 +88,7 @@ namespace TeltaLia
             SqlCommand cmd = null;
             SqlDataAdapter da = null;
             DataSet ds = null;
-            string[] strTablice = null;
+            string[] strTablice = new string[0];
             int iLicznik = 0;
 
             SqlConnectionStringBuilder csb = new SqlConnectionStringBuilder();

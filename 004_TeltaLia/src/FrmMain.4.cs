@@ -268,7 +268,7 @@ namespace TeltaLia
 							}
 							if (gsRetVal.IsSet(EnumVELMEFENStatus.User_default_db) &&
 								(!gsRetVal.IsSet(EnumVELMEFENStatus.DB_exists) ||
-								gsRetVal.IsSet(EnumVELMEFENStatus.DB_exists) && gsRetVal.IsSet(EnumVELMEFENStatus.User_db_datareader) && gsRetVal.IsSet(EnumVELMEFENStatus.User_db_owner) && gsRetVal.IsSet(EnumVELMEFENStatus.User_default_db) && gsRetVal.IsSet(EnumVELMEFENStatus.User_exists))) {
+								gsRetVal.IsSet(EnumVELMEFENStatus.DB_exists) && gsRetVal.IsSet(EnumVELMEFENStatus.User_db_owner) && gsRetVal.IsSet(EnumVELMEFENStatus.User_default_db) && gsRetVal.IsSet(EnumVELMEFENStatus.User_exists))) {
 								strMessage = string.Format(VELMEFENStrings.GetString(153), strUser);
 								LogMessage(strMessage);
 								ScreenMessage(strMessage, strCaption, MessageBoxIcon.Asterisk);

@@ -622,7 +622,7 @@ namespace TeltaLia
 					// sprawdŸ czy plik nie jest ju¿ dodany do listy
 					for (int i = 0; i < dsPliki.Pliki.Count; i++)
 						// jeœli nazwy s¹ te same
-						if (dsPliki.Pliki [i].Sciezka.Trim ().ToUpper () == fiNowy.FullName.Trim ().ToUpper ())
+						if (dsPliki.Pliki [i].Sciezka.Trim ().ToUpper () == m_frmPrzegladaj.Sciezka.Trim ().ToUpper ())
 						{
 							bIstnieje = true;
 							break;
@@ -631,7 +631,7 @@ namespace TeltaLia
 					if (! bIstnieje)
 					{
 						rwNowyPlik = dsPliki.Pliki.NewPlikiRow ();
-						rwNowyPlik.Sciezka = fiNowy.FullName;
+						rwNowyPlik.Sciezka = m_frmPrzegladaj.Sciezka;
 						rwNowyPlik.Nazwa = fiNowy.Name;
 						dsPliki.Pliki.AddPlikiRow (rwNowyPlik);
 					}

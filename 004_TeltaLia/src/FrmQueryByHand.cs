@@ -452,9 +452,9 @@ namespace TeltaLia
 				else
 					strBufor += strLinijki[i]+Environment.NewLine;
 			}
-			// Text after the last GO still forms a batch. Empty input yields a zero-length array,
+			// Text after the last GO still forms a batch, unless blank. Empty input yields a zero-length array,
 			// which the caller reports as an error instead of connecting.
-			if(strBufor != "")
+			if(strBufor.Trim() != "")
 				aList.Add(strBufor);
 
 			tabZapytania = new string[aList.Count];
