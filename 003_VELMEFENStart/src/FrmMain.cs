@@ -255,7 +255,8 @@ namespace VELMEFENStart
 			string strPelna = Path.GetFullPath(Path.Combine(strBaza, strNazwa));
 			if(!strPelna.StartsWith(strBaza, StringComparison.OrdinalIgnoreCase) || strPelna.Length == strBaza.Length)
 				return null;
-			return strPelna.Substring(strBaza.Length);
+			// z separatorem Windows, którego szuka zakładanie katalogu (Mono zwraca '/')
+			return strPelna.Substring(strBaza.Length).Replace(Path.DirectorySeparatorChar, '\\');
 		}
 		#region Zdarzenia
 
@@ -361,7 +362,7 @@ namespace VELMEFENStart
 
 			//pobranie plików programu z serwera
 			if(!bAktualizuj && 
-				!File.Exists(m_config.PlikPobraniaPlikow) && 
+				File.Exists(m_config.PlikPobraniaPlikow) && 
 				File.Exists(strNazwaMiejscowa))
 			{
 				if(!PobierzPliki())
