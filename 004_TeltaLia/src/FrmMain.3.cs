@@ -558,6 +558,7 @@ namespace TeltaLia
 							break;
 						default:
 							// Any unknown token stops parsing as an error.
+							str = string.Format(AlleVan.VELMEFENStrings.GetString(104) /*"Nieznany parametr: {0}"*/, m_strParams[iParam]);
 							bParameterError = true;
 							break;
 					}

@@ -114,9 +114,9 @@ namespace TeltaLia
 						drCol.CzyIdentNotForRepl_New != drCol.CzyIdentNotForRepl_Old));
 				}
 				// Uwagê kolejno¶æ! 
-				drCol.CzyZmiana = (drCol.CzyUtworzyc == drCol.CzyIstnieje &&
-					!drCol.CzyZmianaComputed && !drCol.CzyZmianaIdentity &&
-					!drCol.CzyZmianaNotNull) || drCol.CzyZmianaTypu;
+				drCol.CzyZmiana = drCol.CzyUtworzyc != drCol.CzyIstnieje ||
+					drCol.CzyZmianaComputed || drCol.CzyZmianaIdentity ||
+					drCol.CzyZmianaNotNull || drCol.CzyZmianaTypu;
 				if(drCol.CzyZmiana)
 				{
 					// A changed column also marks its table changed; a column whose table is not

@@ -63,6 +63,7 @@ namespace TeltaLia
 
 			bool bTableContainsIdentity = false;
 			long lRowCount = 0;
+			bool bKopiaZostaje = false;
 
 			// Usuniecie tabel, ktore istnieja, ale nie maja zostac ponownie utworzone.
 			for (iTable = 0; iTable < dsObiekty.Tabele.Count; iTable++)
@@ -431,7 +432,7 @@ namespace TeltaLia
 								if (rwDefaultC.CzyUtworzyc && (rwCurrTable.CzyZmiana || rwDefaultC.CzyZmiana))
 								{
 									strTmp = string.Format("ALTER TABLE [dbo].[{0}] ADD " + endl, rwCurrTable.Nazwa);
-									strTmp += string.Format("CONSTRAINT [{0}] DEFAULT ({1}) FOR [{2}]",
+									strTmp += string.Format("CONSTRAINT [{0}] DEFAULT {1} FOR [{2}]",
 										rwDefaultC.Nazwa_New,
 										rwDefaultC.Polecenie_New,
 										rwDefaultC.Kolumna);
@@ -463,7 +464,7 @@ namespace TeltaLia
 								if (rwCheckC.CzyUtworzyc && (rwCurrTable.CzyZmiana || rwCheckC.CzyZmiana))
 								{
 									strTmp = string.Format("ALTER TABLE [dbo].[{0}] ADD " + endl, rwCurrTable.Nazwa);
-									strTmp += string.Format("CONSTRAINT [{0}] CHECK ({1}) ", rwCheckC.Nazwa, rwCheckC.Polecenie_New);
+									strTmp += string.Format("CONSTRAINT [{0}] CHECK {1} ", rwCheckC.Nazwa, rwCheckC.Polecenie_New);
 
 									try
 									{
@@ -627,6 +628,7 @@ namespace TeltaLia
 								string strListaKolumn = "";
 								bool bIsFirst = false;
 								bTableContainsIdentity = false;
+								bKopiaZostaje = false;
 								lRowCount = 0;
 								bool bCanPerformCopy = false; // Zmienna wskazujaca czy jest podstawa do kopiowania danych
 
@@ -733,6 +735,7 @@ namespace TeltaLia
 											{
 												strTmp = string.Format(VELMEFENStrings.GetString(375), rwCurrTable.Nazwa, rwKol.Nazwa);
 												LogMessage(strTmp);
+												WprowadzWartosc(cnSerwer, sqlTr, rwCurrTable.Nazwa, rwKol);
 											}
 										}
 									}
@@ -761,8 +764,13 @@ namespace TeltaLia
 									}
 
 									// An empty backup table needs no INSERT. The new table is
-									// already in its final form.
-									if (lRowCount > 0)
+									// already in its final form. A column whose new type cannot
+									// take the old values leaves the data in the copy, kept for
+									// the user, and the table is counted as not copied.
+									bKopiaZostaje = lRowCount > 0 && !CzyMoznaPrzepisac(rwCurrTable.Nazwa, dvColumns);
+									if (bKopiaZostaje)
+										m_iTabelNieSkopiowano++;
+									else if (lRowCount > 0)
 									{
 										// Kopiowanie danych z uwzglednieniem tego, czy wystapil przyrost identyfikatora.
 										for (iTmp = 0; iTmp < dvColumns.Count; iTmp++)
@@ -862,7 +870,7 @@ namespace TeltaLia
 								}
 							}
 
-							if (rwCurrTable.CzyIstnieje && rwCurrTable.CzyZmiana)
+							if (rwCurrTable.CzyIstnieje && rwCurrTable.CzyZmiana && !bKopiaZostaje)
 							{
 								try
 								{
@@ -960,6 +968,60 @@ namespace TeltaLia
 					throw new VELMEFENGeneralException(strTmp, null);
 				}
 			}
+		}
+
+		/// <summary>
+		/// Whether every column whose type changes can take its old values in the new type
+		/// (VELMEFENCheckConversions, which logs the reason of a refusal); the columns are those
+		/// of the table the view is filtered on.
+		/// </summary>
+		protected bool CzyMoznaPrzepisac(string strTabela, DataView dvColumns)
+		{
+			bool bMozna = true;
+			VELMEFENCheckConversions.LogMessageEvent = new MessageEvent(OnLogMessageEvent);
+			for (int i = 0; i < dvColumns.Count; i++)
+			{
+				DSObiekty.KolumnyRow rwKol = (DSObiekty.KolumnyRow)dvColumns[i].Row;
+				if (rwKol.CzyIstnieje && rwKol.CzyUtworzyc && rwKol.CzyZmianaTypu &&
+					!VELMEFENCheckConversions.CheckTypeConversionPossible(rwKol))
+				{
+					LogMessage(string.Format(VELMEFENStrings.GetString(315), strTabela, rwKol.Nazwa, rwKol.Typ_Old + " -> " + rwKol.Typ_New));
+					bMozna = false;
+				}
+			}
+			return bMozna;
+		}
+
+		/// <summary>
+		/// A column that becomes NOT NULL, has NULL rows in the table's copy and no default to fill
+		/// them from: the user gives the value (FrmWprowadzWartosc, which asks for ('value')), and
+		/// it is written into the copy before the data goes back. Cancel leaves the NULLs, so the
+		/// copy back fails and the table's changes roll back.
+		/// </summary>
+		protected void WprowadzWartosc(SqlConnection cnSerwer, SqlTransaction sqlTr, string strTabela, DSObiekty.KolumnyRow rwKol)
+		{
+			string strWartosc;
+			SqlCommand cmd = new SqlCommand(string.Format("SELECT COUNT(*) FROM [{0}{1}] WHERE [{2}] IS NULL",
+				c_strPrefixKopii, QuoteIdentifier(strTabela), QuoteIdentifier(rwKol.Nazwa)), cnSerwer, sqlTr);
+			int iPuste = Convert.ToInt32(cmd.ExecuteScalar());
+			if (iPuste == 0)
+				return;
+			using (FrmWprowadzWartosc frm = new FrmWprowadzWartosc(strTabela, rwKol.Nazwa, rwKol.Typ_New, iPuste))
+			{
+				if (frm.ShowDialog(this) != DialogResult.OK)
+					return;
+				strWartosc = frm.Wartosc.Trim();
+			}
+			if (strWartosc.Length > 1 && strWartosc.StartsWith("(") && strWartosc.EndsWith(")"))
+				strWartosc = strWartosc.Substring(1, strWartosc.Length - 2).Trim();
+			if (strWartosc.Length > 1 && strWartosc.StartsWith("'") && strWartosc.EndsWith("'"))
+				strWartosc = strWartosc.Substring(1, strWartosc.Length - 2).Replace("''", "'");
+			LogMessage(string.Format(VELMEFENStrings.GetString(372), c_strPrefixKopii, strTabela, rwKol.Nazwa));
+			cmd.CommandText = string.Format("UPDATE [{0}{1}] SET [{2}] = @Wartosc WHERE [{2}] IS NULL",
+				c_strPrefixKopii, QuoteIdentifier(strTabela), QuoteIdentifier(rwKol.Nazwa));
+			cmd.Parameters.AddWithValue("@Wartosc", strWartosc);
+			cmd.ExecuteNonQuery();
+			LogMessage(string.Format(VELMEFENStrings.GetString(373), c_strPrefixKopii, strTabela, rwKol.Nazwa));
 		}
 	}
 }

@@ -141,7 +141,7 @@ namespace TeltaLia
 	{
 	    // The message is built at load from the values stored by the constructor, so it does not
 	    // change after the dialog is shown.
-	    lTekst.Text = string.Format( c_strFormat, m_strTabela, m_strKolumna, m_strTypKolumny, m_iLiczbaRekordow);
+	    lTekst.Text = string.Format( c_strFormat, m_strKolumna, m_strTabela, m_strTypKolumny, m_iLiczbaRekordow);
 	    btnOK_CheckState();
 	}
 
