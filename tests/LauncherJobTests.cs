@@ -3,8 +3,6 @@ using System.Data;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using System.Windows.Forms;
@@ -198,11 +196,7 @@ end");
 		[Fact]
 		public void AServerThatDoesNotAnswerGivesTheMessageThenTheForm()
 		{
-			TcpListener free = new TcpListener(IPAddress.Loopback, 0);
-			free.Start();
-			int port = ((IPEndPoint)free.LocalEndpoint).Port;
-			free.Stop();
-			Konfig("127.0.0.1," + port, "ChartSQL");
+			Konfig("127.0.0.1," + SqlServerStandIn.FreePort(), "ChartSQL");
 			Program("hotel.exe");
 			Run(new string[0], () =>
 			{

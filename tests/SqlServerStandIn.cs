@@ -22,10 +22,7 @@ namespace BackendTests
 
 		public SqlServerStandIn()
 		{
-			TcpListener free = new TcpListener(IPAddress.Loopback, 0);
-			free.Start();
-			Port = ((IPEndPoint)free.LocalEndpoint).Port;
-			free.Stop();
+			Port = FreePort();
 			string dll = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SqlServer", "SqlServer.dll");
 			m_process = Process.Start(new ProcessStartInfo("dotnet", $"\"{dll}\" --port {Port} --data \"{m_data}\" --sa-password {Password}")
 				{ UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true });
@@ -39,6 +36,16 @@ namespace BackendTests
 		}
 
 		public int Port { get; }
+
+		/// <summary>A port on this machine that nothing listens on now.</summary>
+		public static int FreePort()
+		{
+			TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+			free.Start();
+			int port = ((IPEndPoint)free.LocalEndpoint).Port;
+			free.Stop();
+			return port;
+		}
 
 		public string Server => "127.0.0.1," + Port;
 

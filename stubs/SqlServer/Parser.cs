@@ -39,18 +39,7 @@ namespace SqlServerStandIn
 
         Parser(string text) { src = text; t = Lexer.Tokenize(text); }
 
-        public static List<Stmt> ParseBatch(string text)
-        {
-            var parser = new Parser(text);
-            var list = new List<Stmt>();
-            while (true)
-            {
-                parser.SkipSemicolons();
-                if (parser.t[parser.p].Kind == Tk.End) break;
-                list.Add(parser.ParseStatement());
-            }
-            return list;
-        }
+        public static List<Stmt> ParseBatch(string text) => ParseBody(text, 0);
 
         /// <summary>Parses a sequence of tokens already cut out (a procedure body) as statements.</summary>
         public static List<Stmt> ParseBody(string text, int start)
