@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
 using System.Diagnostics;
-using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -90,14 +89,11 @@ namespace BackendTests
 
 		/// <summary>
 		/// Runs GASTROEX in the folder as its user would: message boxes are answered and a window
-		/// left open on "Z A K O Ń C Z O N O" is closed. The date format is the outlet Windows' yyyy-MM-dd.
+		/// left open on "Z A K O Ń C Z O N O" is closed.
 		/// </summary>
 		private List<string> Run(string folder, params string[] args)
 		{
 			Environment.CurrentDirectory = Path.Combine(m_dir, folder);
-			CultureInfo culture = (CultureInfo)CultureInfo.GetCultureInfo("pl-PL").Clone(), old = Thread.CurrentThread.CurrentCulture;
-			culture.DateTimeFormat.ShortDatePattern = "yyyy-MM-dd";
-			Thread.CurrentThread.CurrentCulture = culture;
 			GASTROEX.Form1.Robi = false;
 			System.Windows.Forms.Timer close = new System.Windows.Forms.Timer { Interval = 200 };
 			close.Tick += (s, e) =>
@@ -118,7 +114,6 @@ namespace BackendTests
 			{
 				close.Stop();
 				close.Dispose();
-				Thread.CurrentThread.CurrentCulture = old;
 				GASTROEX.Form1.Polaczenie?.Close();
 			}
 		}
@@ -219,8 +214,9 @@ namespace BackendTests
 				m_server.Row(m_hq, "select DokumentuID, Pozycja, PartiiID, Zdjety from Pozycje"));
 			Assert.Equal(new object[] { Offset3 + 21, 101, 4.5m, "kawa", true },
 				m_server.Row(m_hq, "select DokumentuID, TowaruID, CenaBrutto, OpisPozycji, CzyRozchodowany from LinijkiDokumentowSprzedazy"));
-			Assert.Equal(new object[] { Offset3 + 22, Offset3 + 21 },
-				m_server.Row(m_hq, "select IDDokumentu, KorektaDoDokumentuID from NaglowkiDokumentowSprzedazy where TypDokumentu = 'KOR'"));
+			// The correction pass sets every value of its own row: not the previous row's reason, nor a whole number of people.
+			Assert.Equal(new object[] { Offset3 + 22, Offset3 + 21, (byte)2, 2.5m },
+				m_server.Row(m_hq, "select IDDokumentu, KorektaDoDokumentuID, PrzyczynyRozchoduID, IloscOsobNa1Posilek from NaglowkiDokumentowSprzedazy where TypDokumentu = 'KOR'"));
 			Assert.Equal(new object[] { "K1    ", 3 }, m_server.Row(m_hq, "select IDKontrahenta, NrLokalu from KontrahenciFirmy"));
 			// Each imported table holds the outlet's rows only: the deleted head-office rows are gone.
 			foreach (string table in new[] { "Tran", "DokumentyKasowoBankowe", "LinijkiDokumentowSprzedazyZestawyPowiazania", "NieRozchodowane",

@@ -233,7 +233,7 @@ end");
 			Program("hotel.exe");
 			File.WriteAllText(In("nowawersja.velmefen"), "");
 			using (var connection = m_server.Open(LauncherServer.Database))
-				foreach (var file in new[] { Tuple.Create("Raporty\\r1.dll", "CHARTSQL"), Tuple.Create("nowy.txt", "CHARTSQL"), Tuple.Create("..\\poza.txt", "CHARTSQL"), Tuple.Create("gastro.txt", "GSZEFSQL") })
+				foreach (var file in new[] { Tuple.Create("Moduly\\Druk\\szablon.frx", "CHARTSQL"), Tuple.Create("Raporty\\r1.dll", "CHARTSQL"), Tuple.Create("nowy.txt", "CHARTSQL"), Tuple.Create("..\\poza.txt", "CHARTSQL"), Tuple.Create("gastro.txt", "GSZEFSQL") })
 				{
 					var insert = new System.Data.SqlClient.SqlCommand("insert into PlikiExe (NazwaPliku, Tresc, Profil) values (@n, @t, @p)", connection);
 					insert.Parameters.Add("@n", SqlDbType.VarChar, 100).Value = file.Item1;
@@ -242,6 +242,7 @@ end");
 					insert.ExecuteNonQuery();
 				}
 			Run(new string[0], () => Keys(Window("^Uwaga!$"), "Return"));
+			Assert.Equal("treść Moduly\\Druk\\szablon.frx", File.ReadAllText(Path.Combine(m_dir, "Moduly", "Druk", "szablon.frx")));
 			Assert.Equal("treść Raporty\\r1.dll", File.ReadAllText(Path.Combine(m_dir, "Raporty", "r1.dll")));
 			Assert.Equal("treść nowy.txt", File.ReadAllText(In("nowy.txt")));
 			Assert.False(File.Exists(Path.Combine(m_dir, "..", "poza.txt")));

@@ -217,6 +217,21 @@ namespace BackendTests
 			Assert.Equal(new[] { VELMEFENStrings.GetString(103) + Environment.NewLine + string.Format(VELMEFENStrings.GetString(104), "/X") }, shown);
 		}
 
+		[Fact]
+		public void TheCommandLineRunsAScriptFileOfSeveralLinesAsTheUserInTheDatabase()
+		{
+			string database = Name("skrypt"), user = Name("kierownik");
+			CreateDatabase(database);
+			m_server.Execute(database, "create table Produkty (Id int not null primary key, Waga decimal(9,3) null)\nGO\ninsert into Produkty values (1, 1)\ninsert into Produkty values (2, 1)");
+			m_server.Execute("master", $"exec sp_addlogin '{user}', 'Haslo1', '{database}'");
+			m_server.Execute(database, $"exec sp_grantdbaccess '{user}'\nGO\nexec sp_addrolemember 'db_owner', '{user}'");
+			File.WriteAllLines("zmiana.sql", new[] { "UPDATE Produkty", "SET Waga = 2.5", "WHERE Id = 1" });
+			List<string> shown = Run(text => DialogResult.OK, "/CHARTSQL", "/S", $"'{m_server.Server}'", "/A", "'sa'", $"'{SqlServerStandIn.Password}'",
+				"/DB", $"'{database}'", "/U", $"'{user}'", "'Haslo1'", "/R", "'zmiana.sql'");
+			Assert.Equal(new[] { VELMEFENStrings.GetString(547) }, shown);
+			Assert.Equal(new[] { 2.5m, 1m }, m_server.Select(database, "select Waga from Produkty order by Id").Rows.Cast<DataRow>().Select(r => (decimal)r[0]));
+		}
+
 		private static object Invoke(TeltaLiaWindow window, string method, params object[] args)
 		{
 			try { return typeof(TeltaLia.FrmMain).GetMethod(method, Any).Invoke(window.Main, args); }

@@ -1455,12 +1455,12 @@ namespace GASTROEX
                         // For corrections the reference is shifted like IDDokumentu, because it
                         // points at a document from the same outlet.
                         Komenda.Parameters["@KorektaDoDokumentuID"].Value = KonwBig(dstTabela.Tables[0].Rows[i]["KorektaDoDokumentuID"]) + Przesuniecie * NumerLokalu;
-                        Komenda.Parameters["@IloscOsobNa1Posilek"].Value = KonwSma(dstTabela.Tables[0].Rows[i]["IloscOsobNa1Posilek"]);
-                        Komenda.Parameters["@IloscOsobNa2Posilek"].Value = KonwSma(dstTabela.Tables[0].Rows[i]["IloscOsobNa2Posilek"]);
-                        Komenda.Parameters["@IloscOsobNa3Posilek"].Value = KonwSma(dstTabela.Tables[0].Rows[i]["IloscOsobNa3Posilek"]);
-                        Komenda.Parameters["@IloscOsobNa4Posilek"].Value = KonwSma(dstTabela.Tables[0].Rows[i]["IloscOsobNa4Posilek"]);
-                        Komenda.Parameters["@IloscOsobNa5Posilek"].Value = KonwSma(dstTabela.Tables[0].Rows[i]["IloscOsobNa5Posilek"]);
-                        Komenda.Parameters["@IloscOsobNa6Posilek"].Value = KonwSma(dstTabela.Tables[0].Rows[i]["IloscOsobNa6Posilek"]);
+                        Komenda.Parameters["@IloscOsobNa1Posilek"].Value = KonwDec(dstTabela.Tables[0].Rows[i]["IloscOsobNa1Posilek"]);
+                        Komenda.Parameters["@IloscOsobNa2Posilek"].Value = KonwDec(dstTabela.Tables[0].Rows[i]["IloscOsobNa2Posilek"]);
+                        Komenda.Parameters["@IloscOsobNa3Posilek"].Value = KonwDec(dstTabela.Tables[0].Rows[i]["IloscOsobNa3Posilek"]);
+                        Komenda.Parameters["@IloscOsobNa4Posilek"].Value = KonwDec(dstTabela.Tables[0].Rows[i]["IloscOsobNa4Posilek"]);
+                        Komenda.Parameters["@IloscOsobNa5Posilek"].Value = KonwDec(dstTabela.Tables[0].Rows[i]["IloscOsobNa5Posilek"]);
+                        Komenda.Parameters["@IloscOsobNa6Posilek"].Value = KonwDec(dstTabela.Tables[0].Rows[i]["IloscOsobNa6Posilek"]);
                         Komenda.Parameters["@DietyID"].Value = KonwCha(dstTabela.Tables[0].Rows[i]["DietyID"]);
                         Komenda.Parameters["@CzyFakturaWewnetrzna"].Value = KonwBit(dstTabela.Tables[0].Rows[i]["CzyFakturaWewnetrzna"]);
                         Komenda.Parameters["@KursWalutySprzedazy"].Value = KonwDec(dstTabela.Tables[0].Rows[i]["KursWalutySprzedazy"]);
@@ -1470,6 +1470,7 @@ namespace GASTROEX
                         Komenda.Parameters["@CzyFakturaVatMarza"].Value = KonwBit(dstTabela.Tables[0].Rows[i]["CzyFakturaVatMarza"]);
                         Komenda.Parameters["@StawkaZywieniowa"].Value = KonwDec(dstTabela.Tables[0].Rows[i]["StawkaZywieniowa"]);
                         Komenda.Parameters["@DoRozrach"].Value = KonwBit(dstTabela.Tables[0].Rows[i]["DoRozrach"]);
+                        Komenda.Parameters["@PrzyczynyRozchoduID"].Value = KonwTin(dstTabela.Tables[0].Rows[i]["PrzyczynyRozchoduID"]);
                         Komenda.Parameters["@WartoscDS"].Value = KonwDec(dstTabela.Tables[0].Rows[i]["WartoscDS"]);
                         Komenda.Parameters["@CzyDokumentProforma"].Value = KonwBit(dstTabela.Tables[0].Rows[i]["CzyDokumentProforma"]);
                         Komenda.Parameters["@NumerPelny"].Value = KonwCha(dstTabela.Tables[0].Rows[i]["NumerPelny"]);

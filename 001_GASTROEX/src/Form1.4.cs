@@ -319,11 +319,9 @@ namespace GASTROEX
                     {
                         fs = new FileStream("date.mem", FileMode.Create, FileAccess.Write);
                         StreamWriter Plik = new StreamWriter(fs, Encoding.Default);
-                        // The date text depends on the current culture's short date format. Only
-                        // dashes are removed, so any other separator, or a format shorter than ten
-                        // characters, makes Convert.ToInt32 or Substring throw, and the catch
-                        // below reports it.
-                        string Data = System.DateTime.Today.ToString().Substring(0,10).Replace("-","");
+                        // The date is written as yyyy-MM-dd whatever the culture, and its dashes
+                        // are removed, so the first line is yyyyMMdd.
+                        string Data = System.DateTime.Today.ToString("yyyy-MM-dd").Replace("-","");
                         int iData = Convert.ToInt32(Data);
                         // The arithmetic runs in int before it is widened to Int64. For example,
                         // iData 1000 gives ((3000 - 251) * 2) = 5498. The file holds the digit

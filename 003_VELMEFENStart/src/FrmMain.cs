@@ -194,9 +194,10 @@ namespace VELMEFENStart
 						bData = (byte[])sqlReader[1];
                         if (strNazwa.IndexOf("\\") != -1)
                         {
-                            strFolder = strNazwa.Substring(0, strNazwa.IndexOf("\\"));
+                            strFolder = strNazwa.Substring(0, strNazwa.LastIndexOf("\\"));
+                            // Mono bierze '\\' za znak nazwy, nie za separator katalogów
                             if (!Directory.Exists(strFolder))
-                                Directory.CreateDirectory(strFolder);
+                                Directory.CreateDirectory(strFolder.Replace('\\', Path.DirectorySeparatorChar));
                         }
 						// zapis na dysk
 						FileStream		fs = new FileStream(strNazwa,FileMode.Create);

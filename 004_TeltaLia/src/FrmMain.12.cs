@@ -103,7 +103,7 @@ namespace TeltaLia
 				do
 				{
 					strBuf = srPlik.ReadLine();
-					if (strBuf!=null) strZapytanie+=strBuf;
+					if (strBuf!=null) strZapytanie+=strBuf+endl;
 				}while(strBuf!=null);
 
 				strMessage =  string.Format(AlleVan.VELMEFENStrings.GetString(538),strPlik);
