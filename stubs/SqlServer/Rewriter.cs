@@ -77,14 +77,7 @@ namespace SqlServerStandIn
         }
 
         /// <summary>An expression alone, e.g. for SET @x = expr or an IF condition.</summary>
-        public string Expression(IList<Tok> t, int from, int to)
-        {
-            toks = t;
-            var sb = new StringBuilder();
-            Emit(sb, from, to);
-            Finish(sb);
-            return sb.ToString();
-        }
+        public string Expression(IList<Tok> t, int from, int to) => Rewrite(t, from, to);
 
         void Finish(StringBuilder sb)
         {
