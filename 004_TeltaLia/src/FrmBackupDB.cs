@@ -43,6 +43,9 @@ namespace TeltaLia
 				if (components != null) {
 					components.Dispose();
 				}
+				if (m_frmPrzegladaj != null) {
+					m_frmPrzegladaj.Dispose();
+				}
 			}
 			base.Dispose(disposing);
 		}

@@ -673,8 +673,9 @@ namespace TeltaLia
 			// texts.
 			UstawNapisy();
 			// Called with null arguments to set the enabled state and error icons once to match
-			// the initial radio choice; the handler does not use its arguments.
+			// the initial radio choice and database box; the handlers do not use their arguments.
 			rbUzytkownik_CheckedChanged( null,null );
+			chkNazwaBazy_CheckedChanged( null,null );
         }
 
 		#endregion

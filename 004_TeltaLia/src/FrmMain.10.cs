@@ -220,7 +220,8 @@ namespace TeltaLia
 								pk.CzyUzyto = true;
 
 								row2 = AlleVan.DSObiektySzukaj.ZnajdzObiekt(dsObiekty, pk.Typ, pk.Nazwa);
-								row2.ZalezyOd--;
+								if (row2 != null)
+								     row2.ZalezyOd--;
 							}
 						}while(pk != null);
 					}
@@ -806,9 +807,8 @@ namespace TeltaLia
 			ShortScreenLineMessage(strMsg);
 
 			// The text after the last dot is replaced with "zip", so "a.bak" becomes "a.zip". A
-			// path with no dot gets ".zip" added. A dot in a folder name also counts as the last
-			// dot.
-			if (strPlik.LastIndexOf(".") == -1)
+			// file name with no dot gets ".zip" added, even when a folder name has a dot.
+			if (strPlik.LastIndexOf(".") <= strPlik.LastIndexOf("\\"))
 				strArchive = strPlik + ".zip";
 			else
 				strArchive = strPlik.Substring(0, strPlik.LastIndexOf(".") + 1) + "zip";

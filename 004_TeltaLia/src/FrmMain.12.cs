@@ -236,6 +236,7 @@ namespace TeltaLia
 				ZapiszPlikNapisow(strPlikJezyka);
 				CzytajNapisy();
 			}
+			frmJezyk.Dispose();
 		}
 
 		private void btnAktualizujProgram_Click(object sender, System.EventArgs e)

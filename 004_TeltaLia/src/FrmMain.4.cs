@@ -345,6 +345,7 @@ namespace TeltaLia
 						strMessage = String.Format(VELMEFENStrings.GetString(158), rb, m_Config.RodzajBazy);
 						LogMessage(strMessage);
 						ScreenMessage(strMessage, VELMEFENStrings.GetString(159), MessageBoxIcon.Error);
+						bRetVal = false;
 					}
 					else {
 						m_strSerwer = tr.ReadLine();

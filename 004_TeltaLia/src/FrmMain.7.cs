@@ -777,7 +777,7 @@ namespace TeltaLia
 				+ "	JOIN syscomments syscom ON (syscol.cdefault = syscom.[id]) "
 				+ "	JOIN sysobjects sysobj ON (syscol.cdefault = sysobj.[id]) "
 				+ "WHERE syscol.[id] = @objid "
-				+ "ORDER BY sysobj.[name], syscol.colid ";
+				+ "ORDER BY sysobj.[name], syscom.colid ";
 			objSQLCommand.Parameters.Add("@objid", SqlDbType.Int);
 			objSQLCommand.Parameters["@objid"].Value = drTabela.sysobjects_ID_Old;
 			try

@@ -112,6 +112,7 @@ namespace TeltaLia
 
 						// Zatwierdz zmiany.
 						sqlTr.Commit();
+						sqlTr = null;
 
 						LogMessage(string.Format(VELMEFENStrings.GetString(390), rwCurrTable.Nazwa));
 
@@ -691,7 +692,7 @@ namespace TeltaLia
 														throw new VELMEFENGeneralException(strTmp, ex);
 													}
 
-													if (iHowManySaved > 0)
+													if (lRowCount > 0)
 													{
 														try
 														{
@@ -912,6 +913,7 @@ namespace TeltaLia
 
 							// Zatwierdz zmiany.
 							sqlTr.Commit();
+							sqlTr = null;
 
 							LogMessage(string.Format(VELMEFENStrings.GetString(390), rwCurrTable.Nazwa));
 							ShortScreenLineMessage(string.Format(VELMEFENStrings.GetString(390), rwCurrTable.Nazwa));

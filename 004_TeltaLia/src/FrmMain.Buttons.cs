@@ -519,10 +519,10 @@ namespace TeltaLia
                     //----------------------------------------------------------------
                     LogMessage(VELMEFENStrings.GetString(519));
                     //----------------------------------------------------------------
-                    _TeltaLiaAssembly = Assembly.LoadFrom("TeltaLia.exe");
+                    _TeltaLiaAssembly = Assembly.LoadFrom(Path.Combine(Application.StartupPath, "TeltaLia.exe"));
                     frmStatusAplikacji.AplikacjaWersja = _TeltaLiaAssembly.GetName().Version.ToString();
                     //-------
-                    _AlleVanAssembly = Assembly.LoadFrom("AlleVan.dll");
+                    _AlleVanAssembly = Assembly.LoadFrom(Path.Combine(Application.StartupPath, "AlleVan.dll"));
                     frmStatusAplikacji.BibliotekaWersja = _AlleVanAssembly.GetName().Version.ToString();
 
                     //----------------------------------------------------------------

@@ -397,6 +397,8 @@ namespace TeltaLia
 							iIndex = alQueries.Count-1;
 						}
 					}
+					// The text is now in history, so running it again unchanged adds nothing.
+					bZmiana = false;
 
 					strOdpowiedz = AlleVan.VELMEFENStrings.GetString(1717);
 					LogMessage(strOdpowiedz);
