@@ -306,8 +306,10 @@ namespace BackendTests
 
 		// ---------------------------------------------------------------- Szyfry
 
-		[Fact]
-		public void MacBytesGiveBackTheTablesWithTheirTypesValuesAndNulls()
+		[Theory]
+		[InlineData("pl-PL")]
+		[InlineData("de-DE")]
+		public void MacBytesGiveBackTheTablesWithTheirTypesValuesAndNulls(string culture)
 		{
 			DataSet ds = new DataSet();
 			DataTable towary = ds.Tables.Add("Towary");
@@ -322,9 +324,9 @@ namespace BackendTests
 			towary.Rows.Add("jaźń", -1, -2L, -0.5m, new DateTime(2001, 1, 1), false);
 			ds.Tables.Add("Puste").Columns.Add("ID", typeof(int));
 
-			// Written and read where the decimal separator is a comma, as at the outlets.
+			// Written and read where the decimal separator is a comma, as at the outlets (de-DE: and the group separator a dot).
 			CultureInfo kultura = Thread.CurrentThread.CurrentCulture;
-			Thread.CurrentThread.CurrentCulture = new CultureInfo("pl-PL");
+			Thread.CurrentThread.CurrentCulture = new CultureInfo(culture);
 			try
 			{
 				byte[] mac = null;

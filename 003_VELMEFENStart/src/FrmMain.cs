@@ -57,6 +57,7 @@ namespace VELMEFENStart
 			{
 				MessageBox.Show(ex.Message);
 				Application.Exit();
+				return;
 			}
 			Application.Run(new FrmMain(strParams));
 		}
@@ -200,12 +201,14 @@ namespace VELMEFENStart
                                 Directory.CreateDirectory(strFolder.Replace('\\', Path.DirectorySeparatorChar));
                         }
 						// zapis na dysk
-						FileStream		fs = new FileStream(strNazwa,FileMode.Create);
-						BinaryWriter	bw = new BinaryWriter(fs);
-						bw.Write(bData);
+						using(FileStream	fs = new FileStream(strNazwa,FileMode.Create))
+						{
+							BinaryWriter	bw = new BinaryWriter(fs);
+							bw.Write(bData);
 
-						bw.Close();
-						fs.Close();
+							bw.Close();
+							fs.Close();
+						}
 					}
 					else
 						MessageBox.Show("Błąd możliwości nadgrania pliku " + strNazwa +

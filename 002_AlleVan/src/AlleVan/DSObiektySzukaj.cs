@@ -131,7 +131,7 @@ namespace AlleVan
 			DSObiekty.PowiazaniaRow dtrResult=null;
 
 			for(int i=0;i<dsObiekty.Powiazania.Count;i++)
-				if(dsObiekty.Powiazania[i].ZalezyOdTyp.Trim().ToUpper()==strZalezyOdTyp.Trim().ToUpper() &&
+				if(TypyZgodne(dsObiekty.Powiazania[i].ZalezyOdTyp,strZalezyOdTyp) &&
 					dsObiekty.Powiazania[i].ZalezyOd.Trim().ToUpper()==strZalezyOd.Trim().ToUpper() &&
 					!dsObiekty.Powiazania[i].CzyUzyto)
 				{

@@ -153,27 +153,31 @@ namespace AlleVan
 				// Otwórz plik do odczytu
 				//
 				oStreamReader=new System.IO.StreamReader(fileNames[i]);
-
-				// Nazwa jêzyka znajduje siê w 1 linijce
-				//
-				strNazwaJezyka=oStreamReader.ReadLine();
-
-				// Dodaj nazwê jezyka do listy, jêœli nazwa jest dostêpna
-				//
-				if(strNazwaJezyka!=null)
+				try
 				{
-					// Dodaj nazwê jêzyka do listy, aby nazwy by³y zawsze posortowane alfabetycznie
+					// Nazwa jêzyka znajduje siê w 1 linijce
 					//
-					m_slLista.Add(strNazwaJezyka,fileNames[i]);
+					strNazwaJezyka=oStreamReader.ReadLine();
 
-					// Dodaj nazwê jêzyka do listy
+					// Dodaj nazwê jezyka do listy, jêœli nazwa jest dostêpna i jeszcze jej nie ma
 					//
-					lbJezyki.Items.Add(strNazwaJezyka);
+					if(strNazwaJezyka!=null && !m_slLista.ContainsKey(strNazwaJezyka))
+					{
+						// Dodaj nazwê jêzyka do listy, aby nazwy by³y zawsze posortowane alfabetycznie
+						//
+						m_slLista.Add(strNazwaJezyka,fileNames[i]);
+
+						// Dodaj nazwê jêzyka do listy
+						//
+						lbJezyki.Items.Add(strNazwaJezyka);
+					}
 				}
-
-				// Zamknij plik
-				//
-				oStreamReader.Close();
+				finally
+				{
+					// Zamknij plik
+					//
+					oStreamReader.Close();
+				}
 			}
 
 			// Zaznacz pierwszy item
@@ -188,6 +192,11 @@ namespace AlleVan
 		{
 			get
 			{
+				// Nic nie wybrano (brak plików jêzykowych): plik podstawowy
+				//
+				if(lbJezyki.SelectedItem==null)
+					return "";
+
 				// Uzyskaj t³umaczenie dla jêzyka
 				//
 				System.IO.FileInfo fiNazwaPliku=new System.IO.FileInfo((string)m_slLista[(string)lbJezyki.SelectedItem]);

@@ -81,9 +81,9 @@ namespace AlleVan
 						case "DECIMAL":
 						case "NUMERIC":
 							// Integer digits are precision minus scale, and a BIGINT needs at
-							// least 20 of them. Example: DECIMAL(25,5) gives 20 and is allowed,
+							// least 19 of them. Example: DECIMAL(25,5) gives 20 and is allowed,
 							// while DECIMAL(20,2) gives 18 and is refused.
-							if (iPrecyzjaNew - iSkalaNew < 20)
+							if (iPrecyzjaNew - iSkalaNew < 19)
 								LogMessage(string.Format("Nie można niejawnie konwertować z {0} do {1}({2}, {3}).",
 									strTypOld, strTypNew, iPrecyzjaNew, iSkalaNew));
 							else

@@ -88,6 +88,13 @@ namespace AlleVan
 
 				strErrorMessage=e.ToString();
 			}
+			finally
+			{
+				// Zamknij plik tak¿e po b³êdzie
+				//
+				if(fileStreamFile!=null)
+					fileStreamFile.Close();
+			}
 
 			return bReturn;
 		}
@@ -157,6 +164,13 @@ namespace AlleVan
 			{
 
 				strErrorMessage=e.ToString();
+			}
+			finally
+			{
+				// Zamknij plik tak¿e po b³êdzie
+				//
+				if(fileStreamFile!=null)
+					fileStreamFile.Close();
 			}
 
 			return bReturn;

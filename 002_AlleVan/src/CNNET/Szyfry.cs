@@ -482,7 +482,7 @@ namespace CNNET
                                                     try
                                                     {
                                                         wsk = new String(sss, a, i - a);
-                                                        wsk.Replace(".", System.Threading.Thread.CurrentThread.CurrentCulture.NumberFormat.CurrencyDecimalSeparator);
+                                                        wsk = wsk.Replace(".", System.Threading.Thread.CurrentThread.CurrentCulture.NumberFormat.CurrencyDecimalSeparator);
                                                         row[k] = Decimal.Parse(wsk);
                                                     }
                                                     catch
@@ -1085,6 +1085,7 @@ namespace CNNET
                 }
                 catch
                 {
+                    SzBlad = true;
                     return new byte[0];
                 }
             }
@@ -1097,6 +1098,7 @@ namespace CNNET
                 }
                 catch
                 {
+                    SzBlad = true;
                     return new byte[0];
                 }                
             }
