@@ -244,6 +244,20 @@ namespace BackendTests
 		}
 
 		[Fact]
+		public void ADetailsArchiveThatCannotBeDeletedStopsTheImportBeforeItsTables()
+		{
+			Export("N", "T");
+			MoveToHeadOffice("SZCZ.ZIP");
+			// As a file held open by another program on Windows: it reads, but cannot be deleted.
+			Process.Start("chattr", "+i " + InFolder("centrala", "SZCZ.ZIP")).WaitForExit();
+			List<string> shown;
+			try { shown = Import("N", "T"); }
+			finally { Process.Start("chattr", "-i " + InFolder("centrala", "SZCZ.ZIP")).WaitForExit(); }
+			Assert.StartsWith("Nie można skasować pliku SZCZ.ZIP", Assert.Single(shown));
+			Assert.Equal(0, m_server.Row(m_hq, "select count(*) from WynikKasa")[0]);
+		}
+
+		[Fact]
 		public void MacDatSwitchesExportAndImportToTabSeparatedMacFiles()
 		{
 			File.WriteAllText(InFolder("lokal", "MAC.DAT"), "");
@@ -321,6 +335,38 @@ namespace BackendTests
 				Assert.Equal(1, tran);
 				Assert.False(File.Exists(InFolder("centrala", "3/Stany.XML")));
 			}
+		}
+
+		[Fact]
+		public void AnUnreadableTableFileIsSkippedWhenCzyWychodziGdyBladIsOff()
+		{
+			File.WriteAllText(InFolder("centrala", "GastroExConfig.XML"),
+				"<Konfiguracja><Ustawienia><CzyMessageBoxy>false</CzyMessageBoxy><CzyWychodziGdyBlad>false</CzyWychodziGdyBlad></Ustawienia></Konfiguracja>");
+			Unpack("3", "Informacje", m_server.Select(m_outlet, "select 3 as LokaluID, getdate() as Czas"));
+			Unpack("3", "Tran", m_server.Select(m_outlet, "select * from Tran"));
+			File.WriteAllText(InFolder("centrala", "3/Stany.XML"), "<Stany>");
+			Assert.Empty(Import("T", "N"));
+			Assert.Equal(1, m_server.Row(m_hq, "select count(*) from Tran where IDDokumentu = " + (Offset3 + 11))[0]);
+		}
+
+		[Theory]
+		[InlineData("ExportMagazyn", "T", "N")]
+		[InlineData("ExportSzczegoly", "N", "T")]
+		[InlineData("ListaTabelDoImportu", "T", "T")]
+		public void AFailingProcedureIsShownAndEndsTheRun(string procedure, string main, string details)
+		{
+			bool export = procedure.StartsWith("Export");
+			m_server.Execute(export ? m_outlet : m_hq, "drop procedure dbo." + procedure);
+			List<string> shown = export ? Export(main, details) : Import(main, details);
+			Assert.Contains("Could not find stored procedure", Assert.Single(shown));
+			Assert.Empty(Directory.GetFiles(InFolder(export ? "lokal" : "centrala", "."), "*.ZIP"));
+		}
+
+		[Fact]
+		public void AnArchiveThatIsNotWrittenIsReportedAsNotMade()
+		{
+			Assert.Equal(new[] { "ZIP WRITE/CLOSE ERROR ", "Bład tworzenia Pliku " },
+				Run("lokal", m_server.Server, "sa", GastroExServer.Password, m_outlet, "ZAPIS", "FULL", "3", "T", "N", "", "SZCZ.ZIP"));
 		}
 
 		[Fact]

@@ -335,7 +335,7 @@ namespace GASTROEX
 						{
 							// For -11, the stocktake headers that point at this warehouse document
 							// are unlinked first, and then the same procedure call is run again.
-							// The @wynik from the second run is not examined.
+							// A negative @wynik from the second run is logged like an unknown code.
 							Komenda2=new SqlCommand();
 							Komenda2.CommandText = "update NaglowkiSpisowZNatury set DokumentuMagazynowegoID = null where DokumentuMagazynowegoID = " + 	
 								(KonwBig(ds.Tables[0].Rows[i]["IDDokumentu"])+Przesuniecie*NumerLokalu).ToString();
@@ -356,6 +356,11 @@ namespace GASTROEX
 										MessageBoxButtons.OK,MessageBoxIcon.Hand);
 								}
 								return false;							
+							}
+							bladDB=KonwBig(Komenda.Parameters["@wynik"].Value);
+							if(bladDB<0)
+							{
+								Zlog("Nie można usunąć dokumentu magazynowego " + KonwBig(Komenda.Parameters["@IDDokumentu"].Value).ToString()+"\n Procedura zwróciła kod błędu: "+bladDB.ToString(),true);
 							}
 						}
 						else

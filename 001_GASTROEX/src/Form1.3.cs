@@ -11,7 +11,7 @@ namespace GASTROEX
         /// Loads one exported table file into a DataSet and sends each row to the matching stored
         /// procedure. Returns true when the file is absent or the table name is not in the list
         /// below, and after a full pass. Returns false only when bWychodziGdyBlad is set and a read
-        /// or SQL step fails. Otherwise errors are logged and the row is skipped.
+        /// or SQL step fails. Otherwise errors are logged and the row (or the unread file) is skipped.
         /// </summary>
         private bool WypelnijTabele(string sTabela, string sNazwaPlikuTabeli) //Wczytanie tabeli do pamięci i wgranie do SQL-a
         {
@@ -37,8 +37,8 @@ namespace GASTROEX
                 catch (Exception ex)
                 {
                     // The file name and the full exception text are logged and, when bMessage is
-                    // set, shown to the user. Execution continues past a read failure unless
-                    // bWychodziGdyBlad is set.
+                    // set, shown to the user. Unless bWychodziGdyBlad is set, the unread table is
+                    // skipped and the import goes on.
                     string el = "Odczyt danych z pliku \n" + sNazwaPlikuTabeli + " \nnie powiódł się z następującej przyczyny \nProcedura zwróciła błąd \n " + ex.ToString();
                     Zlog(el, true);
                     ZlogSQL(el);
@@ -48,6 +48,7 @@ namespace GASTROEX
                     }
                     if (bWychodziGdyBlad)
                         return false;
+                    return true;
                 }
             }
             else 

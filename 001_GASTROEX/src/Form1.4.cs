@@ -68,14 +68,14 @@ namespace GASTROEX
                     
                     try
                     {
-                        // If Fill fails, only a message box is shown. The renaming below then
-                        // indexes Tables[0..33] on a set that may be empty, so a failed procedure
-                        // ends in an exception here instead of an empty export.
+                        // If Fill fails, the error is shown and the export ends here, before the
+                        // renaming below indexes Tables[0..33] on a set that may be empty.
                         myCommand.Fill(myDataSet); 
                     }
                     catch (Exception err)
                     {
                         MessageBox.Show(err.ToString());
+                        return;
                     }
 
                     progressBar1.Value = 35;
@@ -210,6 +210,7 @@ namespace GASTROEX
                     catch (Exception err)
                     {
                         MessageBox.Show(err.ToString());
+                        return;
                     }
 
                     progressBar1.Value = 35;
@@ -365,6 +366,8 @@ namespace GASTROEX
                 catch (Exception err)
                 {
                     MessageBox.Show(err.ToString());
+                    fsSem.Close();
+                    return;
                 }
 
                 //DOKUMENTY DO PLANOWANIA powinny być zasilane na końcu
@@ -607,6 +610,7 @@ namespace GASTROEX
                                 {
                                     MessageBox.Show("Nie można skasować pliku " + NazwaPlikuSzczegoly+"\n"+err.ToString());
                                 }
+                                return;
                             }
                         }
                     }

@@ -177,10 +177,11 @@ namespace GASTROEX
 						{
 						string text = zestaw.Tables[0].TableName.ToString() + ".MAC";
 						byte[] value = null;
-						System.IO.FileStream fileStream = new System.IO.FileStream(text, System.IO.FileMode.Create);
-						CNNET.Szyfry.KonwDataSetByte2(ref zestaw, ref value);
-						fileStream.Write(value, 0, value.Length);
-						fileStream.Close();
+						using (System.IO.FileStream fileStream = new System.IO.FileStream(text, System.IO.FileMode.Create))
+							{
+							CNNET.Szyfry.KonwDataSetByte2(ref zestaw, ref value);
+							fileStream.Write(value, 0, value.Length);
+							}
 						}
 					}
 				catch
@@ -239,7 +240,12 @@ namespace GASTROEX
 				}
 			try
 				{
-				GASTROEX.Form1.zip.NewZip(Nazwa);
+				// The component answers a failure with false; it goes to the same message as an
+				// exception, here and in the calls below.
+				if (!GASTROEX.Form1.zip.NewZip(Nazwa))
+					{
+					throw new System.IO.IOException();
+					}
 				}
 			catch
 				{
@@ -249,7 +255,10 @@ namespace GASTROEX
 				}
 			try
 				{
-				GASTROEX.Form1.zip.AppendFiles(Weszlo, false);
+				if (!GASTROEX.Form1.zip.AppendFiles(Weszlo, false))
+					{
+					throw new System.IO.IOException();
+					}
 				}
 			catch
 				{
@@ -259,7 +268,10 @@ namespace GASTROEX
 				}
 			try
 				{
-				GASTROEX.Form1.zip.WriteZipAndClose();
+				if (!GASTROEX.Form1.zip.WriteZipAndClose())
+					{
+					throw new System.IO.IOException();
+					}
 				}
 			catch
 				{
@@ -303,7 +315,12 @@ namespace GASTROEX
 				}
 			try
 				{
-				GASTROEX.Form1.zip.OpenZip(zipfilename);
+				// The component answers a failure with false; it goes to the same message as an
+				// exception, here and in the calls below.
+				if (!GASTROEX.Form1.zip.OpenZip(zipfilename))
+					{
+					throw new System.IO.IOException();
+					}
 				}
 			catch
 				{
@@ -313,7 +330,10 @@ namespace GASTROEX
 				}
 			try
 				{
-				GASTROEX.Form1.zip.UnzipInto(unzipfilename);
+				if (!GASTROEX.Form1.zip.UnzipInto(unzipfilename))
+					{
+					throw new System.IO.IOException();
+					}
 				}
 			catch
 				{
