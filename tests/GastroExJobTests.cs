@@ -365,6 +365,7 @@ namespace BackendTests
 		[Fact]
 		public void AnArchiveThatIsNotWrittenIsReportedAsNotMade()
 		{
+			// Without an archive name the zip component writes nothing and answers false.
 			Assert.Equal(new[] { "ZIP WRITE/CLOSE ERROR ", "Bład tworzenia Pliku " },
 				Run("lokal", m_server.Server, "sa", GastroExServer.Password, m_outlet, "ZAPIS", "FULL", "3", "T", "N", "", "SZCZ.ZIP"));
 		}
