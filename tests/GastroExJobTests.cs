@@ -249,7 +249,10 @@ namespace BackendTests
 			Export("N", "T");
 			MoveToHeadOffice("SZCZ.ZIP");
 			// As a file held open by another program on Windows: it reads, but cannot be deleted.
-			Process.Start("chattr", "+i " + InFolder("centrala", "SZCZ.ZIP")).WaitForExit();
+			// A file system without that flag cannot make this input, so there is nothing to run.
+			Process chattr = Process.Start("chattr", "+i " + InFolder("centrala", "SZCZ.ZIP"));
+			chattr.WaitForExit();
+			if (chattr.ExitCode != 0) return;
 			List<string> shown;
 			try { shown = Import("N", "T"); }
 			finally { Process.Start("chattr", "-i " + InFolder("centrala", "SZCZ.ZIP")).WaitForExit(); }

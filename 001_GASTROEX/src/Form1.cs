@@ -315,8 +315,8 @@ namespace GASTROEX
 				}
 			try
 				{
-				// The component answers a failure with false; it goes to the same message as an
-				// exception, here and in the calls below.
+				// The component answers a failure with false (UnzipInto with -1); it goes to the
+				// same message as an exception, here and in the call below.
 				if (!GASTROEX.Form1.zip.OpenZip(zipfilename))
 					{
 					throw new System.IO.IOException();
@@ -330,7 +330,7 @@ namespace GASTROEX
 				}
 			try
 				{
-				if (!GASTROEX.Form1.zip.UnzipInto(unzipfilename))
+				if (GASTROEX.Form1.zip.UnzipInto(unzipfilename) < 0)
 					{
 					throw new System.IO.IOException();
 					}

@@ -131,10 +131,11 @@ namespace Chilkat
 			return true;
 		}
 
-		/// <summary>Unpacks every entry into the folder, without the folders stored in the archive.</summary>
-		public bool UnzipInto(string dir)
+		/// <summary>Unpacks every entry into the folder, without the folders stored in the archive;
+		/// gives the number of files unpacked, or -1 on failure.</summary>
+		public int UnzipInto(string dir)
 		{
-			return Unpack(dir, false);
+			return Unpack(dir, false) ? m_entries.Count : -1;
 		}
 
 		/// <summary>Unpacks every entry into the folder, with the folders stored in the archive.</summary>
