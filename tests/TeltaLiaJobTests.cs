@@ -102,10 +102,12 @@ namespace BackendTests
 		[Fact]
 		public void UtworzBazeCreatesTheFolderTheDatabaseWithItsFilesAndOptionsTheLogTableAndTheUser()
 		{
-			string database = Name("nowa"), user = Name("kelner"), folder = @"C:\" + Name("Dane") + @"\";
+			string database = Name("nowa"), user = Name("kelner"), folder = @"C:\" + Name("Dane") + @"\", taken = @"C:\" + Name("Plik");
+			Directory.CreateDirectory(Host(@"C:\"));
+			File.WriteAllText(Host(taken), "");
 			using (TeltaLiaWindow window = new TeltaLiaWindow(m_server, database))
 			{
-				List<string> shown = window.Click("btnInstalacja", Browse(folder, form =>
+				Action<Form> forms = form =>
 				{
 					if (form is TeltaLia.FrmKonfiguracjaSerwera)
 					{
@@ -122,7 +124,11 @@ namespace BackendTests
 						Type(form, "tbNazwaBazy", database);
 						Press(form, "btnOk");
 					}
-				}));
+				};
+				// a folder that mkdir cannot make (a file has its name) stops before the database
+				Assert.Contains(AlleVan.VELMEFENStrings.GetString(223) + Environment.NewLine + AlleVan.VELMEFENStrings.GetString(225), window.Click("btnInstalacja", Browse(taken + @"\", forms)));
+				Assert.False(Exists(database));
+				List<string> shown = window.Click("btnInstalacja", Browse(folder, forms));
 				Assert.Contains(AlleVan.VELMEFENStrings.GetString(234) + Environment.NewLine + AlleVan.VELMEFENStrings.GetString(235), shown);
 				Assert.True(File.Exists(Host(folder + database + ".mdf")));
 				Assert.True(File.Exists(Host(folder + database + ".ldf")));

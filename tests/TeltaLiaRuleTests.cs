@@ -51,6 +51,9 @@ namespace BackendTests
 				Assert.False(none.IsSet(EnumVELMEFENStatus.Login_exists));
 				Assert.True(noDb.IsSet(EnumVELMEFENStatus.Login_exists));
 				Assert.False(noDb.IsSet(EnumVELMEFENStatus.User_default_db) || noDb.IsSet(EnumVELMEFENStatus.User_exists));
+				// no user in the database: the connection is back in master, the default database (master) not kept
+				status("bezbazy", "flagi");
+				Assert.Equal(new[] { "master", "" }, new[] { connection.Database, TeltaLia.FrmMain.m_strUzytkownikBazaDomyslna });
 				Assert.True(guest.IsSet(EnumVELMEFENStatus.Login_exists | EnumVELMEFENStatus.User_default_db | EnumVELMEFENStatus.User_exists | EnumVELMEFENStatus.User_public));
 				Assert.False(guest.IsSet(owner));
 				Assert.True(full.IsSet(owner | EnumVELMEFENStatus.DB_exists));

@@ -310,6 +310,22 @@ namespace BackendTests
 			}
 		}
 
+		[Fact]
+		public void TheRepairFileRunsTheProceduresItNamesAlsoWhenItBeginsWithAByteOrderMark()
+		{
+			string database = Name("naprawa");
+			CreateDatabase(database);
+			m_server.Execute(database, "create table T (ID int not null)");
+			File.WriteAllText("ChartSQL.rep", "NAPRAW_T\r\n", System.Text.Encoding.UTF8);
+			using (TeltaLiaWindow window = Start(database, ""))
+			using (SqlConnection connection = m_server.Open(database))
+			{
+				Add(Load(window, Model(1)), "P", "NAPRAW_T", "CREATE PROCEDURE dbo.NAPRAW_T AS INSERT INTO dbo.T VALUES (1)");
+				Invoke(window, "RunRepairProcedures", connection);
+				Assert.Equal(new object[] { 1 }, m_server.Row(database, "select count(*) from T"));
+			}
+		}
+
 		/// <summary>Model 1 with one of Towary's columns changed as given (the rest of its Kolumny element after Kolumna_New).</summary>
 		private string Changed(string column, string from, string to)
 		{
@@ -382,10 +398,12 @@ namespace BackendTests
 				Assert.Equal(new object[] { "127.0.0.1,1433", "sa", "tajne haslo", "chart", "chart", true, archive, @"C:\ChartSQL\", true, false },
 					new object[] { TeltaLia.FrmMain.m_strSerwer, TeltaLia.FrmMain.m_strSA, TeltaLia.FrmMain.m_strSAPWD, TeltaLia.FrmMain.m_strNazwaBazy, TeltaLia.FrmMain.m_strUzytkownik,
 						TeltaLia.FrmMain.m_bOdtworzBaze, TeltaLia.FrmMain.m_strBazaOdtworzeniePlik, TeltaLia.FrmMain.m_strBazaOdtworzenieKatalog, TeltaLia.FrmMain.m_bNadpiszBaze, TeltaLia.FrmMain.m_bUtworzBaze });
-				parse(new[] { "/CHARTSQL", "/S", "'127.0.0.1,1433'", "/A", "'sa'", "''", "/CR", @"'C:\Dane", @"Chart\'", "/UA", @"'C:\ChartSQL\Backup\'", "'ZIP'" });
+				parse(new[] { "/CHARTSQL", "/S", "'127.0.0.1,1433'", "/A", "'sa'", "''", "/CR", @"'C:\Dane", @"Chart\'", "/UA", @"'C:\ChartSQL\Backup\'", "'ZIP'", "/U", "'kelner'", "'Sekret", "Dwa'" });
 				Assert.Equal(new object[] { "", true, @"C:\Dane Chart\", "Polish_CI_AS", true, @"C:\ChartSQL\Backup\", true, "" },
 					new object[] { TeltaLia.FrmMain.m_strSAPWD, TeltaLia.FrmMain.m_bUtworzBaze, TeltaLia.FrmMain.m_strBazaKatalogPlikow, TeltaLia.FrmMain.m_strCollation, TeltaLia.FrmMain.m_bAktualizujProgram,
 						TeltaLia.FrmMain.m_strBazaKopiaArchiwalnaKatalog, TeltaLia.FrmMain.m_bKompresujArchiwum, TeltaLia.FrmMain.m_strBazaKopiaArchiwalnaPlik });
+				Assert.DoesNotMatch("tajne|Sekret", window.LogFile);
+				Assert.Contains("/A 'sa' *** /CR", window.LogFile);
 			}
 		}
 	}

@@ -113,12 +113,16 @@ namespace TeltaLia
             {
                 Debug.WriteLine(ex.ToString());
             }
-
-            // The array is sized as the row count less the four system databases skipped below.
-            // For example, seven rows from sp_HelpDB give three slots.
-            if (ds.Tables.Contains("Bazy") && ds.Tables["Bazy"].Rows.Count - 4 > 0)
+            finally
             {
-                strTablice = new string[ds.Tables["Bazy"].Rows.Count - 4];
+                cn.Close();
+            }
+
+            // The array is sized as the row count, then cut to the names kept, so a server that
+            // lists fewer than the four system databases skipped below gives no empty slots.
+            if (ds.Tables.Contains("Bazy") && ds.Tables["Bazy"].Rows.Count > 0)
+            {
+                strTablice = new string[ds.Tables["Bazy"].Rows.Count];
                 // Rows named master, model, msdb or tempdb are skipped. Every other name fills the
                 // next free slot in row order.
                 for (int i = 0; i < ds.Tables["Bazy"].Rows.Count; i++)
@@ -127,6 +131,7 @@ namespace TeltaLia
                         Convert.ToString(ds.Tables["Bazy"].Rows[i]["Name"]) != "msdb" &&
                         Convert.ToString(ds.Tables["Bazy"].Rows[i]["Name"]) != "tempdb")
                         strTablice[iLicznik++] = Convert.ToString(ds.Tables["Bazy"].Rows[i]["Name"]);
+                Array.Resize(ref strTablice, iLicznik);
             }
 
             return strTablice;

@@ -75,6 +75,8 @@ namespace TeltaLia
 			string			strMsgHeadLine = AlleVan.VELMEFENStrings.GetString(103) /*"Niepoprawne parametry:"*/;
 			bool			bKonfiguracjaPlikuOpcji = false;
 			string			strCommandLine = "";
+			string			strHaslo = "";
+			int				iHasloOd = 0, iHasloDo = 0;
 			FileInfo		fi = null;
 
 			try
@@ -100,7 +102,22 @@ namespace TeltaLia
 				m_bNadpiszBaze = false;
 
 				for ( int i = 0; i < m_strParams.Length; i++ )
-					strCommandLine += m_strParams[i] + " ";
+				{
+					// The password after the account of /A or /U goes to the log as "***" (one for
+					// all the tokens the shell split it into); GetString finds where each value ends.
+					if ( (m_strParams[i].ToUpper() == "/A" || m_strParams[i].ToUpper() == "/U") && i + 1 < m_strParams.Length )
+					{
+						iHasloOd = i + 1;
+						GetString(m_strParams, ref iHasloOd, ref strHaslo);
+						iHasloDo = iHasloOd;
+						if ( iHasloDo < m_strParams.Length )
+							GetString(m_strParams, ref iHasloDo, ref strHaslo);
+					}
+					if ( i < iHasloOd || i >= iHasloDo )
+						strCommandLine += m_strParams[i] + " ";
+					else if ( i == iHasloOd )
+						strCommandLine += "*** ";
+				}
 
 				LogMessage(AlleVan.VELMEFENStrings.GetString(107)/*"Parametry startowe: " */ + strCommandLine);
 				strCommandLine = "";

@@ -115,8 +115,8 @@ namespace TeltaLia
 					}
 
 					rdr.Close();
-					// This is not in the finally block. If the reader throws, the connection stays
-					// on the target database, and callers that reuse cnSerwer see that context.
+					// This is not in the finally block. If the reader throws an error other than
+					// 15198, the connection stays on the target database.
 					cnSerwer.ChangeDatabase("master");
 				}
 
@@ -130,9 +130,11 @@ namespace TeltaLia
 			}
 			catch(SqlException se)
 			{
-				// A SqlException numbered 15198 is swallowed, so the method returns whatever flags
-				// were gathered before the failure. Every other SqlException is logged and
-				// rethrown wrapped in VELMEFENGeneralException.
+				// A SqlException numbered 15198 (sp_helpuser: no such user in the database) is
+				// swallowed, so the method returns whatever flags were gathered before it, after
+				// switching back to master and clearing the default database as for a missing
+				// user. Every other SqlException is logged and rethrown wrapped in
+				// VELMEFENGeneralException.
 				if(se.Number != 15198)
 				{
 					strMessage = VELMEFENStrings.GetString(184);
@@ -140,6 +142,8 @@ namespace TeltaLia
 					LogMessage(VELMEFENStrings.GetString(123) + se.ToString());
 					throw new VELMEFENGeneralException(strMessage, se);
 				}
+				cnSerwer.ChangeDatabase("master");
+				m_strUzytkownikBazaDomyslna = "";
 			}
 			catch (Exception exc)
 			{
@@ -654,12 +658,15 @@ namespace TeltaLia
 						if((m_bTrybWsadowy == true) || (MessageBox.Show(VELMEFENStrings.GetString(220), VELMEFENStrings.GetString(219), MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes))
 						{
 							LogMessage(string.Format(VELMEFENStrings.GetString(221), strDirColl));
-							// bDirOK becomes whatever mkdir reports. The success message is logged
-							// even if creation failed. Creation is not checked again afterwards.
+							// bDirOK becomes whether the folder exists after mkdir. When it does
+							// not, creation stops with the message of a missing folder.
 							bDirOK = UtworzKatalog(cnSerwer, strDirColl);
-							strCaption = VELMEFENStrings.GetString(222);
+							strCaption = VELMEFENStrings.GetString(bDirOK ? 222 : 223);
 							LogMessage(strCaption);
-							ShortScreenLineMessage(strCaption);
+							if(bDirOK)
+								ShortScreenLineMessage(strCaption);
+							else
+								ScreenMessage(strCaption + endl + VELMEFENStrings.GetString(225), VELMEFENStrings.GetString(219), MessageBoxIcon.Hand);
 						}
 						else
 						{
@@ -875,9 +882,9 @@ namespace TeltaLia
 					cmd.Parameters["@polecenie"].Value = string.Format("mkdir \"{0}\"", (strKatalog == null) ? "" : strKatalog.Replace("\"", ""));
 					cmd.Connection = cnSerwer;
 					cmd.ExecuteNonQuery();
-					// True means only that the call did not throw. A nonzero mkdir exit code
-					// appears in the output rows, which ExecuteNonQuery ignores.
-					success = true;
+					// A failed mkdir does not throw (its exit code and message come back only in
+					// the output rows), so success is whether the folder now exists.
+					success = CzyKatalogIstnieje(cnSerwer, strKatalog);
 				}
 			}
 			catch(Exception exc)

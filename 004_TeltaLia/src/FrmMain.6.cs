@@ -285,9 +285,8 @@ namespace TeltaLia
 
 				// Wczytanie XML z ksiêg¹ rachunkow¹ lub ksiêg¹ podatkow¹
 				fileInfoXML = new FileInfo(m_Config.XML);
-				// The second XML is tried only when the first is missing. Only the file name is
-				// kept, so ReadXml resolves it against the working directory, not the configured
-				// folder.
+				// The second XML is tried only when the first is missing. Its name is logged and
+				// the file is read at the full path that was found.
 				if (fileInfoXML.Exists)
 					strWersjaXML = fileInfoXML.Name;
 				else
@@ -320,7 +319,7 @@ namespace TeltaLia
 					// Schema is ignored, so the typed dataset's own schema decides which elements
 					// load. Wersje[0] throws when the file has no version row, and that is
 					// reported as a read failure.
-					dsObiekty.ReadXml(strWersjaXML, System.Data.XmlReadMode.IgnoreSchema);
+					dsObiekty.ReadXml(fileInfoXML.FullName, System.Data.XmlReadMode.IgnoreSchema);
 					dsObiekty.AcceptChanges();
 
 					strMessage = string.Format(VELMEFENStrings.GetString(259), dsObiekty.Wersje[0].Wersja);

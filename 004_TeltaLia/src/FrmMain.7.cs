@@ -225,9 +225,10 @@ namespace TeltaLia
 					if(!bError)
 					{
 						strLines = new string[i];
-						// Seeking the base stream alone is not enough for a StreamReader, which
-						// keeps its own buffer; the second pass reads from the reset position.
-						srFile.BaseStream.Seek(0, SeekOrigin.Begin);
+						// The second pass opens the file again: seeking the base stream would leave
+						// the reader's own state, and a byte-order mark would be read as text.
+						srFile.Close();
+						srFile = new StreamReader(m_Config.PlikNaprawy);
 						i = 0;
 						do
 						{
