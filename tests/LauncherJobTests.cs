@@ -279,7 +279,7 @@ end");
 			Program("hotel.exe");
 			File.WriteAllText(In("demo.velmefen"), "");
 			Run(new string[0], null, true);
-			Assert.Equal(string.Format("/CHARTSQL /S '{0}' /A 'sa' '{1}' /DB 'chart' /RB '{2}\\Chart.bak' 'C:\\ChartSQL\\' ", m_server.Server, SqlServerStandIn.Password, m_dir),
+			Assert.Equal(string.Format("/CHARTSQL /S '{0}' /A 'sa' *** /DB 'chart' /RB '{1}\\Chart.bak' 'C:\\ChartSQL\\' ", m_server.Server, m_dir),
 				TeltaLiaStartedWith());
 			Assert.Equal(new object[] { "demonstracja" }, m_server.Row("chart", "select Nazwa from Demo"));
 			Assert.False(File.Exists(In("demo.velmefen")));
@@ -296,7 +296,7 @@ end");
 			if (!automatycznie) File.WriteAllText(In("baza.velmefen"), "");
 			File.WriteAllText(In("hotel.zip"), "");
 			Run(new string[0], null, true);
-			Assert.Equal(string.Format("/CHARTSQL /S '{0}' /A 'sa' '{1}' /CR 'C:\\ChartSQL\\' /UA '{2}\\Backup\\' ", m_server.Server, SqlServerStandIn.Password, m_dir),
+			Assert.Equal(string.Format("/CHARTSQL /S '{0}' /A 'sa' *** /CR 'C:\\ChartSQL\\' /UA '{1}\\Backup\\' ", m_server.Server, m_dir),
 				TeltaLiaStartedWith());
 			Assert.False(File.Exists(In("baza.velmefen")));
 			Assert.False(File.Exists(In("hotel.zip")));
