@@ -120,6 +120,9 @@ namespace BackendTests
 						Press(form, "btnKatalog");
 						Tick(form, "chbNazwaBazy");
 						Type(form, "tbNazwaBazy", database);
+						Tick(form, "chbCollation");
+						Get<ComboBox>(form, "cbCollation").SelectedIndex = 1;
+						Tick(form, "chbCollation", false);
 						Press(form, "btnOk");
 					}
 				}));
@@ -128,6 +131,7 @@ namespace BackendTests
 				Assert.True(File.Exists(Host(folder + database + ".ldf")));
 				DataTable files = m_server.Select("master", $"exec sp_helpdb '{database}'");
 				Assert.Equal("SIMPLE", m_server.Row("master", $"select databasepropertyex('{database}', 'Recovery')")[0]);
+				Assert.Equal("Polish_CI_AS", m_server.Row("master", $"select databasepropertyex('{database}', 'Collation')")[0]);
 				Assert.Equal(1, Convert.ToInt32(m_server.Row("master", $"select databasepropertyex('{database}', 'IsAutoShrink')")[0]));
 				Assert.Equal(6, m_server.Select(database, "select * from LogInstalacji").Columns.Count);
 				Assert.Equal(new[] { "db_owner" }, Roles(database, user));
@@ -268,7 +272,7 @@ namespace BackendTests
 			m_server.Execute("master", $"exec sp_detach_db '{database}'");
 			using (TeltaLiaWindow window = new TeltaLiaWindow(m_server, "delivery", user, "Tajne1"))
 			{
-				string[] files = { $@"C:\{database}\{database}.mdf", $@"C:\{database}\{database}.ldf" };
+				string[] files = { "", $@"C:\{database}\{database}.mdf", $@"C:\{database}\{database}.ldf" };
 				int added = 0;
 				List<string> shown = window.Click("btnAttach", form =>
 				{
@@ -278,6 +282,7 @@ namespace BackendTests
 						Press(form, "btnOK");
 						return;
 					}
+					Press(form, "btnDodaj");
 					Press(form, "btnDodaj");
 					Press(form, "btnDodaj");
 					Tick(form, "chkNazwaBazy");

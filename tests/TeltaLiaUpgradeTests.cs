@@ -349,6 +349,23 @@ namespace BackendTests
 		}
 
 		[Fact]
+		public void AColumnOfMaxLengthIsCreatedAndItsTableRebuiltWithItsData()
+		{
+			string database = Name("max");
+			CreateDatabase(database);
+			File.WriteAllText("nobackup.txt", "");
+			using (TeltaLiaWindow window = Start(database, Name("kelner")))
+			{
+				Changed("Nazwa", "<Typ_New>nvarchar</Typ_New><Precyzja_New>50", "<Typ_New>varchar</Typ_New><Precyzja_New>-1");
+				Assert.Equal(new[] { Text(302) }, window.Click("btnUpgrade"));
+				m_server.Execute(database, "insert into Towary (Nazwa) values ('Kawa')");
+				File.WriteAllText("ChartSQL.xml", File.ReadAllText("ChartSQL.xml").Replace(">varchar<", ">nvarchar<").Replace("20260201", "20260301"));
+				Assert.Equal(new[] { Text(302) }, window.Click("btnUpgrade"));
+				Assert.Equal(new object[] { "Kawa", -1, "nvarchar" }, m_server.Row(database, "select Nazwa, COLUMNPROPERTY(OBJECT_ID('Towary'), 'Nazwa', 'Precision'), (select type_name(xusertype) from syscolumns where name = 'Nazwa' and id = OBJECT_ID('Towary')) from Towary"));
+			}
+		}
+
+		[Fact]
 		public void ATableWhoseColumnCannotTakeItsOldValuesKeepsThemInItsCopyAndTheUpgradeReportsIt()
 		{
 			string database = Name("konwersja");

@@ -165,7 +165,8 @@ namespace TeltaLia
                         strQuery += "[" + QuoteIdentifier(drKolumny.Nazwa) + "] [" + QuoteIdentifier(drKolumny.Typ_Old) + "] ";
                         // Only these types get a length or a precision and scale from the old
                         // definition. Any other type is written by name alone. For example,
-                        // DECIMAL with precision 10 and scale 2 gives "(10, 2)".
+                        // DECIMAL with precision 10 and scale 2 gives "(10, 2)", and a variable
+                        // length of -1 (a MAX column) gives "(MAX)".
                         switch (drKolumny.Typ_Old.Trim().ToUpper())
                         {
                             case "BINARY":
@@ -184,13 +185,16 @@ namespace TeltaLia
                                 strQuery += string.Format("({0}, {1}) ", drKolumny.Precyzja_Old, drKolumny.Skala_Old);
                                 break;
                             case "VARBINARY":
-                                strQuery += string.Format("({0}) ", drKolumny.Precyzja_Old);
+                                strQuery += drKolumny.Precyzja_Old > 0 ?
+                                    string.Format("({0}) ", drKolumny.Precyzja_Old) : "(MAX) ";
                                 break;
                             case "NVARCHAR":
-                                strQuery += string.Format("({0}) ", drKolumny.Precyzja_Old);
+                                strQuery += drKolumny.Precyzja_Old > 0 ?
+                                    string.Format("({0}) ", drKolumny.Precyzja_Old) : "(MAX) ";
                                 break;
                             case "VARCHAR":
-                                strQuery += string.Format("({0}) ", drKolumny.Precyzja_Old);
+                                strQuery += drKolumny.Precyzja_Old > 0 ?
+                                    string.Format("({0}) ", drKolumny.Precyzja_Old) : "(MAX) ";
                                 break;
                         }
                         // The old collation is kept, so character data compares and sorts in the

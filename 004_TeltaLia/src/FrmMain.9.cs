@@ -376,7 +376,9 @@ namespace TeltaLia
 												"(MAX) ";
 											break;
 										case "VARCHAR":
-											strDefKolumny += string.Format("({0}) ", rwKol.Precyzja_New);
+											strDefKolumny += rwKol.Precyzja_New > 0 ?
+												string.Format("({0}) ", rwKol.Precyzja_New.ToString().Trim()) :
+												"(MAX) ";
 											break;
 										default:
 											break;

@@ -738,8 +738,9 @@ namespace TeltaLia
                 //------
                 msSQLCommand3 = new SqlCommand();
                 msSQLCommand3.CommandTimeout = 3600;
-                // The logical file name is escaped the same way as the database name.
-                msSQLCommand3.CommandText = "DBCC SHRINKFILE( [" + strLogName.Replace("]", "]]") + "], EMPTYFILE) ";
+                // The logical file name is escaped the same way as the database name. With no
+                // target size the log file is shrunk to the size it was created with.
+                msSQLCommand3.CommandText = "DBCC SHRINKFILE( [" + strLogName.Replace("]", "]]") + "]) ";
                 msSQLCommand3.Connection = msSQLConnection;
                 //------
                 LogMessage(String.Format(VELMEFENStrings.GetString(527), m_strNazwaBazy));

@@ -384,6 +384,9 @@ namespace TeltaLia
 				{
 					components.Dispose();
 				}
+				// the browse form kept for reuse by btnDodaj_Click
+				if (m_frmPrzegladaj != null)
+					m_frmPrzegladaj.Dispose ();
 			}
 			base.Dispose( disposing );
 		}
@@ -613,7 +616,8 @@ namespace TeltaLia
 					System.Windows.Forms.MessageBox.Show (AlleVan.VELMEFENStrings.GetString (1010), AlleVan.VELMEFENStrings.GetString (1011), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Stop);
 				}
 				// jeœli d³ugoœæ jest w normie, kontynuuj
-				else
+				// (an empty box, or a folder, whose path ends with a backslash, names no file)
+				else if (m_frmPrzegladaj.Sciezka.Trim () != "" && ! m_frmPrzegladaj.Sciezka.EndsWith ("\\"))
 				{
 					// FileInfo here only normalizes the path and splits off the name; the file
 					// lives on the server and is not looked at locally.

@@ -443,10 +443,11 @@ namespace TeltaLia
 			for(int i=0; i<strLinijki.Length; i++)
 			{
 				// Only a line that is nothing but GO, in any case and with surrounding spaces
-				// ignored, ends a batch; GO inside a longer line stays in the SQL text.
+				// ignored, ends a batch, unless blank; GO inside a longer line stays in the SQL text.
 				if(strLinijki[i].Trim().ToUpper()=="GO")
 				{
-					aList.Add(strBufor);
+					if(strBufor.Trim() != "")
+						aList.Add(strBufor);
 					strBufor = "";
 				}
 				else

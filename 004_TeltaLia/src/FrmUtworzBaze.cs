@@ -218,8 +218,8 @@ namespace TeltaLia
 	{
 	    // Texts from the string resource replace the designer texts at load.
 	    UstawNapisy();
-	    // Preselect the first item so Collation has a value. Collation returns the combo text even
-	    // while its checkbox is unticked.
+	    // Preselect the first item so Collation has a value. While its checkbox is unticked,
+	    // Collation returns this first item, the default sort order, whatever the combo shows.
 	    cbCollation.SelectedIndex = 0;
 	}
 
@@ -240,7 +240,7 @@ namespace TeltaLia
 	}
 	public string Collation
 	{
-	    get { return cbCollation.Text; }
+	    get { return chbCollation.Checked ? cbCollation.Text : (string) cbCollation.Items[0]; }
 	}
 	public string DomyslnaNazwaBazy
 	{

@@ -377,7 +377,7 @@ namespace SqlServerStandIn
             }
         }
 
-        /// <summary>DBCC SHRINKFILE (name | id [, target | EMPTYFILE | TRUNCATEONLY | NOTRUNCATE]) in the current database: the log file is emptied, the data file vacuumed.</summary>
+        /// <summary>DBCC SHRINKFILE (name | id [, target | EMPTYFILE | TRUNCATEONLY | NOTRUNCATE]) in the current database: the log file is emptied, the data file vacuumed; EMPTYFILE needs another file of the same kind to move the contents to.</summary>
         void ShrinkFile(Executor ex, SimpleStmt st, Frame f)
         {
             if (!st[2].IsSym("(")) throw TsqlException.Syntax(st[2].Value);
@@ -388,6 +388,8 @@ namespace SqlServerStandIn
             var files = Admin.Files(server, db);
             var file = files.FirstOrDefault(x => x.Name.Equals(which, StringComparison.OrdinalIgnoreCase) || x.Id.ToString() == which)
                 ?? throw new TsqlException(8985, 16, $"Could not locate file '{which}' in sysfiles.");
+            if (parts.Count > 1 && st[parts[1].From].Is("EMPTYFILE") && !files.Any(x => x != file && x.IsLog == file.IsLog))
+                throw new TsqlException(2555, 16, $"Cannot move all contents of file \"{file.Name}\" to other places to complete the emptyfile operation.");
             if (file.IsLog) File.WriteAllBytes(file.HostPath, new byte[0]);
             else if (!ex.Session.InTransaction) using (var cmd = ex.Session.NewCommand("VACUUM")) cmd.ExecuteNonQuery();
             ShrinkResult(ex, f, db, new[] { file });

@@ -46,6 +46,8 @@ namespace SqlServerStandIn
                 int typeEnd = Executor.SkipType(st.T, a + 1);
                 string typeText = Rewriter.Join(st.T, a + 1, typeEnd);
                 var type = SqlType.Parse(typeText);
+                // A size that is neither a number nor MAX (such as -1) is not T-SQL.
+                if (type == null && typeText.Contains("(")) throw TsqlException.Syntax(typeText);
                 bool isIdentity = Enumerable.Range(typeEnd, b - typeEnd).Any(k => st[k].Is("IDENTITY"));
                 string collate = null;
                 var attrs = new List<string>();
@@ -92,7 +94,8 @@ namespace SqlServerStandIn
                     k2++;
                 }
                 Flush(b);
-                string def = Lexer.QuoteName(column) + " " + typeText + (attrs.Count > 0 ? " " + string.Join(" ", attrs) : "");
+                // SQLite takes only a number for a size, so a type of MAX length goes in as one quoted name, which table_info gives back as declared.
+                string def = Lexer.QuoteName(column) + " " + (type != null && type.IsMax && typeText.Contains("(") ? Lexer.QuoteName(typeText) : typeText) + (attrs.Count > 0 ? " " + string.Join(" ", attrs) : "");
                 if (type != null && type.IsString)
                 {
                     bool caseSensitive = collate != null
