@@ -14,8 +14,7 @@ namespace GASTROEX
 	public partial class Form1 : System.Windows.Forms.Form
 	{
 		/// <summary>
-		/// Same ten-billion step as the literal in DodajLokal, which sets the identifier range for
-		/// each outlet.
+		/// The ten-billion step that sets the identifier range for each outlet (see DodajLokal).
 		/// </summary>
 		private const long Przesuniecie = 10000000000L;
 		
@@ -578,7 +577,7 @@ namespace GASTROEX
 			// Moves an identifier into the outlet's own range by adding NumerLokalu times ten
 			// billion, e.g. outlet 3 and id 42 give 30000000042. A long holds this for any short
 			// outlet number as long as the id stays below ten billion.
-			return weszlo + (long)NumerLokalu * 10000000000L;
+			return weszlo + NumerLokalu * Przesuniecie;
 			}
 
 
