@@ -115,14 +115,14 @@ namespace GASTROEX
 				}
 			catch (Exception ex)
 				{
-				string tekst2 = "Procedura zwróciła błąd \n" + ex.ToString();
-				this.Zlog(tekst2, true);
+				string komunikat = "Procedura zwróciła błąd \n" + ex.ToString();
+				this.Zlog(komunikat, true);
 				// The message box and the early return depend on the instance flags bMessage and
 				// bWychodziGdyBlad. When the early return is off, execution goes on to the pause
 				// below.
 				if (this.bMessage)
 					{
-					System.Windows.Forms.MessageBox.Show(tekst2, "Błąd wykonania zapisu do Logu SQL", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
+					System.Windows.Forms.MessageBox.Show(komunikat, "Błąd wykonania zapisu do Logu SQL", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
 					}
 				if (this.bWychodziGdyBlad)
 					{
@@ -159,11 +159,11 @@ namespace GASTROEX
 			{
 			DataTable tabela;
 			System.Data.DataSet zestaw;
-			int num = 0;
-			while (num < Dane.Tables.Count)
+			int nrTabeli = 0;
+			while (nrTabeli < Dane.Tables.Count)
 				{
 				// Each table is copied because a DataTable can belong to only one DataSet.
-				tabela = Dane.Tables[num].Copy();
+				tabela = Dane.Tables[nrTabeli].Copy();
 				zestaw = new System.Data.DataSet();
 				zestaw.Tables.Add(tabela);
 				try
@@ -174,12 +174,12 @@ namespace GASTROEX
 						}
 					else
 						{
-						string text = zestaw.Tables[0].TableName.ToString() + ".MAC";
-						byte[] value = null;
-						using (System.IO.FileStream fileStream = new System.IO.FileStream(text, System.IO.FileMode.Create))
+						string plikMac = zestaw.Tables[0].TableName.ToString() + ".MAC";
+						byte[] bajty = null;
+						using (System.IO.FileStream fileStream = new System.IO.FileStream(plikMac, System.IO.FileMode.Create))
 							{
-							CNNET.Szyfry.KonwDataSetByte2(ref zestaw, ref value);
-							fileStream.Write(value, 0, value.Length);
+							CNNET.Szyfry.KonwDataSetByte2(ref zestaw, ref bajty);
+							fileStream.Write(bajty, 0, bajty.Length);
 							}
 						}
 					}
@@ -189,7 +189,7 @@ namespace GASTROEX
 					}
 				tabela.Clear();
 				zestaw.Clear();
-				num++;
+				nrTabeli++;
 				}
 			return true;
 			}
@@ -403,25 +403,25 @@ namespace GASTROEX
 				}
 			try
 				{
-				DateTime now = DateTime.Now;
+				DateTime data = DateTime.Now;
 				// Dates are written as yyyy.MM.dd HH:mm:ss with two-digit padding, e.g. 2024.03.07
 				// 09:05:01. Other types use Convert.ToString.
 				if (wejscie.GetType().ToString() == "System.DateTime")
 					{
-					now = System.Convert.ToDateTime(wejscie);
+					data = System.Convert.ToDateTime(wejscie);
 					return string.Concat(new string[]
 						{
-							now.Year.ToString(),
+							data.Year.ToString(),
 							".",
-							("0" + now.Month.ToString()).Substring(("0" + now.Month.ToString()).Length - 2, 2),
+							("0" + data.Month.ToString()).Substring(("0" + data.Month.ToString()).Length - 2, 2),
 							".",
-							("0" + now.Day.ToString()).Substring(("0" + now.Day.ToString()).Length - 2, 2),
+							("0" + data.Day.ToString()).Substring(("0" + data.Day.ToString()).Length - 2, 2),
 							" ",
-							("0" + now.Hour.ToString()).Substring(("0" + now.Hour.ToString()).Length - 2, 2),
+							("0" + data.Hour.ToString()).Substring(("0" + data.Hour.ToString()).Length - 2, 2),
 							":",
-							("0" + now.Minute.ToString()).Substring(("0" + now.Minute.ToString()).Length - 2, 2),
+							("0" + data.Minute.ToString()).Substring(("0" + data.Minute.ToString()).Length - 2, 2),
 							":",
-							("0" + now.Second.ToString()).Substring(("0" + now.Second.ToString()).Length - 2, 2)
+							("0" + data.Second.ToString()).Substring(("0" + data.Second.ToString()).Length - 2, 2)
 						});
 					}
 				return System.Convert.ToString(wejscie);
