@@ -37,41 +37,41 @@ namespace GASTROEX
 		{
 			//Poczatek procedury usuwajacej linijki dokumentów
 			{
-			string wybrany_katalog;
+			string wybrany_plik;
 			DataSet ds;
 			// The file sits in a subfolder named after the outlet number, relative to the working
 			// directory. bXML picks the .XML or the .MAC variant of the same file.
-			if(bXML )wybrany_katalog=@".\" + NumerLokalu.ToString().Trim() + @"\LINIJKIUSUNIETE.XML";
-			else wybrany_katalog=@".\" + NumerLokalu.ToString().Trim() + @"\LINIJKIUSUNIETE.MAC";		
-			wybrany_katalog=NaDysku(wybrany_katalog);
+			if(bXML )wybrany_plik=@".\" + NumerLokalu.ToString().Trim() + @"\LINIJKIUSUNIETE.XML";
+			else wybrany_plik=@".\" + NumerLokalu.ToString().Trim() + @"\LINIJKIUSUNIETE.MAC";		
+			wybrany_plik=NaDysku(wybrany_plik);
 			// A missing file is not an error; the section is skipped.
-			if(File.Exists(wybrany_katalog))
+			if(File.Exists(wybrany_plik))
 			{
 				try{
 					ds=new DataSet();
 					// Only Tables[0] of the loaded DataSet is read below.
-					if(bXML )ds.ReadXml(wybrany_katalog);
-					else WciagajMAC(ref ds,wybrany_katalog);
+					if(bXML )ds.ReadXml(wybrany_plik);
+					else WciagajMAC(ref ds,wybrany_plik);
 				}
 				catch(Exception ex)
 				{
-					Zlog("Odczyt danych z pliku \n" + wybrany_katalog + " \nnie powiódł się z następującej przyczyny \n" +
+					Zlog("Odczyt danych z pliku \n" + wybrany_plik + " \nnie powiódł się z następującej przyczyny \n" +
 						"Procedura zwróciła błąd \n " + ex.ToString(),true);
 					if(this.bMessage)
 					{
-						MessageBox.Show("Odczyt danych z pliku \n" + wybrany_katalog + " \nnie powiódł się z następującej przyczyny \n" +
+						MessageBox.Show("Odczyt danych z pliku \n" + wybrany_plik + " \nnie powiódł się z następującej przyczyny \n" +
 							"Procedura zwróciła błąd \n " + ex.ToString());
 					}
 					return false;
 				}
 				// One command object per target table is reused across all rows. Only CommandText
 				// changes per row.
-				SqlCommand komenda_spisySprzedazy=new SqlCommand();
-				komenda_spisySprzedazy.CommandType=System.Data.CommandType.Text;
-				komenda_spisySprzedazy.Connection=Polaczenie;
-				SqlCommand komenda_stanowDostepnych=new SqlCommand();
-				komenda_stanowDostepnych.CommandType=System.Data.CommandType.Text;
-				komenda_stanowDostepnych.Connection=Polaczenie;				
+				SqlCommand komenda_zestawyPowiazania=new SqlCommand();
+				komenda_zestawyPowiazania.CommandType=System.Data.CommandType.Text;
+				komenda_zestawyPowiazania.Connection=Polaczenie;
+				SqlCommand komenda_linijkiSprzedazy=new SqlCommand();
+				komenda_linijkiSprzedazy.CommandType=System.Data.CommandType.Text;
+				komenda_linijkiSprzedazy.Connection=Polaczenie;				
 				SqlCommand komenda_linijkiMagazyn=new SqlCommand();
 				komenda_linijkiMagazyn.CommandType=System.Data.CommandType.Text;
 				komenda_linijkiMagazyn.Connection=Polaczenie;			
@@ -93,38 +93,38 @@ namespace GASTROEX
 						string doPoz=poz.ToString();
 
 						// The bundle link rows are deleted before the sales line they refer to.
-						komenda_spisySprzedazy.CommandText="delete from LinijkiDokumentowSprzedazyZestawyPowiazania " +
+						komenda_zestawyPowiazania.CommandText="delete from LinijkiDokumentowSprzedazyZestawyPowiazania " +
 							"where DokumentuID="+doIdd+" and PozycjaLDS="+doPoz;
 						try
 						{
-							komenda_spisySprzedazy.ExecuteNonQuery();
+							komenda_zestawyPowiazania.ExecuteNonQuery();
 						}
 						catch(Exception ex)
 						{
-							Zlog("Błąd wykonania SQL " + wybrany_katalog + " Procedura zwróciła błąd \n" +
+							Zlog("Błąd wykonania SQL " + wybrany_plik + " Procedura zwróciła błąd \n" +
 								ex.ToString(),true);
 							if(this.bMessage)
 							{
-								MessageBox.Show("Procedura zwróciła błąd \n" + ex.ToString(),"Błąd wykonania SQL " + wybrany_katalog,
+								MessageBox.Show("Procedura zwróciła błąd \n" + ex.ToString(),"Błąd wykonania SQL " + wybrany_plik,
 									MessageBoxButtons.OK,MessageBoxIcon.Hand);
 							}
 							// Returning here skips the File.Delete at the end of the section, so
 							// the file is kept and read again on the next run.
 							return false;							
 						}
-						komenda_stanowDostepnych.CommandText="delete from LinijkiDokumentowSprzedazy " +
+						komenda_linijkiSprzedazy.CommandText="delete from LinijkiDokumentowSprzedazy " +
 							"where DokumentuID="+doIdd+" and Pozycja="+doPoz;
 						try
 						{
-							komenda_stanowDostepnych.ExecuteNonQuery();
+							komenda_linijkiSprzedazy.ExecuteNonQuery();
 						}
 						catch(Exception ex)
 						{
-							Zlog("Błąd wykonania SQL " + wybrany_katalog + " Procedura zwróciła błąd \n" +
+							Zlog("Błąd wykonania SQL " + wybrany_plik + " Procedura zwróciła błąd \n" +
 								ex.ToString(),true);
 							if(this.bMessage)
 							{
-								MessageBox.Show("Procedura zwróciła błąd \n" + ex.ToString(),"Błąd wykonania SQL " + wybrany_katalog,
+								MessageBox.Show("Procedura zwróciła błąd \n" + ex.ToString(),"Błąd wykonania SQL " + wybrany_plik,
 									MessageBoxButtons.OK,MessageBoxIcon.Hand);
 							}
 							return false;							
@@ -144,11 +144,11 @@ namespace GASTROEX
 						}
 						catch(Exception ex)
 						{
-							Zlog("Błąd wykonania SQL " + wybrany_katalog + " Procedura zwróciła błąd \n" +
+							Zlog("Błąd wykonania SQL " + wybrany_plik + " Procedura zwróciła błąd \n" +
 								ex.ToString(),true);
 							if(this.bMessage)
 							{
-								MessageBox.Show("Procedura zwróciła błąd \n" + ex.ToString(),"Błąd wykonania SQL " + wybrany_katalog,
+								MessageBox.Show("Procedura zwróciła błąd \n" + ex.ToString(),"Błąd wykonania SQL " + wybrany_plik,
 									MessageBoxButtons.OK,MessageBoxIcon.Hand);
 							}
 							return false;							
@@ -170,11 +170,11 @@ namespace GASTROEX
 						}
 						catch(Exception ex)
 						{
-							Zlog("Błąd wykonania SQL " + wybrany_katalog + " Procedura zwróciła błąd \n" +
+							Zlog("Błąd wykonania SQL " + wybrany_plik + " Procedura zwróciła błąd \n" +
 								ex.ToString(),true);
 							if(this.bMessage)
 							{
-								MessageBox.Show("Procedura zwróciła błąd \n" + ex.ToString(),"Błąd wykonania SQL " + wybrany_katalog,
+								MessageBox.Show("Procedura zwróciła błąd \n" + ex.ToString(),"Błąd wykonania SQL " + wybrany_plik,
 									MessageBoxButtons.OK,MessageBoxIcon.Hand);
 							}
 							return false;							
@@ -184,31 +184,31 @@ namespace GASTROEX
 			}
 			// Reached only when every row succeeded or the file was absent. The file is removed so
 			// it is not applied twice.
-			if(File.Exists(wybrany_katalog))File.Delete(wybrany_katalog);
+			if(File.Exists(wybrany_plik))File.Delete(wybrany_plik);
 			}
 
 			// Poczatek procedury usuwajacej dokumenty kasowe
 			{
 					
-			string wybrany_katalog;
+			string wybrany_plik;
 			DataSet ds;
-			if(bXML )wybrany_katalog=@".\" + NumerLokalu.ToString().Trim() + @"\USUNIETEDOKUMENTYKASOWE.XML";
-			else wybrany_katalog=@".\" + NumerLokalu.ToString().Trim() + @"\USUNIETEDOKUMENTYKASOWE.MAC";		
-			wybrany_katalog=NaDysku(wybrany_katalog);
-			if(File.Exists(wybrany_katalog))
+			if(bXML )wybrany_plik=@".\" + NumerLokalu.ToString().Trim() + @"\USUNIETEDOKUMENTYKASOWE.XML";
+			else wybrany_plik=@".\" + NumerLokalu.ToString().Trim() + @"\USUNIETEDOKUMENTYKASOWE.MAC";		
+			wybrany_plik=NaDysku(wybrany_plik);
+			if(File.Exists(wybrany_plik))
 			{	
 				try{
 					ds=new DataSet();
-					if(bXML )ds.ReadXml(wybrany_katalog);
-					else WciagajMAC(ref ds,wybrany_katalog);
+					if(bXML )ds.ReadXml(wybrany_plik);
+					else WciagajMAC(ref ds,wybrany_plik);
 				}
 				catch(Exception ex)
 				{
-					Zlog("Odczyt danych z pliku \n" + wybrany_katalog + " \nnie powiódł się z następującej przyczyny \n" +
+					Zlog("Odczyt danych z pliku \n" + wybrany_plik + " \nnie powiódł się z następującej przyczyny \n" +
 						"Procedura zwróciła błąd \n " + ex.ToString(),true);
 					if(this.bMessage)
 					{
-						MessageBox.Show("Odczyt danych z pliku \n" + wybrany_katalog + " \nnie powiódł się z następującej przyczyny \n" +
+						MessageBox.Show("Odczyt danych z pliku \n" + wybrany_plik + " \nnie powiódł się z następującej przyczyny \n" +
 							"Procedura zwróciła błąd \n " + ex.ToString());
 					}
 					return false;
@@ -234,11 +234,11 @@ namespace GASTROEX
 					}
 					catch(Exception ex)
 					{
-						Zlog("Błąd wykonania SQL " + wybrany_katalog + " Procedura zwróciła błąd \n" +
+						Zlog("Błąd wykonania SQL " + wybrany_plik + " Procedura zwróciła błąd \n" +
 							ex.ToString(),true);
 						if(this.bMessage)
 						{
-							MessageBox.Show("Procedura zwróciła błąd \n" + ex.ToString(),"Błąd wykonania SQL " + wybrany_katalog,
+							MessageBox.Show("Procedura zwróciła błąd \n" + ex.ToString(),"Błąd wykonania SQL " + wybrany_plik,
 								MessageBoxButtons.OK,MessageBoxIcon.Hand);
 						}
 						return false;							
@@ -262,30 +262,30 @@ namespace GASTROEX
 					}
 				}
 			}
-			if(File.Exists(wybrany_katalog))File.Delete(wybrany_katalog);
+			if(File.Exists(wybrany_plik))File.Delete(wybrany_plik);
 			}
 
 			// Poczatek procedury usuwajacej dokumenty magazynowe
 			{			
-			string wybrany_katalog;
+			string wybrany_plik;
 			DataSet ds;
-			if(bXML )wybrany_katalog=@".\" + NumerLokalu.ToString().Trim() + @"\TRANUSUNIETE.XML";
-			else wybrany_katalog=@".\" + NumerLokalu.ToString().Trim() + @"\TRANUSUNIETE.MAC";		
-			wybrany_katalog=NaDysku(wybrany_katalog);
-			if(File.Exists(wybrany_katalog))
+			if(bXML )wybrany_plik=@".\" + NumerLokalu.ToString().Trim() + @"\TRANUSUNIETE.XML";
+			else wybrany_plik=@".\" + NumerLokalu.ToString().Trim() + @"\TRANUSUNIETE.MAC";		
+			wybrany_plik=NaDysku(wybrany_plik);
+			if(File.Exists(wybrany_plik))
 			{
 				try{
 					ds=new DataSet();
-					if(bXML )ds.ReadXml(wybrany_katalog);
-					else WciagajMAC(ref ds,wybrany_katalog);
+					if(bXML )ds.ReadXml(wybrany_plik);
+					else WciagajMAC(ref ds,wybrany_plik);
 				}
 				catch(Exception ex)
 				{
-					Zlog("Odczyt danych z pliku \n" + wybrany_katalog + " \nnie powiódł się z następującej przyczyny \n" +
+					Zlog("Odczyt danych z pliku \n" + wybrany_plik + " \nnie powiódł się z następującej przyczyny \n" +
 						"Procedura zwróciła błąd \n " + ex.ToString(),true);
 					if(this.bMessage)
 					{
-						MessageBox.Show("Odczyt danych z pliku \n" + wybrany_katalog + " \nnie powiódł się z następującej przyczyny \n" +
+						MessageBox.Show("Odczyt danych z pliku \n" + wybrany_plik + " \nnie powiódł się z następującej przyczyny \n" +
 							"Procedura zwróciła błąd \n " + ex.ToString());
 					}
 					return false;
@@ -309,11 +309,11 @@ namespace GASTROEX
 					}
 					catch(Exception ex)
 					{
-						Zlog("Błąd wykonania SQL " + wybrany_katalog + " Procedura zwróciła błąd \n" +
+						Zlog("Błąd wykonania SQL " + wybrany_plik + " Procedura zwróciła błąd \n" +
 							ex.ToString(),true);
 						if(this.bMessage)
 						{
-							MessageBox.Show("Procedura zwróciła błąd \n" + ex.ToString(),"Błąd wykonania SQL " + wybrany_katalog,
+							MessageBox.Show("Procedura zwróciła błąd \n" + ex.ToString(),"Błąd wykonania SQL " + wybrany_plik,
 								MessageBoxButtons.OK,MessageBoxIcon.Hand);
 						}
 						return false;							
@@ -348,11 +348,11 @@ namespace GASTROEX
 							}
 							catch(Exception ex)
 							{
-								Zlog("Błąd wykonania SQL " + wybrany_katalog + " Procedura zwróciła błąd \n" +
+								Zlog("Błąd wykonania SQL " + wybrany_plik + " Procedura zwróciła błąd \n" +
 									ex.ToString(),true);
 								if(this.bMessage)
 								{
-									MessageBox.Show("Procedura zwróciła błąd \n" + ex.ToString(),"Błąd wykonania SQL " + wybrany_katalog,
+									MessageBox.Show("Procedura zwróciła błąd \n" + ex.ToString(),"Błąd wykonania SQL " + wybrany_plik,
 										MessageBoxButtons.OK,MessageBoxIcon.Hand);
 								}
 								return false;							
@@ -372,32 +372,32 @@ namespace GASTROEX
 					}
 				}
 			}
-			if(File.Exists(wybrany_katalog))File.Delete(wybrany_katalog);
+			if(File.Exists(wybrany_plik))File.Delete(wybrany_plik);
 			}
 
 
 			//Poczatek procedury usuwajacej dokumenty sprzedazy
 			{
 			
-			string wybrany_katalog;
+			string wybrany_plik;
 			DataSet ds;
-			if(bXML )wybrany_katalog=@".\" + NumerLokalu.ToString().Trim() + @"\USUNIETEDOKUMENTYSPRZEDAZY.XML";
-			else wybrany_katalog=@".\" + NumerLokalu.ToString().Trim() + @"\USUNIETEDOKUMENTYSPRZEDAZY.MAC";		
-			wybrany_katalog=NaDysku(wybrany_katalog);
-			if(File.Exists(wybrany_katalog))
+			if(bXML )wybrany_plik=@".\" + NumerLokalu.ToString().Trim() + @"\USUNIETEDOKUMENTYSPRZEDAZY.XML";
+			else wybrany_plik=@".\" + NumerLokalu.ToString().Trim() + @"\USUNIETEDOKUMENTYSPRZEDAZY.MAC";		
+			wybrany_plik=NaDysku(wybrany_plik);
+			if(File.Exists(wybrany_plik))
 			{
 				try{
 					ds=new DataSet();
-					if(bXML )ds.ReadXml(wybrany_katalog);
-					else WciagajMAC(ref ds,wybrany_katalog);
+					if(bXML )ds.ReadXml(wybrany_plik);
+					else WciagajMAC(ref ds,wybrany_plik);
 				}
 				catch(Exception ex)
 				{
-					Zlog("Odczyt danych z pliku \n" + wybrany_katalog + " \nnie powiódł się z następującej przyczyny \n" +
+					Zlog("Odczyt danych z pliku \n" + wybrany_plik + " \nnie powiódł się z następującej przyczyny \n" +
 						"Procedura zwróciła błąd \n " + ex.ToString(),true);
 					if(this.bMessage)
 					{
-						MessageBox.Show("Odczyt danych z pliku \n" + wybrany_katalog + " \nnie powiódł się z następującej przyczyny \n" +
+						MessageBox.Show("Odczyt danych z pliku \n" + wybrany_plik + " \nnie powiódł się z następującej przyczyny \n" +
 							"Procedura zwróciła błąd \n " + ex.ToString());
 					}
 					return false;
@@ -426,11 +426,11 @@ namespace GASTROEX
 					}
 					catch(Exception ex)
 					{
-						Zlog("Błąd wykonania SQL " + wybrany_katalog + " Procedura zwróciła błąd \n" +
+						Zlog("Błąd wykonania SQL " + wybrany_plik + " Procedura zwróciła błąd \n" +
 							ex.ToString(),true);
 						if(this.bMessage)
 						{
-							MessageBox.Show("Procedura zwróciła błąd \n" + ex.ToString(),"Błąd wykonania SQL " + wybrany_katalog,
+							MessageBox.Show("Procedura zwróciła błąd \n" + ex.ToString(),"Błąd wykonania SQL " + wybrany_plik,
 								MessageBoxButtons.OK,MessageBoxIcon.Hand);
 						}
 						return false;							
@@ -463,31 +463,31 @@ namespace GASTROEX
 					}
 				}
 			}
-			if(File.Exists(wybrany_katalog))File.Delete(wybrany_katalog);
+			if(File.Exists(wybrany_plik))File.Delete(wybrany_plik);
 			}
 
 			//Poczatek procedury usuwajacej kartoteki towarowe
 			{
 			
-			string wybrany_katalog;
+			string wybrany_plik;
 			DataSet ds;
-			if(bXML )wybrany_katalog=@".\" + NumerLokalu.ToString().Trim() + @"\USUNIETESTANY.XML";
-			else wybrany_katalog=@".\" + NumerLokalu.ToString().Trim() + @"\USUNIETESTANY.MAC";		
-			wybrany_katalog=NaDysku(wybrany_katalog);
-			if(File.Exists(wybrany_katalog))
+			if(bXML )wybrany_plik=@".\" + NumerLokalu.ToString().Trim() + @"\USUNIETESTANY.XML";
+			else wybrany_plik=@".\" + NumerLokalu.ToString().Trim() + @"\USUNIETESTANY.MAC";		
+			wybrany_plik=NaDysku(wybrany_plik);
+			if(File.Exists(wybrany_plik))
 			{
 				try{
 					ds=new DataSet();
-					if(bXML )ds.ReadXml(wybrany_katalog);
-					else WciagajMAC(ref ds,wybrany_katalog);
+					if(bXML )ds.ReadXml(wybrany_plik);
+					else WciagajMAC(ref ds,wybrany_plik);
 				}
 				catch(Exception ex)
 				{
-					Zlog("Odczyt danych z pliku \n" + wybrany_katalog + " \nnie powiódł się z następującej przyczyny \n" +
+					Zlog("Odczyt danych z pliku \n" + wybrany_plik + " \nnie powiódł się z następującej przyczyny \n" +
 						"Procedura zwróciła błąd \n " + ex.ToString(),true);
 					if(this.bMessage)
 					{
-						MessageBox.Show("Odczyt danych z pliku \n" + wybrany_katalog + " \nnie powiódł się z następującej przyczyny \n" +
+						MessageBox.Show("Odczyt danych z pliku \n" + wybrany_plik + " \nnie powiódł się z następującej przyczyny \n" +
 							"Procedura zwróciła błąd \n " + ex.ToString());
 					}
 					return false;
@@ -513,7 +513,7 @@ namespace GASTROEX
 							ex.ToString(),true);
 						if(this.bMessage)
 						{
-							MessageBox.Show("Błąd kasowania stanów dla lokalu " + NumerLokalu.ToString() +"\n Procedura zwróciła błąd \n" + ex.ToString(),"Błąd wykonania SQL " + wybrany_katalog,
+							MessageBox.Show("Błąd kasowania stanów dla lokalu " + NumerLokalu.ToString() +"\n Procedura zwróciła błąd \n" + ex.ToString(),"Błąd wykonania SQL " + wybrany_plik,
 								MessageBoxButtons.OK,MessageBoxIcon.Hand);
 						}
 						return false;							
@@ -538,11 +538,11 @@ namespace GASTROEX
 						}
 						catch(Exception ex)
 						{
-							Zlog("Błąd wykonania SQL " + wybrany_katalog + " Procedura zwróciła błąd \n" +
+							Zlog("Błąd wykonania SQL " + wybrany_plik + " Procedura zwróciła błąd \n" +
 								ex.ToString() + " @IDPartii="+doIDP.Trim()+" @MagazynuID="+doIDM.Trim(),true);
 							if(this.bMessage)
 							{
-								MessageBox.Show("Procedura zwróciła błąd \n" + ex.ToString(),"Błąd wykonania SQL " + wybrany_katalog +
+								MessageBox.Show("Procedura zwróciła błąd \n" + ex.ToString(),"Błąd wykonania SQL " + wybrany_plik +
 									" @IDPartii="+doIDP.Trim()+" @MagazynuID="+doIDM.Trim(),
 									MessageBoxButtons.OK,MessageBoxIcon.Hand);
 							}
@@ -551,7 +551,7 @@ namespace GASTROEX
 					}
 				}
 			}
-			if(File.Exists(wybrany_katalog))File.Delete(wybrany_katalog);
+			if(File.Exists(wybrany_plik))File.Delete(wybrany_plik);
 			}
 			// Every section either returned false or deleted its file, so reaching here means all
 			// present files were applied.
