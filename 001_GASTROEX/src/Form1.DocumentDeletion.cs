@@ -85,8 +85,8 @@ namespace GASTROEX
 					if(KonwTin(ds.Tables[0].Rows[i]["CzySprzedaz"])==1)
 					{
 						// Local document IDs are shifted by Przesuniecie*NumerLokalu so they match
-						// the central IDs. For example, with Przesuniecie 1000000 and outlet 3,
-						// local ID 42 becomes 3000042.
+						// the central IDs. For example, with Przesuniecie 10000000000 and outlet 3,
+						// local ID 42 becomes 30000000042.
 						long idd =this.KonwBig(ds.Tables[0].Rows[i]["IDDokumentu"])+Przesuniecie*NumerLokalu;
 						string doIdd=idd.ToString();
 						int poz=this.KonwSma(ds.Tables[0].Rows[i]["Pozycja"]);

@@ -216,8 +216,8 @@ namespace GASTROEX
                 for (int i = 0; i < dstTabela.Tables[0].Rows.Count; i++)
                 {
                     // Record IDs are made unique across outlets by adding Przesuniecie *
-                    // NumerLokalu. For example, with Przesuniecie = 1000000 and NumerLokalu = 3, a
-                    // local DokumentuID of 42 becomes 3000042. Every table that refers to the same
+                    // NumerLokalu. For example, with Przesuniecie = 10000000000 and NumerLokalu = 3, a
+                    // local DokumentuID of 42 becomes 30000000042. Every table that refers to the same
                     // document must apply the same shift, or the links break.
                     Komenda.Parameters["@DokumentuID"].Value = KonwBig(dstTabela.Tables[0].Rows[i]["DokumentuID"]) + Przesuniecie * NumerLokalu;
                     Komenda.Parameters["@Pozycja"].Value = KonwSma(dstTabela.Tables[0].Rows[i]["Pozycja"]);
