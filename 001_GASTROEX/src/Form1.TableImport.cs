@@ -1620,12 +1620,12 @@ namespace GASTROEX
                     Komenda.Parameters["@ZakupBrutto"].Value = KonwBit(dstTabela.Tables[0].Rows[i]["ZakupBrutto"]);
                     // Partii2ID is shifted only when it is non-zero and below Przesuniecie. Values
                     // at or above Przesuniecie are passed on unchanged, and zero stays zero.
-                    long temp = KonwBig(dstTabela.Tables[0].Rows[i]["Partii2ID"]);
-                    if (temp != 0)
+                    long idPartii2 = KonwBig(dstTabela.Tables[0].Rows[i]["Partii2ID"]);
+                    if (idPartii2 != 0)
                     {
-                        if (temp < Przesuniecie)
+                        if (idPartii2 < Przesuniecie)
                         {
-                            temp = temp + Przesuniecie * NumerLokalu;
+                            idPartii2 = idPartii2 + Przesuniecie * NumerLokalu;
                         }
                          else
                         {
@@ -1634,9 +1634,9 @@ namespace GASTROEX
                     }
                     else
                     {
-                        temp = 0;
+                        idPartii2 = 0;
                     }
-                    Komenda.Parameters["@Partii2ID"].Value = temp;
+                    Komenda.Parameters["@Partii2ID"].Value = idPartii2;
                     Komenda.Parameters["@KrajPochodzenia"].Value = KonwTin(dstTabela.Tables[0].Rows[i]["KrajPochodzenia"]);
                    
                     try
@@ -1659,16 +1659,16 @@ namespace GASTROEX
                         {
                             //zrób kasowanie dokumentu
                             System.Data.SqlClient.SqlCommand Komenda2 = new SqlCommand();
-                            long l1 = KonwBig(dstTabela.Tables[0].Rows[i]["DokumentuID"]) + Przesuniecie * NumerLokalu;
-                            string sl1 = l1.ToString();
-                            int l2 = KonwSma(dstTabela.Tables[0].Rows[i]["Pozycja"]);
-                            string sl2 = l2.ToString();
+                            long idDokumentu = KonwBig(dstTabela.Tables[0].Rows[i]["DokumentuID"]) + Przesuniecie * NumerLokalu;
+                            string sIdDokumentu = idDokumentu.ToString();
+                            int pozycja = KonwSma(dstTabela.Tables[0].Rows[i]["Pozycja"]);
+                            string sPozycja = pozycja.ToString();
                             // Deleting with pozycja >= @Pozycja removes the clashing position and
                             // every later one, so later rows for the same document can be inserted
                             // again in order.
                             Komenda2.CommandText = "delete from Pozycje where DokumentuID=@DokumentuID and pozycja>=@Pozycja";
-                            Komenda2.Parameters.AddWithValue("@DokumentuID", l1);
-                            Komenda2.Parameters.AddWithValue("@Pozycja", l2);
+                            Komenda2.Parameters.AddWithValue("@DokumentuID", idDokumentu);
+                            Komenda2.Parameters.AddWithValue("@Pozycja", pozycja);
                             Komenda2.CommandType = System.Data.CommandType.Text;
                             Komenda2.Connection = Form1.Polaczenie;
                             try
@@ -1688,15 +1688,15 @@ namespace GASTROEX
                                 if (this.bWychodziGdyBlad)
                                     return false;
                             }
-                            Zlog("Kasowanie dokumentu: " + sl1 + " od pozycji: " + sl2, false);
+                            Zlog("Kasowanie dokumentu: " + sIdDokumentu + " od pozycji: " + sPozycja, false);
                             System.Data.DataRow rDataRow;
-                            object[] dataRow;
+                            object[] wartosci;
                             rDataRow = dstTabela.Tables[0].NewRow();
-                            dataRow = null;
+                            wartosci = null;
                             // The values are copied out through ItemArray before Delete, because
                             // the DataRow cannot be read once it has been deleted.
                             rDataRow = dstTabela.Tables[0].Rows[i];
-                            dataRow = rDataRow.ItemArray;
+                            wartosci = rDataRow.ItemArray;
 
                             // For a row still in the Added state, which is how ReadXml leaves
                             // rows, Delete removes it from the collection. The next row moves into
@@ -1704,7 +1704,7 @@ namespace GASTROEX
                             // on every iteration, so the appended copy is processed later in the
                             // same loop.
                             dstTabela.Tables[0].Rows[i].Delete();
-                            dstTabela.Tables[0].Rows.Add(dataRow);
+                            dstTabela.Tables[0].Rows.Add(wartosci);
                             Zlog("Przesunieto na koniec kolejki", false);
                             i--;
                         }
