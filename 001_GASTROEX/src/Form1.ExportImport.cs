@@ -27,7 +27,7 @@ namespace GASTROEX
             
             DataSet myDataSet = new DataSet();
             DataSet StrukturaPlikow = new DataSet();
-            SqlDataAdapter myCommand = null;
+            SqlDataAdapter myAdapter = null;
             byte[] X = new byte[0];
             if (CzyWysylka)  // wysyłka do centrali
             {
@@ -62,15 +62,15 @@ namespace GASTROEX
                     Komenda.Connection = Polaczenie;
 
 
-                    myCommand = new SqlDataAdapter();
-                    myCommand.SelectCommand = Komenda;
+                    myAdapter = new SqlDataAdapter();
+                    myAdapter.SelectCommand = Komenda;
                     myDataSet = new DataSet("DaneGlowne");
                     
                     try
                     {
                         // If Fill fails, the error is shown and the export ends here, before the
                         // renaming below indexes Tables[0..33] on a set that may be empty.
-                        myCommand.Fill(myDataSet); 
+                        myAdapter.Fill(myDataSet); 
                     }
                     catch (Exception err)
                     {
@@ -198,14 +198,14 @@ namespace GASTROEX
                     Komenda.Connection = Polaczenie;
                     
                             
-                    myCommand = new SqlDataAdapter();
-                    myCommand.SelectCommand = Komenda;
+                    myAdapter = new SqlDataAdapter();
+                    myAdapter.SelectCommand = Komenda;
 
                     myDataSet = new DataSet("DaneSzczegoly");
                     
                     try
                     {
-                        myCommand.Fill(myDataSet);
+                        myAdapter.Fill(myDataSet);
                     }
                     catch (Exception err)
                     {
@@ -356,12 +356,12 @@ namespace GASTROEX
                 // @wprost = true selects the import ordering of the table list.
                 Komenda.Parameters["@wprost"].Value=true;
                 Komenda.Connection = Polaczenie;
-                myCommand = new SqlDataAdapter();
-                myCommand.SelectCommand = Komenda;
+                myAdapter = new SqlDataAdapter();
+                myAdapter.SelectCommand = Komenda;
                 StrukturaPlikow = new DataSet("KolejnoscTabel");
                 try
                 {
-                    myCommand.Fill(StrukturaPlikow);
+                    myAdapter.Fill(StrukturaPlikow);
                 }
                 catch (Exception err)
                 {
