@@ -28,7 +28,6 @@ namespace GASTROEX
             DataSet myDataSet = new DataSet();
             DataSet StrukturaPlikow = new DataSet();
             SqlDataAdapter myAdapter = null;
-            byte[] X = new byte[0];
             if (CzyWysylka)  // wysyłka do centrali
             {
                 if (CzyMagazyn)  // wciągnij WSZYSTKO
