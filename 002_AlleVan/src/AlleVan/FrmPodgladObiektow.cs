@@ -90,7 +90,8 @@ namespace AlleVan
 		/// the contents of this method with the code editor.
 		/// </summary>
 		private void InitializeComponent()
-		{this.tcZakladki = new System.Windows.Forms.TabControl();
+		{
+			this.tcZakladki = new System.Windows.Forms.TabControl();
 			this.tpFunkcje = new System.Windows.Forms.TabPage();
 			this.dgFunkcjePowiazania = new System.Windows.Forms.DataGrid();
 			this.dvFunkcjePowiazania = new System.Data.DataView();
@@ -659,7 +660,7 @@ namespace AlleVan
 					this.dvKluczeObce.RowFilter = "Tabeli_ID = " + cTable.ID_Tabeli;
 					this.dvKolumny.RowFilter = "Tabeli_ID = " + cTable.ID_Tabeli;
 					this.dvDefaultConstr.RowFilter = "Tabeli_ID = " + cTable.ID_Tabeli;
-					}
+				}
 		}
 
 
