@@ -703,59 +703,59 @@ namespace AlleVan
 		private void dgFunkcje_CurrentCellChanged(object sender, System.EventArgs e)
 		{
 			DataRowView drvCurr = null;
-			DSObiekty.ObiektyRow cTable = null;
+			DSObiekty.ObiektyRow cObject = null;
 			this.dvFunkcjePowiazania.RowFilter = "";
 			if (dgFunkcje.BindingContext[dgFunkcje.DataSource].Count!=0)
 				if (dgFunkcje.BindingContext[dgFunkcje.DataSource].Current != null) 
 				{
 					drvCurr = (DataRowView)dgFunkcje.BindingContext[dgFunkcje.DataSource].Current; 
-					cTable = (DSObiekty.ObiektyRow)drvCurr.Row;
+					cObject = (DSObiekty.ObiektyRow)drvCurr.Row;
 					// Single quotes are doubled so that a name containing an apostrophe stays
 					// inside the filter's string literal. For example, O'Brien becomes 'O''Brien'.
 					// Without this, the filter expression fails to parse.
-					this.dvFunkcjePowiazania.RowFilter = "Nazwa = '" + cTable.Nazwa.Replace("'", "''") + "'";
+					this.dvFunkcjePowiazania.RowFilter = "Nazwa = '" + cObject.Nazwa.Replace("'", "''") + "'";
 				}
 		}
 
 		private void dgProcedury_CurrentCellChanged(object sender, System.EventArgs e)
 		{
 			DataRowView drvCurr = null;
-			DSObiekty.ObiektyRow cTable = null;
+			DSObiekty.ObiektyRow cObject = null;
 			this.dvProceduryPowiazania.RowFilter = "";
 			if (dgProcedury.BindingContext[dgProcedury.DataSource].Count!=0)
 				if (dgProcedury.BindingContext[dgProcedury.DataSource].Current != null) 
 				{
 					drvCurr = (DataRowView)dgProcedury.BindingContext[dgProcedury.DataSource].Current; 
-					cTable = (DSObiekty.ObiektyRow)drvCurr.Row;
-					this.dvProceduryPowiazania.RowFilter = "Nazwa = '" + cTable.Nazwa.Replace("'", "''") + "'";
+					cObject = (DSObiekty.ObiektyRow)drvCurr.Row;
+					this.dvProceduryPowiazania.RowFilter = "Nazwa = '" + cObject.Nazwa.Replace("'", "''") + "'";
 				}
 		}
 
 		private void dgTriggery_CurrentCellChanged(object sender, System.EventArgs e)
 		{
 			DataRowView drvCurr = null;
-			DSObiekty.ObiektyRow cTable = null;
+			DSObiekty.ObiektyRow cObject = null;
 			this.dvTriggeryPowiazania.RowFilter = "";
 			if (dgTriggery.BindingContext[dgTriggery.DataSource].Count!=0)
 				if (dgTriggery.BindingContext[dgTriggery.DataSource].Current != null) 
 				{
 					drvCurr = (DataRowView)dgTriggery.BindingContext[dgTriggery.DataSource].Current; 
-					cTable = (DSObiekty.ObiektyRow)drvCurr.Row;
-					this.dvTriggeryPowiazania.RowFilter = "Nazwa = '" + cTable.Nazwa.Replace("'", "''") + "'";
+					cObject = (DSObiekty.ObiektyRow)drvCurr.Row;
+					this.dvTriggeryPowiazania.RowFilter = "Nazwa = '" + cObject.Nazwa.Replace("'", "''") + "'";
 				}
 		}
 
 		private void dgWidoki_CurrentCellChanged(object sender, System.EventArgs e)
 		{
 			DataRowView drvCurr = null;
-			DSObiekty.ObiektyRow cTable = null;
+			DSObiekty.ObiektyRow cObject = null;
 			this.dvWidokiPowiazania.RowFilter = "";
 			if (dgWidoki.BindingContext[dgWidoki.DataSource].Count!=0)
 				if (dgWidoki.BindingContext[dgWidoki.DataSource].Current != null) 
 				{
 					drvCurr = (DataRowView)dgWidoki.BindingContext[dgWidoki.DataSource].Current; 
-					cTable = (DSObiekty.ObiektyRow)drvCurr.Row;
-					this.dvWidokiPowiazania.RowFilter = "Nazwa = '" + cTable.Nazwa.Replace("'", "''") + "'";
+					cObject = (DSObiekty.ObiektyRow)drvCurr.Row;
+					this.dvWidokiPowiazania.RowFilter = "Nazwa = '" + cObject.Nazwa.Replace("'", "''") + "'";
 				}
 		}
 
