@@ -1,8 +1,7 @@
 namespace AlleVan {
     using System;
 
-    // Typed DataSet for scripts.ini (VELMEFENScriptsINI). No caller names a column,
-    // so the table has the plainest form: a script name and its text.
+    // Typed DataSet for scripts.ini (VELMEFENScriptsINI): a script's name and its text.
     [global::System.Serializable()]
     [global::System.ComponentModel.DesignerCategoryAttribute("code")]
     [global::System.ComponentModel.ToolboxItem(true)]
