@@ -3,7 +3,7 @@ using System;
 namespace AlleVan
 {
 	/// <summary>
-	/// Klasa statyczna, dokonuj¹ca szeregu operacji na DSObiekty
+	/// Klasa statyczna, dokonująca szeregu operacji na DSObiekty
 	/// </summary>
 	public class DSObiektySzukaj
 	{
@@ -33,7 +33,7 @@ namespace AlleVan
 			// IF Inlined Table Function
 			// TF Table-Valued Function
 			//
-			// Poniewa¿ nie wszystkie baza danych s¹ w stanie rozró¿niæ
+			// Ponieważ nie wszystkie baza danych są w stanie rozróżnić
 			// TF,IF,FN ujednolicimy typy TF i IF do typu FN
 			//
 			strTyp1=strTyp1.Trim().ToUpper();
@@ -47,12 +47,12 @@ namespace AlleVan
 		}
 
 		/// <summary>
-		/// W tablicy obiektów (dsObiekty), znajd¹ obiekt: strTyp strNazwa, i zwróæ referencjê
-		/// do obiektu w dataTable. Jeœli obiektu nie ma, zwróæ null.
+		/// W tablicy obiektów (dsObiekty), znajdą obiekt: strTyp strNazwa, i zwróć referencję
+		/// do obiektu w dataTable. Jeśli obiektu nie ma, zwróć null.
 		/// </summary>
 		/// <param name="strTyp">Typ obiektu (FN, P, TR, U lub V)</param>
 		/// <param name="strNazwa">Nazwa obiektu</param>
-		/// <returns>Referencja do wiersza w tablicy dsObiekty lub null je¿eli wiersza nie znaleziono</returns>
+		/// <returns>Referencja do wiersza w tablicy dsObiekty lub null jeżeli wiersza nie znaleziono</returns>
 		public static DSObiekty.ObiektyRow ZnajdzObiekt(DSObiekty dsObiekty, string strTyp,string strNazwa)
 		{
 			DSObiekty.ObiektyRow dtrResult=null;
@@ -69,16 +69,16 @@ namespace AlleVan
 
 
 		/// <summary>
-		/// W tablicy powi¹zañ (dsObiekty), znajd¹ powi¹zanie: Na podstawie typu zale¿na, i nazwy i typu "nadrzêdnej"
-		/// oraz je¿eli znajdziesz powi¹zanie, zwróæ referencjê do wiersza. Jeœli takiego wiersza
-		/// nie znajdziesz, zwróæ null
+		/// W tablicy powiązań (dsObiekty), znajdą powiązanie: Na podstawie typu zależna, i nazwy i typu "nadrzędnej"
+		/// oraz jeżeli znajdziesz powiązanie, zwróć referencję do wiersza. Jeśli takiego wiersza
+		/// nie znajdziesz, zwróć null
 		/// </summary>
 		/// <param name="dsObiekty">Zbiór danych</param>
 		/// <param name="strTyp">Typ obiektu</param>
 		/// <param name="strNazwa">Nazwa obiektu</param>
-		/// <param name="strZalezyOdTyp">Typ "nadrzêdnego" obiektu</param>
-		/// <param name="strZalezyOd">Nazwa "nadrzêdnego" obiektu</param>
-		/// <returns>Referencja do wiersza w tablicy dsObiekty lub null je¿eli wiersza nie znaleziono</returns>
+		/// <param name="strZalezyOdTyp">Typ "nadrzędnego" obiektu</param>
+		/// <param name="strZalezyOd">Nazwa "nadrzędnego" obiektu</param>
+		/// <returns>Referencja do wiersza w tablicy dsObiekty lub null jeżeli wiersza nie znaleziono</returns>
 		public static DSObiekty.PowiazaniaRow ZnajdzPowiazanie(DSObiekty dsObiekty,string strTyp,string strNazwa,string strZalezyOdTyp,string strZalezyOd)
 		{
 			DSObiekty.PowiazaniaRow dtrResult=null;
@@ -97,13 +97,13 @@ namespace AlleVan
 		}
 
 		/// <summary>
-		/// W tablicy powi¹zañ (dsObiekty), znajd¹ powi¹zanie: Na podstawie nazwy i "nadrzêdnego" obiektu, oraz je¿eli 
-		/// znajdziesz powi¹zanie, zwróæ referencjê do wiersza. Jeœli takiego wiersza nie znajdziesz, zwróæ null
+		/// W tablicy powiązań (dsObiekty), znajdą powiązanie: Na podstawie nazwy i "nadrzędnego" obiektu, oraz jeżeli 
+		/// znajdziesz powiązanie, zwróć referencję do wiersza. Jeśli takiego wiersza nie znajdziesz, zwróć null
 		/// </summary>
 		/// <param name="dsObiekty">Zbiór danych</param>
 		/// <param name="strNazwa">Nazwa obiektu</param>
-		/// <param name="strZalezyOd">Nazwa "nadrzêdnego" obiektu</param>
-		/// <returns>Referencja do wiersza w tablicy dsObiekty lub null je¿eli wiersza nie znaleziono</returns>
+		/// <param name="strZalezyOd">Nazwa "nadrzędnego" obiektu</param>
+		/// <returns>Referencja do wiersza w tablicy dsObiekty lub null jeżeli wiersza nie znaleziono</returns>
 		public static DSObiekty.PowiazaniaRow ZnajdzPowiazanie(DSObiekty dsObiekty,string strNazwa,string strZalezyOd)
 		{
 			DSObiekty.PowiazaniaRow dtrResult=null;
@@ -120,12 +120,12 @@ namespace AlleVan
 		}
 
 		/// <summary>
-		/// W tablicy powi¹zañ (dsObiekty), znajd¹ pierwsze jeszcze nie u¿yte powi¹zanie do okreœlonego obiektu.
+		/// W tablicy powiązań (dsObiekty), znajdą pierwsze jeszcze nie użyte powiązanie do określonego obiektu.
 		/// </summary>
 		/// <param name="dsObiekty">Zbiór danych</param>
 		/// <param name="strZalezyOdTyp">Typ obiektu</param>
 		/// <param name="strZalezyOd">Nazwa obiektu</param>
-		/// <returns>Referencja do wiersza w tablicy dsObiekty lub null je¿eli wiersza nie znaleziono</returns>
+		/// <returns>Referencja do wiersza w tablicy dsObiekty lub null jeżeli wiersza nie znaleziono</returns>
 		public static DSObiekty.PowiazaniaRow ZnajdzPowiazanieDo(DSObiekty dsObiekty,string strZalezyOdTyp,string strZalezyOd)
 		{
 			DSObiekty.PowiazaniaRow dtrResult=null;
@@ -143,11 +143,11 @@ namespace AlleVan
 		}
 
 		/// <summary>
-		/// W tablicy obiektów (dsObiekty), znajd¹ funkcjê skalarn¹: strNazwa, i zwróæ referencjê
-		/// do obiektu w dataTable. Jeœli obiektu nie ma, zwróæ null.
+		/// W tablicy obiektów (dsObiekty), znajdą funkcję skalarną: strNazwa, i zwróć referencję
+		/// do obiektu w dataTable. Jeśli obiektu nie ma, zwróć null.
 		/// </summary>
 		/// <param name="strNazwa">Nazwa funkcji skalarnej</param>
-		/// <returns>Referencja do wiersza w tablicy dsObiekty lub null je¿eli wiersza nie znaleziono</returns>
+		/// <returns>Referencja do wiersza w tablicy dsObiekty lub null jeżeli wiersza nie znaleziono</returns>
 		public static DSObiekty.ObiektyRow ZnajdzFunkcje(DSObiekty dsObiekty,string strNazwa)
 		{
 			DSObiekty.ObiektyRow dtrResult=null;
@@ -169,11 +169,11 @@ namespace AlleVan
 		}
 
 		/// <summary>
-		/// W tablicy obiektów (dsObiekty), znajd¹ procedure: strNazwa, i zwróæ referencjê
-		/// do obiektu w dataTable. Jeœli obiektu nie ma, zwróæ null.
+		/// W tablicy obiektów (dsObiekty), znajdą procedure: strNazwa, i zwróć referencję
+		/// do obiektu w dataTable. Jeśli obiektu nie ma, zwróć null.
 		/// </summary>
 		/// <param name="strNazwa">Nazwa procedury</param>
-		/// <returns>Referencja do wiersza w tablicy dsObiekty lub null je¿eli wiersza nie znaleziono</returns>
+		/// <returns>Referencja do wiersza w tablicy dsObiekty lub null jeżeli wiersza nie znaleziono</returns>
 		public static DSObiekty.ObiektyRow ZnajdzProcedure(DSObiekty dsObiekty,string strNazwa)
 		{
 			DSObiekty.ObiektyRow dtrResult=null;
@@ -190,11 +190,11 @@ namespace AlleVan
 		}
 
 		/// <summary>
-		/// W tablicy obiektów (dsObiekty), znajd¹ trigger: strNazwa, i zwróæ referencjê
-		/// do obiektu w dataTable. Jeœli obiektu nie ma, zwróæ null.
+		/// W tablicy obiektów (dsObiekty), znajdą trigger: strNazwa, i zwróć referencję
+		/// do obiektu w dataTable. Jeśli obiektu nie ma, zwróć null.
 		/// </summary>
 		/// <param name="strNazwa">Nazwa triggera</param>
-		/// <returns>Referencja do wiersza w tablicy dsObiekty lub null je¿eli wiersza nie znaleziono</returns>
+		/// <returns>Referencja do wiersza w tablicy dsObiekty lub null jeżeli wiersza nie znaleziono</returns>
 		public static DSObiekty.ObiektyRow ZnajdzTrigger(DSObiekty dsObiekty,string strNazwa)
 		{
 			DSObiekty.ObiektyRow dtrResult=null;
@@ -211,11 +211,11 @@ namespace AlleVan
 		}
 
 		/// <summary>
-		/// W tablicy obiektów (dsObiekty), znajd¹ widok: strNazwa, i zwróæ referencjê
-		/// do obiektu w dataTable. Jeœli obiektu nie ma, zwróæ null.
+		/// W tablicy obiektów (dsObiekty), znajdą widok: strNazwa, i zwróć referencję
+		/// do obiektu w dataTable. Jeśli obiektu nie ma, zwróć null.
 		/// </summary>
 		/// <param name="strNazwa">Nazwa widoku</param>
-		/// <returns>Referencja do wiersza w tablicy dsObiekty lub null je¿eli wiersza nie znaleziono</returns>
+		/// <returns>Referencja do wiersza w tablicy dsObiekty lub null jeżeli wiersza nie znaleziono</returns>
 		public static DSObiekty.ObiektyRow ZnajdzWidok(DSObiekty dsObiekty,string strNazwa)
 		{
 			DSObiekty.ObiektyRow dtrResult=null;
@@ -232,13 +232,13 @@ namespace AlleVan
 		}
 
 		/// <summary>
-		/// W tablicy obiektów (dsObiekty), znajd¹ indeks: ID_Tabeli strNazwa, i zwróæ referencjê
-		/// do obiektu w dataTable. Jeœli obiektu nie ma, zwróæ null.
+		/// W tablicy obiektów (dsObiekty), znajdą indeks: ID_Tabeli strNazwa, i zwróć referencję
+		/// do obiektu w dataTable. Jeśli obiektu nie ma, zwróć null.
 		/// </summary>
 		/// <param name="dsObiekty">Zbiór danych</param>
-		/// <param name="iTabeli_ID">Id tablei, do której nale¿y poszukiwany indeks</param>
+		/// <param name="iTabeli_ID">Id tablei, do której należy poszukiwany indeks</param>
 		/// <param name="strNazwa">Nazwa szukanego indeksu</param>
-		/// <returns>Referencja do wiersza w tablicy dsObiekty lub null je¿eli wiersza nie znaleziono</returns>
+		/// <returns>Referencja do wiersza w tablicy dsObiekty lub null jeżeli wiersza nie znaleziono</returns>
 		public static DSObiekty.IndeksyRow ZnajdzIndeks(DSObiekty dsObiekty, int iTabeli_ID,string strNazwa)
 		{
 			DSObiekty.IndeksyRow dtrResult=null;
@@ -254,13 +254,13 @@ namespace AlleVan
 		}
 
 		/// <summary>
-		/// W tablicy obiektów (dsObiekty), znajd¹ kolumnê indeksu: ID_Indeksu Kolumna, i zwróæ referencjê
-		/// do obiektu w dataTable. Jeœli obiektu nie ma, zwróæ null.
+		/// W tablicy obiektów (dsObiekty), znajdą kolumnę indeksu: ID_Indeksu Kolumna, i zwróć referencję
+		/// do obiektu w dataTable. Jeśli obiektu nie ma, zwróć null.
 		/// </summary>
 		/// <param name="dsObiekty">Zbiór danych</param>
 		/// <param name="iIndeksu_ID">Id indeksu</param>
 		/// <param name="iKolumna">VELMEFEN_ID szukanej kolumny</param>
-		/// <returns>Referencja do wiersza w tablicy dsObiekty lub null je¿eli wiersza nie znaleziono</returns>
+		/// <returns>Referencja do wiersza w tablicy dsObiekty lub null jeżeli wiersza nie znaleziono</returns>
 		public static DSObiekty.Indeksy_KolumnyRow ZnajdzKolumneIndeksu(DSObiekty dsObiekty, int iIndeksu_ID, int iKolumna)
 		{
 			DSObiekty.Indeksy_KolumnyRow dtrResult=null;
@@ -276,14 +276,14 @@ namespace AlleVan
 		}
 
 		/// <summary>
-		/// W tablicy obiektów (dsObiekty), znajd¹ kolumnê indeksu: ID_Tabeli, nazwa indeksu, Kolumna, i zwróæ referencjê
-		/// do obiektu w dataTable. Jeœli obiektu nie ma, zwróæ null.
+		/// W tablicy obiektów (dsObiekty), znajdą kolumnę indeksu: ID_Tabeli, nazwa indeksu, Kolumna, i zwróć referencję
+		/// do obiektu w dataTable. Jeśli obiektu nie ma, zwróć null.
 		/// </summary>
 		/// <param name="dsObiekty">Zbiór danych</param>
-		/// <param name="iTabeli_ID">VELMEFEN_ID tabeli, w której znajduje siê poszukiwany indeks</param>
+		/// <param name="iTabeli_ID">VELMEFEN_ID tabeli, w której znajduje się poszukiwany indeks</param>
 		/// <param name="strIndeksNazwa">Nazwa indeksu</param>
 		/// <param name="iKolumna">VELMEFEN_ID szukanej kolumny</param>
-		/// <returns>Referencja do wiersza w tablicy dsObiekty lub null je¿eli wiersza nie znaleziono</returns>
+		/// <returns>Referencja do wiersza w tablicy dsObiekty lub null jeżeli wiersza nie znaleziono</returns>
 		public static DSObiekty.Indeksy_KolumnyRow ZnajdzKolumneIndeksu(DSObiekty dsObiekty,int iTabeli_ID, string strIndeksNazwa, int iKolumna)
 		{
 			DSObiekty.IndeksyRow rwIndeks=null;
@@ -305,12 +305,12 @@ namespace AlleVan
 
 		#region Tabele
 		/// <summary>
-		/// W tablicy obiektów (dsObiekty), znajd¹ tabelê: strNazwa, i zwróæ referencjê
-		/// do obiektu w dataTable. Jeœli obiektu nie ma, zwróæ null.
+		/// W tablicy obiektów (dsObiekty), znajdą tabelę: strNazwa, i zwróć referencję
+		/// do obiektu w dataTable. Jeśli obiektu nie ma, zwróć null.
 		/// </summary>
 		/// <param name="dsObiekty">Zbiór danych</param>
 		/// <param name="strNazwa">Nazwa tabeli</param>
-		/// <returns>Referencja do wiersza w tablicy dsObiekty lub null je¿eli wiersza nie znaleziono</returns>
+		/// <returns>Referencja do wiersza w tablicy dsObiekty lub null jeżeli wiersza nie znaleziono</returns>
 		public static DSObiekty.TabeleRow ZnajdzTabele(DSObiekty dsObiekty,string strNazwa)
 		{
 			DSObiekty.TabeleRow dtrResult=null;
@@ -326,12 +326,12 @@ namespace AlleVan
 		}
 
 		/// <summary>
-		/// W tablicy obiektów (dsObiekty), znajd¹ tabelê: iTabeli_ID, i zwróæ referencjê
-		/// do obiektu w dataTable. Jeœli obiektu nie ma, zwróæ null.
+		/// W tablicy obiektów (dsObiekty), znajdą tabelę: iTabeli_ID, i zwróć referencję
+		/// do obiektu w dataTable. Jeśli obiektu nie ma, zwróć null.
 		/// </summary>
 		/// <param name="dsObiekty">Zbiór danych</param>
 		/// <param name="iTabeli_ID">Id szukanej tabeli</param>
-		/// <returns>Referencja do wiersza w tablicy dsObiekty lub null je¿eli wiersza nie znaleziono</returns>
+		/// <returns>Referencja do wiersza w tablicy dsObiekty lub null jeżeli wiersza nie znaleziono</returns>
 		public static DSObiekty.TabeleRow ZnajdzTabele(DSObiekty dsObiekty,int iTabeli_ID)
 		{
 			DSObiekty.TabeleRow dtrResult=null;
@@ -349,13 +349,13 @@ namespace AlleVan
 
 		#region Kolumny
 		/// <summary>
-		/// W tablicy obiektów (dsObiekty), znajd¹ kolumnê: TabeliID strNazwa, i zwróæ referencjê
-		/// do obiektu w dataTable. Jeœli obiektu nie ma, zwróæ null.
+		/// W tablicy obiektów (dsObiekty), znajdą kolumnę: TabeliID strNazwa, i zwróć referencję
+		/// do obiektu w dataTable. Jeśli obiektu nie ma, zwróć null.
 		/// </summary>
 		/// <param name="dsObiekty">Zbiór danych</param>
-		/// <param name="iTabeli_ID">Id tabeli do której nale¿y szukana kolumna</param>
+		/// <param name="iTabeli_ID">Id tabeli do której należy szukana kolumna</param>
 		/// <param name="strNazwa">Nazwa kolumny</param>
-		/// <returns>Referencja do wiersza w tablicy dsObiekty lub null je¿eli wiersza nie znaleziono</returns>
+		/// <returns>Referencja do wiersza w tablicy dsObiekty lub null jeżeli wiersza nie znaleziono</returns>
 		public static DSObiekty.KolumnyRow ZnajdzKolumne(DSObiekty dsObiekty,int iTabeli_ID,string strNazwa)
 		{
 			DSObiekty.KolumnyRow dtrResult=null;
@@ -367,20 +367,20 @@ namespace AlleVan
 					break;
 				}
 
-			// Zwróæ rekord
+			// Zwróć rekord
 			//
 			return dtrResult;		
 				
 		}
 
 		/// <summary>
-		/// W tablicy obiektów (dsObiekty), znajd¹ kolumnê: Tabela , Nazwa i zwróæ referencjê
-		/// do obiektu w dataTable. Jeœli obiektu nie ma, zwróæ null.
+		/// W tablicy obiektów (dsObiekty), znajdą kolumnę: Tabela , Nazwa i zwróć referencję
+		/// do obiektu w dataTable. Jeśli obiektu nie ma, zwróć null.
 		/// </summary>
 		/// <param name="dsObiekty">Zbiór danych</param>
-		/// <param name="strTabela">Nazwa tabeli do której nale¿y szukana kolumna</param>
+		/// <param name="strTabela">Nazwa tabeli do której należy szukana kolumna</param>
 		/// <param name="strNazwa">Nazwa kolumny</param>
-		/// <returns>Referencja do wiersza w tablicy dsObiekty lub null je¿eli wiersza nie znaleziono</returns>
+		/// <returns>Referencja do wiersza w tablicy dsObiekty lub null jeżeli wiersza nie znaleziono</returns>
 		public static DSObiekty.KolumnyRow ZnajdzKolumne(DSObiekty dsObiekty,string strTabela,string strNazwa)
 		{
 			DSObiekty.TabeleRow rwTabela=null;
@@ -397,13 +397,13 @@ namespace AlleVan
 
 		#region DefaultConstr
 		/// <summary>
-		/// W tablicy obiektów (dsObiekty), znajd¹ wartoœæ domyœln¹: TabeliID KolumnaNazwa, i zwróæ referencjê
-		/// do obiektu w dataTable. Jeœli obiektu nie ma, zwróæ null.
+		/// W tablicy obiektów (dsObiekty), znajdą wartość domyślną: TabeliID KolumnaNazwa, i zwróć referencję
+		/// do obiektu w dataTable. Jeśli obiektu nie ma, zwróć null.
 		/// </summary>
 		/// <param name="dsObiekty">Zbiór danych</param>
-		/// <param name="iTabeli_ID">Id tabeli do której nale¿y szukane "Default Constr"</param>
+		/// <param name="iTabeli_ID">Id tabeli do której należy szukane "Default Constr"</param>
 		/// <param name="strKolumnaNazwa">Nazwa kolumny dla której szukamy</param>
-		/// <returns>Referencja do wiersza w tablicy dsObiekty lub null je¿eli wiersza nie znaleziono</returns>
+		/// <returns>Referencja do wiersza w tablicy dsObiekty lub null jeżeli wiersza nie znaleziono</returns>
 		public static DSObiekty.DefaultConstrRow ZnajdzDefaultConstrDlaKolumny(DSObiekty dsObiekty,int iTabeli_ID,string strKolumnaNazwa)
 		{
 			DSObiekty.DefaultConstrRow dtrResult=null;
@@ -415,20 +415,20 @@ namespace AlleVan
 					break;
 				}
 
-			// Zwróæ rekord
+			// Zwróć rekord
 			//
 			return dtrResult;		
 				
 		}
 
 		/// <summary>
-		/// W tablicy obiektów (dsObiekty), znajd¹ wartoœæ domyœln¹: Tabela, KolumnaNazwa, i zwróæ referencjê
-		/// do obiektu w dataTable. Jeœli obiektu nie ma, zwróæ null.
+		/// W tablicy obiektów (dsObiekty), znajdą wartość domyślną: Tabela, KolumnaNazwa, i zwróć referencję
+		/// do obiektu w dataTable. Jeśli obiektu nie ma, zwróć null.
 		/// </summary>
 		/// <param name="dsObiekty">Zbiór danych</param>
-		/// <param name="strTabela">Nazwa tabeli do której nale¿y szukane "Default Constr"</param>
-		/// <param name="strKolumnaNazwa">Nazwa kolumny do której nale¿y szukane "Default Constr"</param>
-		/// <returns>Referencja do wiersza w tablicy dsObiekty lub null je¿eli wiersza nie znaleziono</returns>
+		/// <param name="strTabela">Nazwa tabeli do której należy szukane "Default Constr"</param>
+		/// <param name="strKolumnaNazwa">Nazwa kolumny do której należy szukane "Default Constr"</param>
+		/// <returns>Referencja do wiersza w tablicy dsObiekty lub null jeżeli wiersza nie znaleziono</returns>
 		public static DSObiekty.DefaultConstrRow ZnajdzDefaultConstrDlaKolumny(DSObiekty dsObiekty,string strTabela,string strKolumnaNazwa)
 		{
 			DSObiekty.TabeleRow rwTabela=null;
@@ -445,13 +445,13 @@ namespace AlleVan
 
 		#region CheckConstr
 		/// <summary>
-		/// W tablicy obiektów (dsObiekty), znajd¹ "check constraint": TabeliID strNazwa, i zwróæ referencjê
-		/// do obiektu w dataTable. Jeœli obiektu nie ma, zwróæ null.
+		/// W tablicy obiektów (dsObiekty), znajdą "check constraint": TabeliID strNazwa, i zwróć referencję
+		/// do obiektu w dataTable. Jeśli obiektu nie ma, zwróć null.
 		/// </summary>
 		/// <param name="dsObiekty">Zbiór danych</param>
-		/// <param name="iTabeli_ID">Id tabeli do której nale¿y szukane "Check Constr"</param>
+		/// <param name="iTabeli_ID">Id tabeli do której należy szukane "Check Constr"</param>
 		/// <param name="strNazwa">Nazwa "Check Constr"</param>
-		/// <returns>Referencja do wiersza w tablicy dsObiekty lub null je¿eli wiersza nie znaleziono</returns>
+		/// <returns>Referencja do wiersza w tablicy dsObiekty lub null jeżeli wiersza nie znaleziono</returns>
 		public static DSObiekty.CheckConstrRow ZnajdzCheckConstr(DSObiekty dsObiekty,int iTabeli_ID,string strNazwa)
 		{
 			DSObiekty.CheckConstrRow dtrResult=null;
@@ -463,20 +463,20 @@ namespace AlleVan
 					break;
 				}
 
-			// Zwróæ rekord
+			// Zwróć rekord
 			//
 			return dtrResult;		
 				
 		}
 
 		/// <summary>
-		/// W tablicy obiektów (dsObiekty), znajd¹ "Check Constr": Tabela, Nazwa, i zwróæ referencjê
-		/// do obiektu w dataTable. Jeœli obiektu nie ma, zwróæ null.
+		/// W tablicy obiektów (dsObiekty), znajdą "Check Constr": Tabela, Nazwa, i zwróć referencję
+		/// do obiektu w dataTable. Jeśli obiektu nie ma, zwróć null.
 		/// </summary>
 		/// <param name="dsObiekty">Zbiór danych</param>
-		/// <param name="strTabela">Nazwa tabeli do której nale¿y szukane "Check Constr"</param>
+		/// <param name="strTabela">Nazwa tabeli do której należy szukane "Check Constr"</param>
 		/// <param name="strNazwa">Nazwa "Check Constr"</param>
-		/// <returns>Referencja do wiersza w tablicy dsObiekty lub null je¿eli wiersza nie znaleziono</returns>
+		/// <returns>Referencja do wiersza w tablicy dsObiekty lub null jeżeli wiersza nie znaleziono</returns>
 		public static DSObiekty.CheckConstrRow ZnajdzCheckConstr(DSObiekty dsObiekty,string strTabela,string strNazwa)
 		{
 			DSObiekty.TabeleRow rwTabela=null;
@@ -493,13 +493,13 @@ namespace AlleVan
 
 		#region KluczeObce
 		/// <summary>
-		/// W tablicy obiektów (dsObiekty), znajd¹ klucz obcy: ID_Tabeli strNazwa, i zwróæ referencjê
-		/// do obiektu w dataTable. Jeœli obiektu nie ma, zwróæ null.
+		/// W tablicy obiektów (dsObiekty), znajdą klucz obcy: ID_Tabeli strNazwa, i zwróć referencję
+		/// do obiektu w dataTable. Jeśli obiektu nie ma, zwróć null.
 		/// </summary>
 		/// <param name="dsObiekty">Zbiór danych</param>
-		/// <param name="iTabeli_ID">Id tabeli do której nale¿y szukany klucz</param>
+		/// <param name="iTabeli_ID">Id tabeli do której należy szukany klucz</param>
 		/// <param name="strNazwa">Nazwa szukanego klucza</param>
-		/// <returns>Referencja do wiersza w tablicy dsObiekty lub null je¿eli wiersza nie znaleziono</returns>
+		/// <returns>Referencja do wiersza w tablicy dsObiekty lub null jeżeli wiersza nie znaleziono</returns>
 		public static DSObiekty.KluczeObceRow ZnajdzKluczObcy(DSObiekty dsObiekty,int iTabeli_ID,string strNazwa)
 		{
 			DSObiekty.KluczeObceRow dtrResult=null;
@@ -511,19 +511,19 @@ namespace AlleVan
 					break;
 				}
 
-			// Zwróæ rekord
+			// Zwróć rekord
 			//
 			return dtrResult;						
 		}
 
 		/// <summary>
-		/// W tablicy obiektów (dsObiekty), znajd¹ kolumnê klucza obcego: ID_Klucza strNazwa, i zwróæ referencjê
-		/// do obiektu w dataTable. Jeœli obiektu nie ma, zwróæ null.
+		/// W tablicy obiektów (dsObiekty), znajdą kolumnę klucza obcego: ID_Klucza strNazwa, i zwróć referencję
+		/// do obiektu w dataTable. Jeśli obiektu nie ma, zwróć null.
 		/// </summary>
 		/// <param name="dsObiekty">Zbiór danych</param>
-		/// <param name="iKlucza_ID">ID klucza do którego nale¿y szukana kolumna</param>
+		/// <param name="iKlucza_ID">ID klucza do którego należy szukana kolumna</param>
 		/// <param name="strNazwa">Nazwa szukanej kolumny</param>
-		/// <returns>Referencja do wiersza w tablicy dsObiekty lub null je¿eli wiersza nie znaleziono</returns>
+		/// <returns>Referencja do wiersza w tablicy dsObiekty lub null jeżeli wiersza nie znaleziono</returns>
 		public static DSObiekty.KluczeObce_KolumnyRow ZnajdzKolumneKluczaObcego(DSObiekty dsObiekty,int iKlucza_ID,string strNazwa)
 		{
 			DSObiekty.KluczeObce_KolumnyRow dtrResult=null;
@@ -535,20 +535,20 @@ namespace AlleVan
 					break;
 				}
 
-			// Zwróæ rekord
+			// Zwróć rekord
 			//
 			return dtrResult;						
 		}
 
 		/// <summary>
-		/// W tablicy obiektów (dsObiekty), znajd¹ kolumnê klucza obcego: ID_Tabeli strKluczNazwa, strNazwa i zwróæ referencjê
-		/// do obiektu w dataTable. Jeœli obiektu nie ma, zwróæ null.
+		/// W tablicy obiektów (dsObiekty), znajdą kolumnę klucza obcego: ID_Tabeli strKluczNazwa, strNazwa i zwróć referencję
+		/// do obiektu w dataTable. Jeśli obiektu nie ma, zwróć null.
 		/// </summary>
 		/// <param name="dsObiekty">Zbiór danych</param>
 		/// <param name="iTabeli_ID">Id tabeli</param>
 		/// <param name="strKluczNazwa">Nazwa klucza</param>
 		/// <param name="strNazwa">Nazwa szukanej kolumny</param>
-		/// <returns>Referencja do wiersza w tablicy dsObiekty lub null je¿eli wiersza nie znaleziono</returns>
+		/// <returns>Referencja do wiersza w tablicy dsObiekty lub null jeżeli wiersza nie znaleziono</returns>
 		public static DSObiekty.KluczeObce_KolumnyRow ZnajdzKolumneKluczaObcego(DSObiekty dsObiekty,int iTabeli_ID,string strKluczNazwa,string strNazwa)
 		{
 			DSObiekty.KluczeObceRow rwKlucz=null;
@@ -565,7 +565,7 @@ namespace AlleVan
 					}
 			}
 
-			// Zwróæ rekord
+			// Zwróć rekord
 			//
 			return dtrResult;						
 		}

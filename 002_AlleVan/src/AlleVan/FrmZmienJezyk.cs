@@ -18,9 +18,9 @@ namespace AlleVan
 		private System.Windows.Forms.Button btnAnuluj;
 		private System.ComponentModel.Container components = null;
 
-		// Lista pliku jêzykowych do odnalezienia
-		// Klucz: Jêzyk
-		// Wartoœæ: Pe³na œcie¿ka do pliku
+		// Lista pliku językowych do odnalezienia
+		// Klucz: Język
+		// Wartość: Pełna ścieżka do pliku
 		//
 		private System.Collections.SortedList m_slLista = null;
 		#endregion
@@ -34,7 +34,7 @@ namespace AlleVan
 			InitializeComponent();
 
 			//
-			// Nie mo¿na zmieniæ parametrów okna na etapie projektowania, dlatego:
+			// Nie można zmienić parametrów okna na etapie projektowania, dlatego:
 			//
 			this.ShowInTaskbar = false;
 		}
@@ -128,18 +128,18 @@ namespace AlleVan
 			//
 			UstawNapisy();
 
-			// Plik do odnalezienia wszystkich dostêpnych jêzyków
+			// Plik do odnalezienia wszystkich dostępnych języków
 			//
 			string[] fileNames=null;
 
-			// Plik do odnalezienia nazwy jêzyka
+			// Plik do odnalezienia nazwy języka
 			//
 			System.IO.StreamReader oStreamReader=null;
 
-			// Wszystkie jêzyki obs³ugiwane przez aplikacjê znajduj¹ siê
-			// w katalogu aplikacji. Ka¿dy z tych plików ma rozszerzenie .lng.
-			// Za³aduj wszystkie pliki, odczytaj z nich nazwy jêzyków, oraz zbuduj
-			// listê nazw, i listê wybieraln¹ w oknie
+			// Wszystkie języki obsługiwane przez aplikację znajdują się
+			// w katalogu aplikacji. Każdy z tych plików ma rozszerzenie .lng.
+			// Załaduj wszystkie pliki, odczytaj z nich nazwy języków, oraz zbuduj
+			// listę nazw, i listę wybieralną w oknie
 			//
 			m_slLista=new System.Collections.SortedList();
 			string strNazwaJezyka="";
@@ -155,19 +155,19 @@ namespace AlleVan
 				oStreamReader=new System.IO.StreamReader(fileNames[i]);
 				try
 				{
-					// Nazwa jêzyka znajduje siê w 1 linijce
+					// Nazwa języka znajduje się w 1 linijce
 					//
 					strNazwaJezyka=oStreamReader.ReadLine();
 
-					// Dodaj nazwê jezyka do listy, jêœli nazwa jest dostêpna i jeszcze jej nie ma
+					// Dodaj nazwę jezyka do listy, jęśli nazwa jest dostępna i jeszcze jej nie ma
 					//
 					if(strNazwaJezyka!=null && !m_slLista.ContainsKey(strNazwaJezyka))
 					{
-						// Dodaj nazwê jêzyka do listy, aby nazwy by³y zawsze posortowane alfabetycznie
+						// Dodaj nazwę języka do listy, aby nazwy były zawsze posortowane alfabetycznie
 						//
 						m_slLista.Add(strNazwaJezyka,fileNames[i]);
 
-						// Dodaj nazwê jêzyka do listy
+						// Dodaj nazwę języka do listy
 						//
 						lbJezyki.Items.Add(strNazwaJezyka);
 					}
@@ -192,12 +192,12 @@ namespace AlleVan
 		{
 			get
 			{
-				// Nic nie wybrano (brak plików jêzykowych): plik podstawowy
+				// Nic nie wybrano (brak plików językowych): plik podstawowy
 				//
 				if(lbJezyki.SelectedItem==null)
 					return "";
 
-				// Uzyskaj t³umaczenie dla jêzyka
+				// Uzyskaj tłumaczenie dla języka
 				//
 				System.IO.FileInfo fiNazwaPliku=new System.IO.FileInfo((string)m_slLista[(string)lbJezyki.SelectedItem]);
 

@@ -3,13 +3,13 @@ using System;
 namespace AlleVan
 {
 	/// <summary>
-	/// Statyczna klasa pozwalaj¹ca uzyskaæ klucz szyfrowania oraz IV dla algorytmu DES
+	/// Statyczna klasa pozwalająca uzyskać klucz szyfrowania oraz IV dla algorytmu DES
 	/// </summary>
 	public class GLCDESKeys
 	{
 		#region Metody publiczne
 		/// <summary>
-		/// Statyczna metoda pozwalaj¹ca uzyskaæ klucz DES
+		/// Statyczna metoda pozwalająca uzyskać klucz DES
 		/// </summary>
 		public static byte[] GetKey()
 		{
@@ -30,14 +30,14 @@ namespace AlleVan
 			bReturn[6]=7;
 			bReturn[7]=8;
 
-			// Koniec; zwróæ klucz
+			// Koniec; zwróć klucz
 			//
 			return bReturn;
 
 		}
 
 		/// <summary>
-		/// Statyczna metoda pozwalaj¹ca uzyskaæ wektor IV dla algorytmu DES
+		/// Statyczna metoda pozwalająca uzyskać wektor IV dla algorytmu DES
 		/// </summary>
 		public static byte[] GetIV()
 		{
@@ -58,7 +58,7 @@ namespace AlleVan
 			bReturn[6]=2;
 			bReturn[7]=1;
 
-			// Koniec; zwróæ wektor IV
+			// Koniec; zwróć wektor IV
 			//
 			return bReturn;
 		}

@@ -1,7 +1,7 @@
 namespace AlleVan
 {
 	/// <summary>
-	/// Konfiguracja aktualizacji dla poszczεgθlnych baz.
+	/// Konfiguracja aktualizacji dla poszczególnych baz.
 	/// </summary>
 	public class VELMEFENConfig
 	{

@@ -3,7 +3,7 @@ using System;
 namespace AlleVan
 {
 	/// <summary>
-	/// Wyj╠tki generuje biblioteka AlleVan.
+	/// Wyjątki generuje biblioteka AlleVan.
 	/// </summary>
 	public class VELMEFENGeneralException:System.SystemException
 	{

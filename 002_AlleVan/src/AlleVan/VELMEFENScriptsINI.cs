@@ -6,7 +6,7 @@ using System.Security.Cryptography;
 namespace AlleVan
 {
 	/// <summary>
-	/// Zawiera szereg metod statycznych pozwalaj¹cych na zaszyfrowanie i odszyfrowanie info zawartej w pliku scripts.ini
+	/// Zawiera szereg metod statycznych pozwalających na zaszyfrowanie i odszyfrowanie info zawartej w pliku scripts.ini
 	/// </summary>
 	public class VELMEFENScriptsINI
 	{
@@ -16,20 +16,20 @@ namespace AlleVan
 
 		#region Metody publiczne
 		/// <summary>
-		/// Odczytuje zawartoœæ z pliku script.ini. Jako parametr przyjmuje DataSet za pomoc¹
-		/// którego chcemy uzyskaæ informacje z pliku scripts.ini
+		/// Odczytuje zawartość z pliku script.ini. Jako parametr przyjmuje DataSet za pomocą
+		/// którego chcemy uzyskać informacje z pliku scripts.ini
 		/// </summary>
 		/// <remarks>
-		/// Zak³adamy, ¿e plik scripts.ini znajduje sie w bie¿¹cym katalogu.
+		/// Zakładamy, że plik scripts.ini znajduje sie w bieżącym katalogu.
 		/// </remarks>
-		/// <param name="dsSkrypty">Wskazówka do dataset'a do którego zostanie za³adowana zawartoœc pliku script.ini</param>
-		/// <param name="strErrorMessage">Przy wyst¹pieniu b³êdu, opis b³êdu</param>
-		/// <returns>True - operacja zakoñczona powodzeniem. False - operacja zakoñczona niepowodzeniem</returns>
+		/// <param name="dsSkrypty">Wskazówka do dataset'a do którego zostanie załadowana zawartośc pliku script.ini</param>
+		/// <param name="strErrorMessage">Przy wystąpieniu błędu, opis błędu</param>
+		/// <returns>True - operacja zakończona powodzeniem. False - operacja zakończona niepowodzeniem</returns>
 		public static bool CzytajScriptsINI(DSSkrypty dsSkrypty,ref string strErrorMessage)
 		{
-			// Wartoœæ zwrócona przez funkcjê
-			// false - plik nie zosta³ za³adowany
-			// true - plik poprawnie za³adowany
+			// Wartość zwrócona przez funkcję
+			// false - plik nie został załadowany
+			// true - plik poprawnie załadowany
 			//
 			bool bReturn=false;
 
@@ -69,7 +69,7 @@ namespace AlleVan
 					streamReader=new StreamReader(csDecryptStream,new System.Text.UnicodeEncoding());
 
 
-					// Za³aduj plik do dataset'u
+					// Załaduj plik do dataset'u
 					//
 					dsSkrypty.Skrypty.Clear();
 					dsSkrypty.ReadXml(streamReader,System.Data.XmlReadMode.Auto);
@@ -90,7 +90,7 @@ namespace AlleVan
 			}
 			finally
 			{
-				// Zamknij plik tak¿e po b³êdzie
+				// Zamknij plik także po błędzie
 				//
 				if(fileStreamFile!=null)
 					fileStreamFile.Close();
@@ -100,19 +100,19 @@ namespace AlleVan
 		}
 
 		/// <summary>
-		/// Zapisuje zawartoœæ datasetu do pliku script.ini. Jako parametr przyjmuje DataSet za pomoc¹
-		/// którego chcemy utworzyæ plik scripts.ini
+		/// Zapisuje zawartość datasetu do pliku script.ini. Jako parametr przyjmuje DataSet za pomocą
+		/// którego chcemy utworzyć plik scripts.ini
 		/// </summary>
 		/// <remarks>
-		/// Zak³adamy, ¿e plik scripts.ini znajduje sie w bie¿¹cym katalogu.
+		/// Zakładamy, że plik scripts.ini znajduje sie w bieżącym katalogu.
 		/// </remarks>
-		/// <param name="dsSkrypty">Wskazówka do dataset'a którego zawartoœæ zostanie zapisana do pliku script.ini</param>
-		/// <param name="strErrorMessage">Przy wyst¹pieniu b³êdu, opis b³êdu</param>
-		/// <returns>True - operacja zakoñczona powodzeniem. False - operacja zakoñczona niepowodzeniem</returns>
+		/// <param name="dsSkrypty">Wskazówka do dataset'a którego zawartość zostanie zapisana do pliku script.ini</param>
+		/// <param name="strErrorMessage">Przy wystąpieniu błędu, opis błędu</param>
+		/// <returns>True - operacja zakończona powodzeniem. False - operacja zakończona niepowodzeniem</returns>
 		public static bool ZapiszScriptsINI(DSSkrypty dsSkrypty,ref string strErrorMessage)
 		{
-			// Wartoœæ zwrócona przez funkcjê
-			// false - plik nie zosta³ zapisany
+			// Wartość zwrócona przez funkcję
+			// false - plik nie został zapisany
 			// true - plik zapisany
 			//
 			bool bReturn=false;
@@ -167,7 +167,7 @@ namespace AlleVan
 			}
 			finally
 			{
-				// Zamknij plik tak¿e po b³êdzie
+				// Zamknij plik także po błędzie
 				//
 				if(fileStreamFile!=null)
 					fileStreamFile.Close();
