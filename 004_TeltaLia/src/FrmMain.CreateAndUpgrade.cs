@@ -439,7 +439,7 @@ namespace TeltaLia
 			SqlCommand cmdMaxSeqNrDBInstalacja = null;
 			SqlCommand cmdMaxSeqNrDBOdczyt = null;
 			long liMaxNrSeqLog = -1;
-			long liMaxNrSeqRest = -1;
+			long liMaxNrSeqInstalacjaRoz = -1;
 			long liMaxNrSeqLogRoz = -1;
 			long liMaxSeqNrDBInstalacja = -1;
 			long liMaxSeqNrDBOdczyt = -1;
@@ -451,11 +451,11 @@ namespace TeltaLia
 			string strMessage = "";
 			string strTitle = VELMEFENStrings.GetString(253);
 
-			cmdMaxSeqNrDBOdczyt = new SqlCommand();
-			cmdMaxSeqNrDBOdczyt.Connection = cnSerwer;
+			cmdMaxSeqNrDBInstalacja = new SqlCommand();
+			cmdMaxSeqNrDBInstalacja.Connection = cnSerwer;
 			// This reads the newest log row of any type. Its ID is compared with the last
 			// finished-install ID to tell whether a later run was left unfinished.
-			cmdMaxSeqNrDBOdczyt.CommandText = "SELECT IDZapisu, Wersja " + endl +
+			cmdMaxSeqNrDBInstalacja.CommandText = "SELECT IDZapisu, Wersja " + endl +
 											  "FROM [dbo].[" + c_strTabelaLogu + "] " + endl +
 											  "WHERE IDZapisu = ( SELECT MAX(IDZapisu) FROM [dbo].[" + c_strTabelaLogu + "] )";
 
@@ -474,9 +474,9 @@ namespace TeltaLia
 										"			AND Zdarzenie = '" + c_strInstalacjaZakonczona + "' ) ";
 
 			// czy i kiedy jest ostatnie zdarzenie odczytania informacji o bazie danych
-			cmdMaxSeqNrDBInstalacja = new SqlCommand();
-			cmdMaxSeqNrDBInstalacja.Connection = cnSerwer;
-			cmdMaxSeqNrDBInstalacja.CommandText = "SELECT ISNULL(IDZapisu, -1), Wersja " + endl +
+			cmdMaxSeqNrDBOdczyt = new SqlCommand();
+			cmdMaxSeqNrDBOdczyt.Connection = cnSerwer;
+			cmdMaxSeqNrDBOdczyt.CommandText = "SELECT ISNULL(IDZapisu, -1), Wersja " + endl +
 										"FROM [dbo].[" + c_strTabelaLogu + "] " + endl +
 										"WHERE TypObiektu = N'DB' " + endl +
 										"	AND Zdarzenie = '" + c_strBazaOdczytana + "' " + endl +
@@ -509,13 +509,13 @@ namespace TeltaLia
 			try
 			{
 				// LOGI
-				drMaxNrSeqLog = cmdMaxSeqNrDBOdczyt.ExecuteReader();
+				drMaxNrSeqLog = cmdMaxSeqNrDBInstalacja.ExecuteReader();
 				if (drMaxNrSeqLog.Read())
 				{
 					if (! drMaxNrSeqLog.IsDBNull(0))
 					{
 						liMaxSeqNrDBInstalacja = drMaxNrSeqLog.GetInt64(0);
-						liMaxNrSeqRest = drMaxNrSeqLog.GetInt64(1);
+						liMaxNrSeqInstalacjaRoz = drMaxNrSeqLog.GetInt64(1);
 					}
 				}
 				drMaxNrSeqLog.Close();
@@ -534,7 +534,7 @@ namespace TeltaLia
 				drMaxNrSeqLog.Close();
 
 				// INSTALACJA
-				drMaxNrSeqLog = cmdMaxSeqNrDBInstalacja.ExecuteReader();
+				drMaxNrSeqLog = cmdMaxSeqNrDBOdczyt.ExecuteReader();
 				if (drMaxNrSeqLog.Read())
 				{
 					if (! drMaxNrSeqLog.IsDBNull(0))
@@ -565,8 +565,8 @@ namespace TeltaLia
 			LogMessage(strMessage);
 			ShortScreenLineMessage(strMessage);
 
-			if (liMaxNrSeqRest != -1)
-				strMessage = string.Format(VELMEFENStrings.GetString(269), liMaxNrSeqRest);
+			if (liMaxNrSeqInstalacjaRoz != -1)
+				strMessage = string.Format(VELMEFENStrings.GetString(269), liMaxNrSeqInstalacjaRoz);
 			else
 				strMessage = VELMEFENStrings.GetString(270);
 			LogMessage(strMessage);
