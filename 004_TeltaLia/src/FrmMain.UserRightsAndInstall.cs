@@ -565,8 +565,8 @@ namespace TeltaLia
 			bool bMDFPresent = false;
 			bool bLDFPresent = false;
 			bool bDirOK = false;
-			string strDirColl = "";
-			string strDirCatalog = "";
+			string strKatalogPlikow = "";
+			string strCollation = "";
 			string strMessage = "";
 			string strCaption = VELMEFENStrings.GetString(219);
 			FrmKonfiguracjaSerwera frmKonfiguracja = null;
@@ -634,33 +634,33 @@ namespace TeltaLia
 					{
 						// In batch mode the values come from the stored fields. Interactively they
 						// come from the dialog, which may also change the database name.
-						strDirColl = m_strBazaKatalogPlikow;
-						strDirCatalog = m_strCollation;
+						strKatalogPlikow = m_strBazaKatalogPlikow;
+						strCollation = m_strCollation;
 					}
 					else
 					{
-						strDirColl = frmUtworzBaze.Sciezka;
-						strDirCatalog = frmUtworzBaze.Collation;
+						strKatalogPlikow = frmUtworzBaze.Sciezka;
+						strCollation = frmUtworzBaze.Collation;
 						m_strNazwaBazy = frmUtworzBaze.NazwaBazy;
 					}
 
 					// Ensures a trailing backslash so the file names can be appended directly, for
 					// example C:\Data plus Baza.mdf gives C:\Data\Baza.mdf. An empty path would
 					// throw here.
-					if(strDirColl[strDirColl.Length-1] != '\\')
-						strDirColl = strDirColl + "\\";
+					if(strKatalogPlikow[strKatalogPlikow.Length-1] != '\\')
+						strKatalogPlikow = strKatalogPlikow + "\\";
 					
 					// These folder and file checks run through the server connection. The paths
 					// refer to the SQL Server machine, not the client.
-					bDirOK = CzyKatalogIstnieje(cnSerwer, strDirColl);
+					bDirOK = CzyKatalogIstnieje(cnSerwer, strKatalogPlikow);
 					if(bDirOK == false)
 					{
 						if((m_bTrybWsadowy == true) || (MessageBox.Show(VELMEFENStrings.GetString(220), VELMEFENStrings.GetString(219), MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes))
 						{
-							LogMessage(string.Format(VELMEFENStrings.GetString(221), strDirColl));
+							LogMessage(string.Format(VELMEFENStrings.GetString(221), strKatalogPlikow));
 							// bDirOK becomes whether the folder exists after mkdir. When it does
 							// not, creation stops with the message of a missing folder.
-							bDirOK = UtworzKatalog(cnSerwer, strDirColl);
+							bDirOK = UtworzKatalog(cnSerwer, strKatalogPlikow);
 							strCaption = VELMEFENStrings.GetString(bDirOK ? 222 : 223);
 							LogMessage(strCaption);
 							if(bDirOK)
@@ -672,15 +672,15 @@ namespace TeltaLia
 						{
 							strCaption = VELMEFENStrings.GetString(223);
 							LogMessage(strCaption);
-							LogMessage(string.Format(VELMEFENStrings.GetString(224), strDirColl));
+							LogMessage(string.Format(VELMEFENStrings.GetString(224), strKatalogPlikow));
 							strCaption = strCaption + endl + VELMEFENStrings.GetString(225);
 							ScreenMessage(strCaption, VELMEFENStrings.GetString(219), MessageBoxIcon.Hand);
 						}
 					}
 					else
 					{
-						bMDFPresent = CzyPlikIstnieje(cnSerwer, strDirColl + m_strNazwaBazy + ".mdf");
-						bLDFPresent = CzyPlikIstnieje(cnSerwer, strDirColl + m_strNazwaBazy + ".ldf");
+						bMDFPresent = CzyPlikIstnieje(cnSerwer, strKatalogPlikow + m_strNazwaBazy + ".mdf");
+						bLDFPresent = CzyPlikIstnieje(cnSerwer, strKatalogPlikow + m_strNazwaBazy + ".ldf");
 						// Existing .mdf or .ldf files with the target name stop creation, so they
 						// are never overwritten.
 						if(bMDFPresent == true || bLDFPresent == true)
@@ -691,9 +691,9 @@ namespace TeltaLia
 								endl +
 								VELMEFENStrings.GetString(227) +
 								endl +
-								string.Format(VELMEFENStrings.GetString(228), strDirColl + m_strNazwaBazy + ".mdf") +
+								string.Format(VELMEFENStrings.GetString(228), strKatalogPlikow + m_strNazwaBazy + ".mdf") +
 								endl +
-								string.Format(VELMEFENStrings.GetString(229), strDirColl + m_strNazwaBazy + ".ldf") +
+								string.Format(VELMEFENStrings.GetString(229), strKatalogPlikow + m_strNazwaBazy + ".ldf") +
 								endl +
 								VELMEFENStrings.GetString(225);
 
@@ -720,7 +720,7 @@ namespace TeltaLia
 						// and no message is shown.
 						if((m_VELMEFENStatus.IsSet(EnumVELMEFENStatus.Login_exists) == true) && (m_VELMEFENStatus.IsSet(EnumVELMEFENStatus.SA_OK) == true))
 						{
-							if(Create_DB(cnSerwer, strDirColl, strDirCatalog) == true)
+							if(Create_DB(cnSerwer, strKatalogPlikow, strCollation) == true)
 							{
 								strCaption = VELMEFENStrings.GetString(234);
 								LogMessage(strCaption);
