@@ -356,7 +356,7 @@ namespace TeltaLia
 			string strName = "";
 			string strType = "";
 			int RowCount = 0;
-			string ttt = "";
+			string strMessage = "";
 
 			SqlCommand objSQLCommand = new SqlCommand();
 			objSQLCommand.Connection = cnSerwer;
@@ -374,9 +374,9 @@ namespace TeltaLia
 				+ "ORDER BY sysobj.xtype, sysobj.[name] ";
 			try
 			{
-				ttt = AlleVan.VELMEFENStrings.GetString(305);
-				LogMessage(ttt);
-				ShortScreenLineMessage(ttt);
+				strMessage = AlleVan.VELMEFENStrings.GetString(305);
+				LogMessage(strMessage);
+				ShortScreenLineMessage(strMessage);
 				
 				// The connection is switched to the target database before the query, since the
 				// catalog views are per database.
@@ -401,9 +401,9 @@ namespace TeltaLia
 					LogMessage(string.Format(AlleVan.VELMEFENStrings.GetString(306), drObiekt.Typ, strName));
 				}		
 					
-				ttt = string.Format(AlleVan.VELMEFENStrings.GetString(307), RowCount);
-				LogMessage(ttt);
-				ShortScreenLineMessage(ttt);
+				strMessage = string.Format(AlleVan.VELMEFENStrings.GetString(307), RowCount);
+				LogMessage(strMessage);
+				ShortScreenLineMessage(strMessage);
 			}
 			finally
 			{
@@ -421,7 +421,7 @@ namespace TeltaLia
 			AlleVan.DSObiekty.TabeleRow drTabela = null;
 			string strName = "";
 			int RowCount = 0;
-			string ttt = "";
+			string strMessage = "";
 
 			// Czytamy tabelê oraz informacje potrzebne do innych tabel o obiektach w bazie danych.
 			SqlCommand objSQLCommand = new SqlCommand();
@@ -439,9 +439,9 @@ namespace TeltaLia
 				+ "   AND uid = USER_ID('dbo') ";
 			try
 			{
-				ttt = AlleVan.VELMEFENStrings.GetString(308);
-				LogMessage(ttt);
-				ShortScreenLineMessage(ttt);
+				strMessage = AlleVan.VELMEFENStrings.GetString(308);
+				LogMessage(strMessage);
+				ShortScreenLineMessage(strMessage);
 				cnSerwer.ChangeDatabase(m_strNazwaBazy);
 				drReader = objSQLCommand.ExecuteReader();
 				while(drReader.Read())
@@ -468,9 +468,9 @@ namespace TeltaLia
 					LogMessage(string.Format(AlleVan.VELMEFENStrings.GetString(310), strName));
 				}		
 
-				ttt = string.Format(AlleVan.VELMEFENStrings.GetString(311), RowCount);
-				LogMessage(ttt);
-				ShortScreenLineMessage(ttt);
+				strMessage = string.Format(AlleVan.VELMEFENStrings.GetString(311), RowCount);
+				LogMessage(strMessage);
+				ShortScreenLineMessage(strMessage);
 			}
 			finally
 			{
@@ -487,17 +487,17 @@ namespace TeltaLia
 				//
 				if(drTabela.CzyIstnieje)
 				{
-					ttt = string.Format(AlleVan.VELMEFENStrings.GetString(312), drTabela.Nazwa);
-					LogMessage(ttt);
-					ShortScreenLineMessage(ttt);
+					strMessage = string.Format(AlleVan.VELMEFENStrings.GetString(312), drTabela.Nazwa);
+					LogMessage(strMessage);
+					ShortScreenLineMessage(strMessage);
 					Read_TableColumns(cnSerwer, drTabela);
 					Read_Indexes(cnSerwer, drTabela);
 					Read_DefaultConstr(cnSerwer, drTabela);
 					Read_CheckConstr(cnSerwer, drTabela);
 					Read_FK(cnSerwer, drTabela);
-					ttt = string.Format(AlleVan.VELMEFENStrings.GetString(313), drTabela.Nazwa);
-					LogMessage(ttt);
-					ShortScreenLineMessage(ttt);
+					strMessage = string.Format(AlleVan.VELMEFENStrings.GetString(313), drTabela.Nazwa);
+					LogMessage(strMessage);
+					ShortScreenLineMessage(strMessage);
 				}
 			}
 		}
@@ -517,13 +517,13 @@ namespace TeltaLia
 			// Czytamy szczegó³y wszystkich kolumn z wybranej tabeli.
 			// Pod uwagê bierzemy ident_seed podawany aktualnie jako pierwszy element,
 			// uwzglêdnimy to w dalszym przetwarzaniu danych.
-			SqlCommand objSQLCommand2 = new SqlCommand();
-			objSQLCommand2.Connection = cnSerwer;
+			SqlCommand objIdentCurrentSQLCommand = new SqlCommand();
+			objIdentCurrentSQLCommand.Connection = cnSerwer;
 			// IDENT_CURRENT runs on its own command after the first reader is closed, since the
 			// same connection cannot run it while that reader is open.
-			objSQLCommand2.CommandText = "SELECT IDENT_CURRENT(@table)";
-			objSQLCommand2.Parameters.Add("@table", SqlDbType.NVarChar, 776);
-			objSQLCommand2.Parameters["@table"].Value = drTabela.Nazwa;
+			objIdentCurrentSQLCommand.CommandText = "SELECT IDENT_CURRENT(@table)";
+			objIdentCurrentSQLCommand.Parameters.Add("@table", SqlDbType.NVarChar, 776);
+			objIdentCurrentSQLCommand.Parameters["@table"].Value = drTabela.Nazwa;
 
 			SqlCommand objSQLCommand = new SqlCommand();
 			objSQLCommand.Connection = cnSerwer;
@@ -566,7 +566,7 @@ namespace TeltaLia
 					}
 					drKolumna.CzyIstnieje = true;
 					// colorder comes back as smallint, so it is read with GetInt16 and widened.
-					drKolumna.Kolumna_Old = (int) drReader.GetInt16(1);
+					drKolumna.Kolumna_Old = drReader.GetInt16(1);
 					drKolumna.Typ_Old = drReader.GetString(2).Trim().ToLower();
 					if(!drReader.IsDBNull(3)) drKolumna.Precyzja_Old = drReader.GetInt32(3);
 					if(!drReader.IsDBNull(4)) drKolumna.Skala_Old = drReader.GetInt32(4);
@@ -597,7 +597,7 @@ namespace TeltaLia
 				// @IDENTITY.
 				if(KolumnaToUpdateSeed != null)
 				{
-					iIdentCurrent = Convert.ToInt32(objSQLCommand2.ExecuteScalar());
+					iIdentCurrent = Convert.ToInt32(objIdentCurrentSQLCommand.ExecuteScalar());
 					// The current identity value is stored as the new seed, so a recreated table
 					// carries on from the present numbering.
 					KolumnaToUpdateSeed.IdentSeed_New = iIdentCurrent;
@@ -681,11 +681,11 @@ namespace TeltaLia
 
 					strCol = drReader.GetString(9);
 					drIndeksKolumna = DSObiektySzukaj.ZnajdzKolumneIndeksu(dsObiekty, 
-						drIndeks.ID_Indeksu, (int) drReader.GetInt16(8));
+						drIndeks.ID_Indeksu, drReader.GetInt16(8));
 					if(drIndeksKolumna == null){
 						drIndeksKolumna = dsObiekty.Indeksy_Kolumny.NewIndeksy_KolumnyRow();
 						drIndeksKolumna.Indeksu_ID = drIndeks.ID_Indeksu;
-						drIndeksKolumna.Kolumna = (int) drReader.GetInt16(8);
+						drIndeksKolumna.Kolumna = drReader.GetInt16(8);
 						dsObiekty.Indeksy_Kolumny.AddIndeksy_KolumnyRow(drIndeksKolumna);
 					}
 					// Each row adds one key column, so after the loop Kolumn_Old holds the number
