@@ -48,7 +48,7 @@ namespace TeltaLia
 			cmdTmp.CommandTimeout = 3600;
 
 			string strTmp = "";
-			string strTypTabeli = "";
+			string strTypKolumny = "";
 			string strDefKolumny = "";
 			SqlTransaction sqlTr = null;
 			DSObiekty.KolumnyRow rwKol;
@@ -344,9 +344,9 @@ namespace TeltaLia
 									// zdecydowalem sie odejsc od postaci zapytania:
 									//     [pole] [typ]([rozmiar])
 									// Obecnie na podstawie parametrow dotyczacych pola budowany jest odpowiedni fragment zapytania i doklejany do zapytania tworzacego pole
-									strTypTabeli = rwKol.Typ_New.Trim().ToUpper();
+									strTypKolumny = rwKol.Typ_New.Trim().ToUpper();
 
-									switch (strTypTabeli)
+									switch (strTypKolumny)
 									{
 										case "BINARY":
 											strDefKolumny += string.Format("({0}) ", rwKol.Precyzja_New);
