@@ -20,7 +20,7 @@ namespace TeltaLia
 		protected void AlterTables_DropFK(SqlConnection cnSerwer)
 		{
 			AlleVan.DSObiekty.KluczeObceRow row = null;
-			AlleVan.DSObiekty.TabeleRow row1 = null;
+			AlleVan.DSObiekty.TabeleRow rowTabela = null;
 			SqlCommand command = null;
 			string ssql = "";
 			string strErr = "";
@@ -37,11 +37,11 @@ namespace TeltaLia
 
 				row = dsObiekty.KluczeObce[ii];
 				
-				row1 = AlleVan.DSObiektySzukaj.ZnajdzTabele(dsObiekty, row.Tabeli_ID);
-				if (row1 == null)
+				rowTabela = AlleVan.DSObiektySzukaj.ZnajdzTabele(dsObiekty, row.Tabeli_ID);
+				if (rowTabela == null)
 					continue;
 
-				ssql = String.Format("ALTER TABLE [dbo].[{0}] DROP CONSTRAINT [{1}] ", row1.Nazwa, row.Nazwa);
+				ssql = String.Format("ALTER TABLE [dbo].[{0}] DROP CONSTRAINT [{1}] ", rowTabela.Nazwa, row.Nazwa);
 
 				try
 				{
@@ -65,8 +65,8 @@ namespace TeltaLia
 		protected void Create_Indexes(SqlConnection cnSerwer)
 		{
 			AlleVan.DSObiekty.IndeksyRow row = null;
-			AlleVan.DSObiekty.TabeleRow row1 = null;
-			AlleVan.DSObiekty.Indeksy_KolumnyRow row2 = null;
+			AlleVan.DSObiekty.TabeleRow rowTabela = null;
+			AlleVan.DSObiekty.Indeksy_KolumnyRow rowKolumna = null;
 			DataView dv = null;
 			SqlCommand command = null;
 			string ssql = "";
@@ -83,15 +83,15 @@ namespace TeltaLia
 			{
 				row = dsObiekty.Indeksy[ii];
 
-				row1 = AlleVan.DSObiektySzukaj.ZnajdzTabele(dsObiekty, row.Tabeli_ID);
-				if (row1 == null)
+				rowTabela = AlleVan.DSObiektySzukaj.ZnajdzTabele(dsObiekty, row.Tabeli_ID);
+				if (rowTabela == null)
 					continue;
 
 				// Skip indexes not marked for creation, indexes that are constraints under the new
 				// definition, and indexes where neither the index nor its table has changed. &&
 				// binds tighter than ||, so the last test needs both change flags to be false.
 				if (!row.CzyUtworzyc || row.CzyOgraniczenie_New ||
-					!row1.CzyZmiana && !row.CzyZmiana)
+					!rowTabela.CzyZmiana && !row.CzyZmiana)
 					continue;
 
 				// Only columns of this index that still have a new name are included. The view is
@@ -104,13 +104,13 @@ namespace TeltaLia
 					ssql += String.Format("UNIQUE ");
 
 				ssql += String.Format("INDEX [{0}] ON [dbo].[{1}](", 
-								row.Nazwa, row1.Nazwa);
+								row.Nazwa, rowTabela.Nazwa);
 
 				for (int jj=0; jj<dv.Count; jj++)
 				{
-					row2 = (AlleVan.DSObiekty.Indeksy_KolumnyRow)dv[jj].Row;
-					ssql += String.Format("[{0}]", row2.Nazwa_New);
-					if (row2.CzyMalejaco_New)
+					rowKolumna = (AlleVan.DSObiekty.Indeksy_KolumnyRow)dv[jj].Row;
+					ssql += String.Format("[{0}]", rowKolumna.Nazwa_New);
+					if (rowKolumna.CzyMalejaco_New)
 						ssql += String.Format(" DESC" );
 					if (jj < dv.Count-1)
 						ssql += String.Format(", " );
@@ -146,7 +146,7 @@ namespace TeltaLia
 			DataView dv = null;
 			AlleVan.DSObiekty.ObiektyRow row = null;
 			AlleVan.DSObiekty.PowiazaniaRow pk = null;
-			AlleVan.DSObiekty.ObiektyRow row2 = null;
+			AlleVan.DSObiekty.ObiektyRow rowZalezny = null;
 			SqlCommand command = null;
 			string ssql = "";
 			int ireturn = 0;
@@ -167,9 +167,9 @@ namespace TeltaLia
 				pk = (AlleVan.DSObiekty.PowiazaniaRow)dv[ii].Row;
 				pk.CzyUzyto = true;
 
-				row2 = AlleVan.DSObiektySzukaj.ZnajdzObiekt(dsObiekty, pk.Typ, pk.Nazwa);
-				if (row2 != null)
-				     row2.ZalezyOd--;
+				rowZalezny = AlleVan.DSObiektySzukaj.ZnajdzObiekt(dsObiekty, pk.Typ, pk.Nazwa);
+				if (rowZalezny != null)
+				     rowZalezny.ZalezyOd--;
 			}
 
 			dv = null;
@@ -219,9 +219,9 @@ namespace TeltaLia
 							{
 								pk.CzyUzyto = true;
 
-								row2 = AlleVan.DSObiektySzukaj.ZnajdzObiekt(dsObiekty, pk.Typ, pk.Nazwa);
-								if (row2 != null)
-								     row2.ZalezyOd--;
+								rowZalezny = AlleVan.DSObiektySzukaj.ZnajdzObiekt(dsObiekty, pk.Typ, pk.Nazwa);
+								if (rowZalezny != null)
+								     rowZalezny.ZalezyOd--;
 							}
 						}while(pk != null);
 					}
@@ -251,7 +251,7 @@ namespace TeltaLia
 		protected void Drop_Indexes(SqlConnection cnSerwer)
 		{
 			AlleVan.DSObiekty.IndeksyRow row = null;
-			AlleVan.DSObiekty.TabeleRow row1 = null;
+			AlleVan.DSObiekty.TabeleRow rowTabela = null;
 			SqlCommand command = null;
 			string ssql = "";
 			string strErr = "";
@@ -264,18 +264,18 @@ namespace TeltaLia
 			{
 				row = dsObiekty.Indeksy[ii];
 
-				row1 = AlleVan.DSObiektySzukaj.ZnajdzTabele(dsObiekty, row.Tabeli_ID);
-				if (row1 == null)
+				rowTabela = AlleVan.DSObiektySzukaj.ZnajdzTabele(dsObiekty, row.Tabeli_ID);
+				if (rowTabela == null)
 					continue;
 
 				// Drop an index only if both it and its table exist and one of them has changed.
 				// Indexes that are constraints under the old definition are skipped. So are tables
 				// whose name contains c_strPrefixKopii, compared case-insensitively.
-				if (row1.CzyIstnieje && row1.Nazwa.Trim().ToUpper().IndexOf(c_strPrefixKopii.ToUpper()) == -1 &&
+				if (rowTabela.CzyIstnieje && rowTabela.Nazwa.Trim().ToUpper().IndexOf(c_strPrefixKopii.ToUpper()) == -1 &&
 					row.CzyIstnieje && !row.CzyOgraniczenie_Old &&
-					(row1.CzyZmiana || row.CzyZmiana ))
+					(rowTabela.CzyZmiana || row.CzyZmiana ))
 				{
-					ssql = String.Format("DROP INDEX [{0}].[{1}] ", row1.Nazwa, row.Nazwa);
+					ssql = String.Format("DROP INDEX [{0}].[{1}] ", rowTabela.Nazwa, row.Nazwa);
 
 					try
 					{
