@@ -252,7 +252,7 @@ namespace TeltaLia
 			string strWersja="";
 			Chilkat.Zip zip=null;
 			CNNET.CzytnikLicencji czytnik=null;
-			SqlCommand cmdLicencja=null;
+			SqlCommand cmdPlikiExe=null;
 			SqlCommand cmdDelete=null;
 			bool bPlikiExe=false;
 			bool bAktualizacja=false;
@@ -480,9 +480,9 @@ namespace TeltaLia
 						strInfo = string.Format(AlleVan.VELMEFENStrings.GetString(2020),"PlikiExe");
 						LogMessage(strInfo);
 
-						cmdLicencja = new SqlCommand("SELECT COUNT(*) FROM SysObjects WHERE UPPER(Name) = 'PLIKIEXE' AND xType = 'U'");
-						cmdLicencja.Connection = cnSerwer;
-						bPlikiExe = Convert.ToInt32(cmdLicencja.ExecuteScalar())>0;
+						cmdPlikiExe = new SqlCommand("SELECT COUNT(*) FROM SysObjects WHERE UPPER(Name) = 'PLIKIEXE' AND xType = 'U'");
+						cmdPlikiExe.Connection = cnSerwer;
+						bPlikiExe = Convert.ToInt32(cmdPlikiExe.ExecuteScalar())>0;
 						if (!bPlikiExe)
 						{
 							strInfo = string.Format(AlleVan.VELMEFENStrings.GetString(2022),"PlikiExe");
