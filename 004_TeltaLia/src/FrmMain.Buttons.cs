@@ -639,9 +639,9 @@ namespace TeltaLia
         {
             //-----
             SqlConnection msSQLConnection = null;
-            SqlCommand msSQLCommand1 = null;
-            SqlCommand msSQLCommand2 = null;
-            SqlCommand msSQLCommand3 = null;
+            SqlCommand msSQLCommandTruncate = null;
+            SqlCommand msSQLCommandFiles = null;
+            SqlCommand msSQLCommandShrink = null;
             SqlDataReader msSQLReader = null;
             //--------------------------------------
             VELMEFENStatus velmefenStatus = null;
@@ -688,15 +688,15 @@ namespace TeltaLia
 				
 				Application.DoEvents();
 				//---------------------
-				msSQLCommand2 = new SqlCommand();
+				msSQLCommandFiles = new SqlCommand();
 				// As in the status check, the second result set of sp_helpdb lists the files.
-				msSQLCommand2.CommandText = "EXEC sp_helpdb @NazwaBazy ";
-				msSQLCommand2.Parameters.AddWithValue("@NazwaBazy", m_strNazwaBazy);
-				msSQLCommand2.Connection = msSQLConnection;
+				msSQLCommandFiles.CommandText = "EXEC sp_helpdb @NazwaBazy ";
+				msSQLCommandFiles.Parameters.AddWithValue("@NazwaBazy", m_strNazwaBazy);
+				msSQLCommandFiles.Connection = msSQLConnection;
 				//---------
 				try
 				{					
-					msSQLReader = msSQLCommand2.ExecuteReader();
+					msSQLReader = msSQLCommandFiles.ExecuteReader();
 					//-------
 					msSQLReader.NextResult();
 					//---------
@@ -716,8 +716,8 @@ namespace TeltaLia
                 }
 				finally
 				{
-					// Closed before msSQLCommand1 and msSQLCommand3 run on the same connection,
-					// since an open reader would block them.
+					// Closed before msSQLCommandTruncate and msSQLCommandShrink run on the same
+					// connection, since an open reader would block them.
 					if (msSQLReader != null)
 						msSQLReader.Close();
 				}//-------					
@@ -726,35 +726,35 @@ namespace TeltaLia
 					strLogName = m_strNazwaBazy + "_Log";
 				//---------
 
-                msSQLCommand1 = new SqlCommand();
+                msSQLCommandTruncate = new SqlCommand();
                 // 3600 seconds, one hour, because truncating a large log can take far longer than
                 // the default command timeout.
-                msSQLCommand1.CommandTimeout = 3600;
+                msSQLCommandTruncate.CommandTimeout = 3600;
                 // Doubling "]" keeps the name inside the bracketed identifier. For example, a]b
                 // becomes [a]]b].
-                msSQLCommand1.CommandText = "BACKUP LOG [" + m_strNazwaBazy.Replace("]", "]]") + "] " + endl +
+                msSQLCommandTruncate.CommandText = "BACKUP LOG [" + m_strNazwaBazy.Replace("]", "]]") + "] " + endl +
                                             "WITH TRUNCATE_ONLY ";
-                msSQLCommand1.Connection = msSQLConnection;
+                msSQLCommandTruncate.Connection = msSQLConnection;
                 //------
-                msSQLCommand3 = new SqlCommand();
-                msSQLCommand3.CommandTimeout = 3600;
+                msSQLCommandShrink = new SqlCommand();
+                msSQLCommandShrink.CommandTimeout = 3600;
                 // The logical file name is escaped the same way as the database name. With no
                 // target size the log file is shrunk to the size it was created with.
-                msSQLCommand3.CommandText = "DBCC SHRINKFILE( [" + strLogName.Replace("]", "]]") + "]) ";
-                msSQLCommand3.Connection = msSQLConnection;
+                msSQLCommandShrink.CommandText = "DBCC SHRINKFILE( [" + strLogName.Replace("]", "]]") + "]) ";
+                msSQLCommandShrink.Connection = msSQLConnection;
                 //------
                 LogMessage(String.Format(VELMEFENStrings.GetString(527), m_strNazwaBazy));
                 //------
                 msSQLConnection.ChangeDatabase(m_strNazwaBazy);
                 // The log is truncated first so the shrink that follows has released space it can
                 // give back.
-                msSQLCommand1.ExecuteNonQuery();
+                msSQLCommandTruncate.ExecuteNonQuery();
                 //------
                 LogMessage(String.Format(VELMEFENStrings.GetString(528), m_strNazwaBazy));
                 //------
                 LogMessage(String.Format(VELMEFENStrings.GetString(529), m_strNazwaBazy));
                 //------
-                msSQLCommand3.ExecuteNonQuery();
+                msSQLCommandShrink.ExecuteNonQuery();
                 //------
                 LogMessage(String.Format(VELMEFENStrings.GetString(530), m_strNazwaBazy));
                 //------
