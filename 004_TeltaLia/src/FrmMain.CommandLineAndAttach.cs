@@ -364,7 +364,7 @@ namespace TeltaLia
 										// order: T or NADPISZ, ZIP, and DEL. Any other word is
 										// consumed and ignored. The loop stops at the first token
 										// that is not quoted.
-										for ( int iRetry = 0; iRetry < 3; iRetry++ )
+										for ( int iOpcja = 0; iOpcja < 3; iOpcja++ )
 										{
 											if ( ! bParameterError && iParam < m_strParams.Length && m_strParams[iParam].IndexOf("'") == 0 )
 											{
@@ -416,7 +416,7 @@ namespace TeltaLia
 										else
 											m_strBazaKopiaArchiwalnaPlik = strCommandLine;
 
-										for ( int iRetry = 0; iRetry < 3; iRetry++ )
+										for ( int iOpcja = 0; iOpcja < 3; iOpcja++ )
 										{
 											if ( ! bParameterError && iParam < m_strParams.Length && m_strParams[iParam].IndexOf("'") == 0 )
 											{
@@ -467,7 +467,7 @@ namespace TeltaLia
 										else
 											m_strBazaKopiaArchiwalnaPlik = strCommandLine;
 
-										for ( int iRetry = 0; iRetry < 3; iRetry++ )
+										for ( int iOpcja = 0; iOpcja < 3; iOpcja++ )
 										{
 											if ( ! bParameterError && iParam < m_strParams.Length && m_strParams[iParam].IndexOf("'") == 0 )
 											{
@@ -649,7 +649,7 @@ namespace TeltaLia
 			string		strMsgTitle = AlleVan.VELMEFENStrings.GetString(105)/*"GesFinansWin23 instalator"*/;
 			DSObiekty	dsObiekty = new DSObiekty();
 			StreamWriter sw = null;
-			long	 dataBase = 0;
+			long	 lWersja = 0;
 			
 			try
 			{
@@ -666,12 +666,12 @@ namespace TeltaLia
 						if ( File.Exists(m_Config.XML) )
 						{
 							dsObiekty.ReadXml(m_Config.XML);
-							dataBase = dsObiekty.Wersje[0].Wersja;
+							lWersja = dsObiekty.Wersje[0].Wersja;
 						}
 						// The file is overwritten in ASCII and holds a single line with the
 						// number.
 						sw =new StreamWriter(m_Config.PlikWersji, false, System.Text.Encoding.ASCII);
-						sw.WriteLine(dataBase);
+						sw.WriteLine(lWersja);
 						sw.Close();
 					}
 					catch
