@@ -16,7 +16,7 @@ namespace TeltaLia
         private void ZapiszPlik(SqlConnection cnSerwer, string strKatalog, string strNazwa, VELMEFENConfig config)
         {
             SqlCommand objCommand = new SqlCommand();
-            byte[] bAdresowy = null;
+            byte[] bTrescPliku = null;
             int iZwrot = 0;
             string strKomunikat = "";
 
@@ -24,7 +24,7 @@ namespace TeltaLia
             LogMessage(strKomunikat);
             ShortScreenLineMessage(strKomunikat);
 
-            bAdresowy = OdczytPlikuDoPamieci(strKatalog + strNazwa);
+            bTrescPliku = OdczytPlikuDoPamieci(strKatalog + strNazwa);
 
             strKomunikat = string.Format(VELMEFENStrings.GetString(2041), strKatalog + strNazwa);
             LogMessage(strKomunikat);
@@ -32,7 +32,7 @@ namespace TeltaLia
 
             // When the file could not be read into memory, nothing is sent and no error is raised.
             // Only the two log messages above mark the attempt.
-            if (bAdresowy != null)
+            if (bTrescPliku != null)
             {
                 objCommand.CommandText = "DodajPlikExe";
                 objCommand.CommandType = CommandType.StoredProcedure;
@@ -47,7 +47,7 @@ namespace TeltaLia
                 objCommand.Connection = cnSerwer;
 
                 objCommand.Parameters["@NazwaPliku"].Value = strNazwa;
-                objCommand.Parameters["@Tresc"].Value = bAdresowy;
+                objCommand.Parameters["@Tresc"].Value = bTrescPliku;
                 // The profile is the upper-cased name of the database kind and must fit in 20
                 // characters.
                 objCommand.Parameters["@Profil"].Value = config.RodzajBazy.ToString().ToUpper();
