@@ -148,7 +148,7 @@ namespace TeltaLia
 			SqlDataReader dr = null;
 			System.Windows.Forms.TreeNode treNode = null;
 			string strNazwa = "";
-			ArrayList typyPlikow = null;
+			ArrayList listaPlikow = null;
 			string strSciezka = "";
 
 			// Restored in finally, so the wait cursor goes away even when the server query throws.
@@ -170,7 +170,7 @@ namespace TeltaLia
 						// folder; drive nodes get their path from xp_availablemedia.
 						strSciezka = (string) e.Node.Tag;
 						// tworzymy listê na pliki
-						typyPlikow = new ArrayList ();
+						listaPlikow = new ArrayList ();
 						// wykonaj polecenie zwracaj¹ce listê podkatalogów i plików dla bie¿¹cej œcie¿ki
 						cmd = new SqlCommand ("EXECUTE master.dbo.xp_dirtree @sciezka, 1, 1");
 						cmd.Parameters.AddWithValue ("@sciezka", (string) e.Node.Tag);
@@ -197,12 +197,12 @@ namespace TeltaLia
 								e.Node.Nodes.Add (treNode);
 							}
 							else
-								typyPlikow.Add (strNazwa);
+								listaPlikow.Add (strNazwa);
 						}
 						// dodaj pliki
-						for (int i = 0; i < typyPlikow.Count; i++)
+						for (int i = 0; i < listaPlikow.Count; i++)
 						{
-							strNazwa = (string) typyPlikow [i];
+							strNazwa = (string) listaPlikow [i];
 							treNode = new TreeNode (strNazwa);
 							treNode.Tag = strSciezka  + strNazwa;	// doklej œcie¿kê do bie¿¹cej œcie¿ki
 							// Image 2 is the file icon in both states, so a selected file does not
@@ -679,7 +679,7 @@ namespace TeltaLia
 			// Only the upper bound is checked here; the index is used to read the path of the file
 			// at that position in the list.
 			get {	if (iIndex >= dsPliki.Pliki.Count)
-						throw new ArgumentOutOfRangeException ("iIndex", (object) iIndex, "File index out of range.");
+						throw new ArgumentOutOfRangeException ("iIndex", iIndex, "File index out of range.");
 					return dsPliki.Pliki [iIndex].Sciezka;
 				}
 		}
