@@ -651,12 +651,12 @@ namespace TeltaLia
 			{
 				// Clearing Items can reset the combo text, so the typed name is saved first and
 				// restored afterwards.
-				string s = cbNazwaBazy.Text;
+				string strWpisanaNazwa = cbNazwaBazy.Text;
 				cbNazwaBazy.Items.Clear();
 				// The list is read with the server and administrator login as they stand at this
 				// moment, so it reflects the fields above, not the values after the OK checks.
 				cbNazwaBazy.Items.AddRange( FrmMain.CzytajListeBaz( tbNazwaSerwera.Text,tbSA.Text,tbSAHaslo.Text ) );
-				cbNazwaBazy.Text = s;
+				cbNazwaBazy.Text = strWpisanaNazwa;
 			}
 			finally
 			{
