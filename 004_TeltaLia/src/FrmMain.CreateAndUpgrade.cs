@@ -17,8 +17,8 @@ namespace TeltaLia
 	{
 		//------------------------------------------------------------------------
 		// Metoda tworzenia bazy danych, +
-		// logowania u¿ytkownika, +
-		// modyfikacji praw u¿ytkownika
+		// logowania użytkownika, +
+		// modyfikacji praw użytkownika
 		//------------------------------------------------------------------------
 		protected bool Create_DB(SqlConnection cnSerwer, string strKatalog, string strCollation)
 		{
@@ -115,7 +115,7 @@ namespace TeltaLia
 
 			Create_LogTable(cnSerwer);
 
-			// Ustawienie u¿ytkownika jako w³aœciciela bazy i zap. domyœlnej bazy danych
+			// Ustawienie użytkownika jako właściciela bazy i zap. domyślnej bazy danych
 			if (m_strUzytkownik.Length != 0)
 			{
 				// Every rights flag is cleared first so that only what SprawdzPrawaUzytkownika
@@ -227,7 +227,7 @@ namespace TeltaLia
 				// name are ignored.
 				bUtworzyctabele = (Convert.ToInt32(cmdTableExists.ExecuteScalar()) == 0);
 
-				// Logi istniej¹ce maj¹ niepoprawn¹ strukturê 
+				// Logi istniejące mają niepoprawną strukturę 
 				if (! bUtworzyctabele)
 				{
 					// A log table whose column count is not 6 is treated as a wrong layout and is
@@ -265,7 +265,7 @@ namespace TeltaLia
 
 
 		//------------------------------------------------------------------------
-		// Procedury zdarzeñ dla btnUpgrade.Click
+		// Procedury zdarzeń dla btnUpgrade.Click
 		//------------------------------------------------------------------------
 		private void btnUpgrade_Click(object sender, System.EventArgs e)
 		{
@@ -278,12 +278,12 @@ namespace TeltaLia
 			string strWersjaXML = "";
 			FileInfo fileInfoXML = null;
 
-			// Funkcja robi pe³ny update klienta
+			// Funkcja robi pełny update klienta
 			try
 			{
 				LogMessage(VELMEFENStrings.GetString(254));
 
-				// Wczytanie XML z ksiêg¹ rachunkow¹ lub ksiêg¹ podatkow¹
+				// Wczytanie XML z księgą rachunkową lub księgą podatkową
 				fileInfoXML = new FileInfo(m_Config.XML);
 				// The second XML is tried only when the first is missing. Its name is logged and
 				// the file is read at the full path that was found.
@@ -431,7 +431,7 @@ namespace TeltaLia
 
 
 		//------------------------------------------------------------------------
-		// Metoda robi aktualizacjê aplikacji
+		// Metoda robi aktualizację aplikacji
 		//------------------------------------------------------------------------
 		protected bool Aktualizacja(SqlConnection cnSerwer)
 		{
@@ -739,7 +739,7 @@ namespace TeltaLia
 
 			LogMessage(VELMEFENStrings.GetString(301));
 
-			// Ustawienie u¿ytkownika jako w³aœciciela bazy i zap. domyœlnej bazy danych
+			// Ustawienie użytkownika jako właściciela bazy i zap. domyślnej bazy danych
 			if (m_strUzytkownik.Length != 0)
 			{
 				// These flags are cleared before the rights are read again, because the revoke

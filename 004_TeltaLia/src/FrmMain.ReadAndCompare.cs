@@ -15,7 +15,7 @@ namespace TeltaLia
 		#region SearchForDifferences
 
 		/// <summary>
-		/// Wyszukiwanie ró¿nic co do porównania stanu bie¿±cego bazy danych z wzorcem.
+		/// Wyszukiwanie różnic co do porównania stanu bieżącego bazy danych z wzorcem.
 		/// </summary>
 		protected void SearchForDifferences(SqlConnection cnSerwer)
 		{
@@ -113,7 +113,7 @@ namespace TeltaLia
 						(drCol.IdentIncrement_New != drCol.IdentIncrement_Old ||
 						drCol.CzyIdentNotForRepl_New != drCol.CzyIdentNotForRepl_Old));
 				}
-				// Uwagê kolejno¶æ! 
+				// Uwagę kolejność! 
 				drCol.CzyZmiana = drCol.CzyUtworzyc != drCol.CzyIstnieje ||
 					drCol.CzyZmianaComputed || drCol.CzyZmianaIdentity ||
 					drCol.CzyZmianaNotNull || drCol.CzyZmianaTypu;
@@ -131,7 +131,7 @@ namespace TeltaLia
 
 		#region BuildTablesRelationships
 		/// <summary>
-		/// Wyliczanie wzajemnych zale¿no¶ci pomiêdzy tabelami.
+		/// Wyliczanie wzajemnych zależności pomiędzy tabelami.
 		/// </summary>
 		protected void BuildTablesRelationships()
 		{
@@ -141,7 +141,7 @@ namespace TeltaLia
 
 			int idxtran;
 
-			// Numerujemy wszystkie tabele do których mog± tworzyæ siê FK.
+			// Numerujemy wszystkie tabele do których mogą tworzyć się FK.
 			idxtran = 0;
 			// Only tables the model creates get a slot, numbered 0..n-1 in row order; for example
 			// three such tables out of five get indexes 0, 1 and 2.
@@ -158,7 +158,7 @@ namespace TeltaLia
 			// Ustawamy dodatkowo ile maksymalnie jest tabel.
 			m_bTableRelations = new bool[idxtran,idxtran];
 
-			// Wyliczamy zale¿no¶ci pomiêdzy tabelami.
+			// Wyliczamy zależności pomiędzy tabelami.
 			for(int i=0; i<dsObiekty.KluczeObce.Count; i++)
 			{
 				drFK = dsObiekty.KluczeObce[i];
@@ -335,7 +335,7 @@ namespace TeltaLia
 
 		#region ReadDB
 		/// <summary>
-		/// Wczytanie stanu bie¿±cego bazy danych.
+		/// Wczytanie stanu bieżącego bazy danych.
 		/// </summary>
 		protected void ReadDB(SqlConnection cnSerwer)
 		{
@@ -346,7 +346,7 @@ namespace TeltaLia
 		}
 
 		/// <summary>
-		/// Wczytanie obiektów bazy danych z informacj± gdzie dany obiekt znajduje siê
+		/// Wczytanie obiektów bazy danych z informacją gdzie dany obiekt znajduje się
 		/// (w ramach pliku wynikowego).
 		/// </summary>
 		protected void Read_Objects(SqlConnection cnSerwer)
@@ -423,7 +423,7 @@ namespace TeltaLia
 			int RowCount = 0;
 			string strMessage = "";
 
-			// Czytamy tabelê oraz informacje potrzebne do innych tabel o obiektach w bazie danych.
+			// Czytamy tabelę oraz informacje potrzebne do innych tabel o obiektach w bazie danych.
 			SqlCommand objSQLCommand = new SqlCommand();
 			objSQLCommand.Connection = cnSerwer;
 			// indid below 2 keeps one row per table (heap or clustered index), so each table
@@ -477,13 +477,13 @@ namespace TeltaLia
 				if(drReader != null && !drReader.IsClosed) drReader.Close();
 			}
 
-			// Odczytujemy szczegó³owe informacje o wszystkich znalezionych tabelach.
+			// Odczytujemy szczegółowe informacje o wszystkich znalezionych tabelach.
 			for(int i=0; i < dsObiekty.Tabele.Count; i++)
 			{
 				drTabela = dsObiekty.Tabele[i];
-				// Odczytujemy szczegó³y tabel tylko i wy³±cznie dla tabel które ju¿ instnieiej±
-				// bo w przeciwnym wypadku mog± nast±piæ "b³êdy" w identyfikacji ró¿nic
-				// miêdzy dwoma bazami, wzorcow± a bie¿±c±.
+				// Odczytujemy szczegóły tabel tylko i wyłącznie dla tabel które już instnieieją
+				// bo w przeciwnym wypadku mogą nastąpić "błędy" w identyfikacji różnic
+				// między dwoma bazami, wzorcową a bieżącą.
 				//
 				if(drTabela.CzyIstnieje)
 				{
@@ -514,9 +514,9 @@ namespace TeltaLia
 			int iIdentCurrent = 0;
 			AlleVan.DSObiekty.KolumnyRow KolumnaToUpdateSeed = null;
 
-			// Czytamy szczegó³y wszystkich kolumn z wybranej tabeli.
-			// Pod uwagê bierzemy ident_seed podawany aktualnie jako pierwszy element,
-			// uwzglêdnimy to w dalszym przetwarzaniu danych.
+			// Czytamy szczegóły wszystkich kolumn z wybranej tabeli.
+			// Pod uwagę bierzemy ident_seed podawany aktualnie jako pierwszy element,
+			// uwzględnimy to w dalszym przetwarzaniu danych.
 			SqlCommand objIdentCurrentSQLCommand = new SqlCommand();
 			objIdentCurrentSQLCommand.Connection = cnSerwer;
 			// IDENT_CURRENT runs on its own command after the first reader is closed, since the
@@ -592,8 +592,8 @@ namespace TeltaLia
 				}
 				if(drReader != null && !drReader.IsClosed) drReader.Close();
 
-				// Uaktualniamy @IDENT_CURRENT po zamkniêciu czytania pierwszego reader-a
-				// tj. ten osobny @IDENT_CURRENT, a mo¿e byæ inny w przypadku wielu kolumn typu
+				// Uaktualniamy @IDENT_CURRENT po zamknięciu czytania pierwszego reader-a
+				// tj. ten osobny @IDENT_CURRENT, a może być inny w przypadku wielu kolumn typu
 				// @IDENTITY.
 				if(KolumnaToUpdateSeed != null)
 				{
@@ -662,7 +662,7 @@ namespace TeltaLia
 						drIndeks.Tabeli_ID = drTabela.ID_Tabeli;
 						dsObiekty.Indeksy.AddIndeksyRow(drIndeks);
 					}
-					// Je¿eli pobrana jest 1 kolumna indeksu wtedy
+					// Jeżeli pobrana jest 1 kolumna indeksu wtedy
 					// uaktualniamy specyficzne dla tabeli dane.
 					if(drReader.GetInt16(8) == 1)
 					{
@@ -705,7 +705,7 @@ namespace TeltaLia
 		}
 
 		/// <summary>
-		/// Wczytanie ograniczeñ check constraint z danej tabeli.
+		/// Wczytanie ograniczeń check constraint z danej tabeli.
 		/// </summary>
 		protected void Read_CheckConstr(SqlConnection cnSerwer, 
 			AlleVan.DSObiekty.TabeleRow drTabela)
@@ -760,7 +760,7 @@ namespace TeltaLia
 
 
 		/// <summary>
-		/// Wczytanie ograniczeñ default constraint z danej tabeli.
+		/// Wczytanie ograniczeń default constraint z danej tabeli.
 		/// </summary>
 		protected void Read_DefaultConstr(SqlConnection cnSerwer, 
 			AlleVan.DSObiekty.TabeleRow drTabela)

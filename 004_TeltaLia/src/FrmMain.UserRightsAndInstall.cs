@@ -18,9 +18,9 @@ namespace TeltaLia
 		#region PROTECTED METHODS
 
 		/// <summary>
-		/// Wykonuje kompleksowy test uprawnieñ u¿ytkownika.
+		/// Wykonuje kompleksowy test uprawnień użytkownika.
 		/// </summary>
-		/// <returns>Za³¹cznik z przydzielonymi prawami</returns>
+		/// <returns>Załącznik z przydzielonymi prawami</returns>
 		protected VELMEFENStatus SprawdzPrawaUzytkownika(SqlConnection cnSerwer, string strUser, string strNazwaBazy)
 		{
 			SqlCommand cmdLogin = null;
@@ -604,7 +604,7 @@ namespace TeltaLia
 					}
 				}
 
-				// po³¹cznie z serwerem
+				// połącznie z serwerem
 				cnSerwer = ConnectAs(FrmMain.m_strSerwer, FrmMain.m_strSA, FrmMain.m_strSAPWD, "master");
 				if(cnSerwer == null)
 				{
@@ -613,7 +613,7 @@ namespace TeltaLia
 					return;
 				}
 
-				// utwórz bazê
+				// utwórz bazę
 				if(m_bTrybWsadowy == false)
 				{
 					frmUtworzBaze = new FrmUtworzBaze();

@@ -143,7 +143,7 @@ namespace TeltaLia
 
 		private void trvKatalogi_BeforeExpand(object sender, System.Windows.Forms.TreeViewCancelEventArgs e)
 		{
-			// rozszerzanie pojedynczego wêz³a
+			// rozszerzanie pojedynczego węzła
 			SqlCommand cmd = null;
 			SqlDataReader dr = null;
 			System.Windows.Forms.TreeNode treNode = null;
@@ -163,20 +163,20 @@ namespace TeltaLia
 				if (e.Node.Nodes.Count == 1 && IsEmptyNode (e.Node.Nodes [0]))
 				{
 					e.Node.Nodes.Clear ();
-					// sprawdŸ czy mamy po³¹czenie z serwerem
+					// sprawdź czy mamy połączenie z serwerem
 					if (m_cnSerwer != null)
 					{
 						// When a node is expanded, its Tag holds the full server path of the
 						// folder; drive nodes get their path from xp_availablemedia.
 						strSciezka = (string) e.Node.Tag;
-						// tworzymy listê na pliki
+						// tworzymy listę na pliki
 						listaPlikow = new ArrayList ();
-						// wykonaj polecenie zwracaj¹ce listê podkatalogów i plików dla bie¿¹cej œcie¿ki
+						// wykonaj polecenie zwracające listę podkatalogów i plików dla bieżącej ścieżki
 						cmd = new SqlCommand ("EXECUTE master.dbo.xp_dirtree @sciezka, 1, 1");
 						cmd.Parameters.AddWithValue ("@sciezka", (string) e.Node.Tag);
 						cmd.Connection = m_cnSerwer;
 						dr = cmd.ExecuteReader ();
-						// zwróæ rekordy 
+						// zwróć rekordy 
 						while (dr.Read ())
 						{
 							strNazwa = dr.GetString (0);
@@ -189,8 +189,8 @@ namespace TeltaLia
 								// A folder's Tag keeps a trailing backslash so that a child's path
 								// is just Tag plus name, e.g. "C:\" + "Data" + "\" gives
 								// "C:\Data\", and a file inside it gives "C:\Data\x.mdf".
-								treNode.Tag = strSciezka  + strNazwa + "\\";	// doklej œcie¿kê do bie¿¹cej œcie¿ki
-								// jeœli jest to katalog (g³êbokoœæ 0)
+								treNode.Tag = strSciezka  + strNazwa + "\\";	// doklej ścieżkę do bieżącej ścieżki
+								// jeśli jest to katalog (głębokość 0)
 								if (dr.GetInt32 (2) == 0)
 									treNode.Nodes.Add (GetEmptyNode ());
 								// dodaj do drzewa
@@ -204,7 +204,7 @@ namespace TeltaLia
 						{
 							strNazwa = (string) listaPlikow [i];
 							treNode = new TreeNode (strNazwa);
-							treNode.Tag = strSciezka  + strNazwa;	// doklej œcie¿kê do bie¿¹cej œcie¿ki
+							treNode.Tag = strSciezka  + strNazwa;	// doklej ścieżkę do bieżącej ścieżki
 							// Image 2 is the file icon in both states, so a selected file does not
 							// switch to the open-folder icon.
 							treNode.ImageIndex = 2;
@@ -216,7 +216,7 @@ namespace TeltaLia
 			}
 			finally
 			{
-				// przywróæ kursor
+				// przywróć kursor
 				Cursor.Current = tmpCrsr;
 				// zamknij czytanie danych
 				if (dr != null)
@@ -252,16 +252,16 @@ namespace TeltaLia
 				// so reopening it keeps the tree as it was expanded.
 				if (! m_bOdczytano)
 				{
-					// sprawdŸ czy mamy po³¹czenie z serwerem
+					// sprawdź czy mamy połączenie z serwerem
 					if (m_cnSerwer != null)
 					{
-						// wyczyœæ poprzedni¹ zawartoœæ
+						// wyczyść poprzednią zawartość
 						trvKatalogi.Nodes.Clear ();
-						// wykonaj polecenie zwracaj¹ce listê dostêpnych noœników na serwerze
+						// wykonaj polecenie zwracające listę dostępnych nośników na serwerze
 						cmd = new SqlCommand ("EXECUTE master.dbo.xp_availablemedia 2");
 						cmd.Connection = m_cnSerwer;
 						dr = cmd.ExecuteReader ();
-						// zwróæ rekordy
+						// zwróć rekordy
 						while (dr.Read ())
 						{
 							strNazwa = dr.GetString (0);
@@ -272,7 +272,7 @@ namespace TeltaLia
 							treNode.Nodes.Add (GetEmptyNode ());
 							trvKatalogi.Nodes.Add (treNode);
 						}
-						// oznacz tak, ¿e odczytano dane
+						// oznacz tak, że odczytano dane
 						m_bOdczytano = true;
 					}
 				}
@@ -282,7 +282,7 @@ namespace TeltaLia
 			}
 			finally
 			{
-				// przywróæ kursor
+				// przywróć kursor
 				Cursor.Current = tmpCrsr;
 				// zamknij czytanie danych
 				if (dr != null)
@@ -601,21 +601,21 @@ namespace TeltaLia
 			// the state it was left in.
 			if (m_frmPrzegladaj == null)
 			{
-				// Stwórz formularz do przegl¹dania plików i ew. zewnêtrznych serwerów plików
+				// Stwórz formularz do przeglądania plików i ew. zewnętrznych serwerów plików
 				m_frmPrzegladaj = new FrmPrzegladajSerwer ();
 				m_frmPrzegladaj.Connection = m_cnSerwer;
 				m_frmPrzegladaj.Prompt = AlleVan.VELMEFENStrings.GetString (1919);
 				m_frmPrzegladaj.Naglowek = this.Text;
 			}
-			// poka¿ formularz przegl¹dania plików (jeœli kliknê³o siê OK)
+			// pokaż formularz przeglądania plików (jeśli kliknęło się OK)
 			if (m_frmPrzegladaj.ShowDialog () == DialogResult.OK)
 			{
-				// jeœli d³ugoœæ œcie¿ki przekracza maksymaln¹ dozwolon¹ d³ugoœæ
+				// jeśli długość ścieżki przekracza maksymalną dozwoloną długość
 				if (m_frmPrzegladaj.Sciezka.Length > 260)
 				{
 					System.Windows.Forms.MessageBox.Show (AlleVan.VELMEFENStrings.GetString (1010), AlleVan.VELMEFENStrings.GetString (1011), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Stop);
 				}
-				// jeœli d³ugoœæ jest w normie, kontynuuj
+				// jeśli długość jest w normie, kontynuuj
 				// (an empty box, or a folder, whose path ends with a backslash, names no file)
 				else if (m_frmPrzegladaj.Sciezka.Trim () != "" && ! m_frmPrzegladaj.Sciezka.EndsWith ("\\"))
 				{
@@ -623,15 +623,15 @@ namespace TeltaLia
 					// lives on the server and is not looked at locally.
 					fiNowy = new FileInfo (m_frmPrzegladaj.Sciezka);
 					bIstnieje = false;
-					// sprawdŸ czy plik nie jest ju¿ dodany do listy
+					// sprawdź czy plik nie jest już dodany do listy
 					for (int i = 0; i < dsPliki.Pliki.Count; i++)
-						// jeœli nazwy s¹ te same
+						// jeśli nazwy są te same
 						if (dsPliki.Pliki [i].Sciezka.Trim ().ToUpper () == m_frmPrzegladaj.Sciezka.Trim ().ToUpper ())
 						{
 							bIstnieje = true;
 							break;
 						}
-					// jeœli plik nie jest dodany, doklej go
+					// jeśli plik nie jest dodany, doklej go
 					if (! bIstnieje)
 					{
 						rwNowyPlik = dsPliki.Pliki.NewPlikiRow ();
@@ -641,7 +641,7 @@ namespace TeltaLia
 					}
 				}
 			}
-			// dostosuj dostêpnoœæ przycisków
+			// dostosuj dostępność przycisków
 			Przyciski ();
 		}
 
@@ -649,16 +649,16 @@ namespace TeltaLia
 		{
 			System.Data.DataRowView	drvBiezacy = null;
 
-			// jeœli jest zaznaczony bie¿¹cy rekord
+			// jeśli jest zaznaczony bieżący rekord
 			if (dgPliki.BindingContext [dgPliki.DataSource, dgPliki.DataMember].Count != 0
 				&& dgPliki.BindingContext [dgPliki.DataSource, dgPliki.DataMember].Current != null)
 			{
 				// pobierz jako DataRowView
 				drvBiezacy = (System.Data.DataRowView) dgPliki.BindingContext [dgPliki.DataSource, dgPliki.DataMember].Current;
-				// usuñ bie¿¹cy
+				// usuń bieżący
 				dsPliki.Pliki.RemovePlikiRow ((TeltaLia.DSAttachPliki.PlikiRow) drvBiezacy.Row);
 			}
-			// dostosuj dostêpnoœæ przycisków
+			// dostosuj dostępność przycisków
 			Przyciski ();
 		}
 		#endregion
