@@ -104,10 +104,10 @@ namespace TeltaLia
 
         protected VELMEFENStatus m_VELMEFENStatus = null;
         /// <summary>
-        /// This runs as a field initializer, before the constructor body, using the default value
-        /// of ERodzajBazy.
+        /// This runs as a field initializer, before the constructor body, with the GSzefSQL
+        /// settings.
         /// </summary>
-        protected VELMEFENConfig m_Config = VELMEFENConfig.GetConfig(default(ERodzajBazy));
+        protected VELMEFENConfig m_Config = VELMEFENConfig.GetConfig(ERodzajBazy.GSzefSQL);
         protected bool m_bParametryWskazanoUzytkownika = false;
         protected string[] m_strParams = null;
         protected bool m_bTrybWsadowy = false;
